@@ -19,7 +19,7 @@ public class CreateBarrier : EnemySingleBehavior {
             // Barrier setup waits for the animation end, so an interrupted behaviour never creates
             // it.
             SetUpMethod();
-            return (int)FoxController.NextBehavior.Default;
+            return (int)Fox.NextBehavior.Default;
         }
         return behavNum;
     }

@@ -64,7 +64,7 @@ public class FireBall : MonoBehaviour {
     private void OnTriggerEnter(Collider c) {
         var layerName = LayerMask.LayerToName(c.gameObject.layer);
         // Hitting the field or any Player-rooted tag ends the ball; other triggers pass through.
-        if(layerName == "Field" || TagUtility.getParentTagName(c.tag) == TagUtility.BaseTags.Player.ToString()) {
+        if(layerName == "Field" || TagUtility.getParentTagName(c.tag) == TagUtility.ParentName.Player.ToString()) {
             Destroy();
         }
     }

@@ -12,6 +12,8 @@ using Utility;
 [RequireComponent(typeof(FoxBehavior))]
 public class Fox : Enemy
 {
+	// What a finished attack returns: back to Normal (EnemyEnum.Normal), where Update picks the next one.
+	public enum NextBehavior { Default = (int)EnemyEnum.Normal }
 	public SphereCollider barrierCollider;
 	[NonSerialized]
 	AnimationClip rushClip;

@@ -41,7 +41,7 @@ public class FoxRush : EnemyMultipleBehavior {
     /// </summary>
     public int Main() {
         if (isFinish) {
-            return (int)FoxController.NextBehavior.Default;
+            return (int)Fox.NextBehavior.Default;
         }
 
         // Added every frame while Main runs; the move stops as soon as isFinish is raised.

@@ -3,7 +3,6 @@ using Utility;
 using System.Collections.Generic;
 using UniRx;
 using UnityEngine;
-using DataStructures;
 using System.Linq;
 using DG.Tweening;
 

@@ -158,10 +158,10 @@ public class PlayerController : MonoBehaviour, IDamageable
     public void DamageProcess(GameObject attacker, GameObject attackCollider, float attack)
     {
         // Boar attackers and BossTail-layer colliders cause a big falter. Everything else causes a
-        // middle one.
+        // small one.
         var falterEnum = attacker.tag == "Enemy/Boar" ||
                          (attackCollider != null && LayerMask.LayerToName(attackCollider.layer) == "BossTail")
-                         ? FalterEnum.Big : FalterEnum.Middle;
+                         ? FalterEnum.BigFalter : FalterEnum.SmallFalter;
         Debug.LogWarning("currentBehav_str: " + bCon.CurrentBehav_str);
         // No damage is taken while Damaged, while rolling, or after death.
         if (bCon.CurrentBehav_str != "Damaged" &&

@@ -54,7 +54,7 @@ public class SmallFire : EnemyMultipleBehavior {
             disc.Mode = FoxDisc.Modes.Fire;
         } else {
             if (disc.Mode == FoxDisc.Modes.Stop) {
-                return (int)FoxController.NextBehavior.Default;
+                return (int)Fox.NextBehavior.Default;
             }
         }
         return behavNum;

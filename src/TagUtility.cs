@@ -5,6 +5,10 @@ using UnityEngine;
 /// </summary>
 public static class TagUtility
 {
+    // Tag parts compared by name (ToString), so each member spells the tag it stands for.
+    public enum ParentName { Player }
+    public enum ChildName { Attack, Barrier }
+
     public static string getParentTagName(string name)
     {
         int index = name.IndexOf("/");

@@ -35,7 +35,7 @@ public class TailAttack : EnemyMultipleBehavior {
         } else if (isFinish) {
             // Damage is live only between the first call of Main and the animation finish.
             SetColliderEnabled(false);
-            return (int)FoxController.NextBehavior.Default;
+            return (int)Fox.NextBehavior.Default;
         }
         return behavNum;
     }

@@ -73,6 +73,14 @@ namespace Sellelia.SabreCSG
     public static class TransformHelper
     {
         /// <summary>
+        /// True when otherTransform is below sourceTransform in the hierarchy.
+        /// </summary>
+        public static bool IsParentOf( this Transform sourceTransform, Transform otherTransform )
+        {
+            return otherTransform != sourceTransform && otherTransform.IsChildOf( sourceTransform );
+        }
+
+        /// <summary>
         /// Get a list of transforms from the given array where only those transforms that are roots of the quried hierarchy are included
         /// </summary>
         /// <returns>The root selection only.</returns>
