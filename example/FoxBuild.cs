@@ -1,0 +1,125 @@
+using UnityEngine;
+
+/// <summary>
+/// The boss scene's own objects (STAGE0_BOSS MOVIE), as the Unity scene holds them: the boss floor and the
+/// fox with its barrier, tail, fire-ball disc and big fire. The managers and the players come from FlowBuild
+/// and PlayerBuild.
+/// </summary>
+public static class FoxBuild
+{
+    /// <summary>
+    /// Each animator state the fox code triggers: its clip (length) and the clip's animation events. The
+    /// stand-in animator plays one clip per trigger, so a clip that stands for two Unity states in a row (wind-up,
+    /// then the move) carries a "ToNext" event where the first one ends, as that state's exit would.
+    /// </summary>
+    static readonly (string state, string clip, float length, (string function, float time)[] events)[] States =
+    {
+        ("ToCreateBarrier", "FoxRushBefore", 2f, new[] { ("CreateBarrier", 1f) }),
+        ("ToBackStep", "FoxBackStep", 1.7f, new[] { ("ToNext", 0.5f) }),
+        ("ToEnd_BackStep", "FoxEndBackStep", 0.5f, new (string, float)[0]),
+        ("ToSmallFire", "FoxSmallFire", 2f, new (string, float)[0]),
+        ("ToBigFire", "FoxBigFire", 1.2f, new (string, float)[0]),
+        ("ToTailAttack", "FoxTailAttack", 1.6f, new[] { ("ToNext", 0.8f) }),
+        ("ToFalter", "FoxFalter", 4f, new (string, float)[0]),
+        ("ToDie", "FoxDie", 2f, new (string, float)[0]),
+    };
+
+    public static void Boss()
+    {
+        var parameters = Assets.Load<FoxParameters>();
+        parameters.GeneralParameters = EnemyBuild.GeneralParameters();
+        parameters.ProbabilityTable = Assets.Load<FoxProbabilityTable>();
+        parameters.BigFire_prefab = BigFirePrefab();
+
+        // The boss floor: a Field box whose top is y = 0.
+        var floor = new GameObject("BossFloor") { tag = "Field", layer = LayerMask.NameToLayer("Field") };
+        floor.transform.position = new Vector3(0f, -0.5f, 0f);
+        floor.AddComponent<BoxCollider>().size = new Vector3(40f, 1f, 40f);
+        floor.AddComponent<BossFloor>().parameters = parameters;
+
+        // The fox faces the players (-z). Built inactive so its fields are set before Awake, as a scene's are.
+        var fox = new GameObject("Fox") { tag = "Enemy/Fox" };
+        fox.SetActive(false);
+        fox.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
+        var body = fox.AddComponent<BoxCollider>();
+        body.center = new Vector3(0f, 1.25f, 0f);
+        body.size = new Vector3(2f, 2.5f, 4f);
+        fox.AddComponent<Fox>().ParameterTable = parameters;
+        fox.GetComponent<Rigidbody>().freezeRotation = true;
+        fox.AddComponent<EmitMagicParticle>().particle_prefab = EnemyBuild.MagicParticle();
+
+        // The barrier: a sphere around the fox, just clear of the floor.
+        var barrier = Child(fox, "Barrier", new Vector3(0f, 2.5f, 0f));
+        barrier.tag = "Barrier";
+        var barrierCollider = barrier.AddComponent<SphereCollider>();
+        barrierCollider.radius = 2.45f;
+        fox.GetComponent<Fox>().barrierCollider = barrierCollider;
+
+        // The tail's swing: the area around the fox, hurting only while TailAttack enables it.
+        var tail = Child(fox, "Tail", new Vector3(0f, 1f, 0f));
+        tail.tag = "Enemy/Fox";
+        tail.layer = LayerMask.NameToLayer("BossTail");
+        var tailCollider = tail.AddComponent<BoxCollider>();
+        tailCollider.isTrigger = true;
+        tailCollider.size = new Vector3(8f, 2f, 8f);
+        tail.AddComponent<AttackCollider>().isObject = true;
+        fox.GetComponent<FoxBehavior>().TailAttackCollider = tail;
+
+        var animator = fox.GetComponent<Animator>();
+        AnimationClip smallFireClip = null;
+        foreach (var s in States)
+        {
+            var events = new AnimationEvent[s.events.Length];
+            for (int i = 0; i < events.Length; i++) events[i] = new AnimationEvent(s.events[i].function, s.events[i].time);
+            var clip = EngineHost.Clip(s.clip, s.length, events);
+            animator.AddState(s.state, clip);
+            if (s.state == "ToSmallFire") smallFireClip = clip;
+        }
+        animator.AddBehaviour(ScriptableObject.CreateInstance<EnemyStateMachine>());
+
+        var disc = fox.GetComponent<FoxDisc>();
+        disc.ChargeClip = smallFireClip;
+        disc.FireBall_prefab = FireBallPrefab();
+
+        fox.SetActive(true);
+    }
+
+    /// <summary>A small fire ball: a trigger moved by FireBall once the disc lets it go.</summary>
+    static GameObject FireBallPrefab()
+    {
+        var prefab = EngineHost.CreatePrefab("FireBall");
+        prefab.tag = "FireBall";
+        var collider = prefab.AddComponent<SphereCollider>();
+        collider.isTrigger = true;
+        collider.radius = 0.4f;
+        var rigid = prefab.AddComponent<Rigidbody>();
+        rigid.isKinematic = true;
+        rigid.useGravity = false;
+        prefab.AddComponent<FireBall>();
+        prefab.AddComponent<AttackCollider>().isObject = true;
+        return prefab;
+    }
+
+    /// <summary>The big fire: held above the fox's head while charging, then flying on its own body.</summary>
+    static GameObject BigFirePrefab()
+    {
+        var prefab = EngineHost.CreatePrefab("BigFire");
+        prefab.tag = "BigFire";
+        prefab.transform.position = new Vector3(0f, 3.5f, 1.5f);
+        var collider = prefab.AddComponent<SphereCollider>();
+        collider.isTrigger = true;
+        collider.radius = 0.8f;
+        prefab.AddComponent<Rigidbody>().useGravity = false;
+        prefab.AddComponent<AttackCollider>().isObject = true;
+        return prefab;
+    }
+
+    static GameObject Child(GameObject parent, string name, Vector3 localPosition)
+    {
+        var child = new GameObject(name);
+        child.transform.SetParent(parent.transform, false);
+        child.transform.localPosition = localPosition;
+        child.tag = parent.tag;
+        return child;
+    }
+}

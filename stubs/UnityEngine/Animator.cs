@@ -1,0 +1,277 @@
+// Stand-in for Unity's Animator and animation assets (Unity can't run here): parameters, states the host adds (a
+// trigger named like a state starts it; it plays its clip, fires the clip's AnimationEvents by name on the object's
+// MonoBehaviours, then leaves through the "HasExitTime" transition to "Idle"), StateMachineBehaviour callbacks,
+// AnimationClip/AnimationEvent and AnimationCurve (linear between keys).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.Animations;
+
+namespace UnityEngine.Animations
+{
+    public struct AnimatorControllerPlayable { }
+}
+
+namespace UnityEngine
+{
+    public class AnimationClip : Object
+    {
+        public float length { get; set; } = 1f;
+        public float frameRate { get; set; } = 60f;
+        public bool isLooping { get; set; }
+        internal readonly List<AnimationEvent> eventList = new List<AnimationEvent>();
+        public AnimationEvent[] events
+        {
+            get => eventList.ToArray();
+            set { eventList.Clear(); if (value != null) eventList.AddRange(value); eventList.Sort((a, b) => a.time.CompareTo(b.time)); }
+        }
+        public void AddEvent(AnimationEvent e) { eventList.Add(e); eventList.Sort((a, b) => a.time.CompareTo(b.time)); }
+    }
+
+    public class AnimationEvent
+    {
+        public string functionName = "";
+        public float time;
+        public string stringParameter = "";
+        public int intParameter;
+        public float floatParameter;
+        public Object objectReferenceParameter;
+        public SendMessageOptions messageOptions = SendMessageOptions.RequireReceiver;
+        public AnimationEvent() { }
+        public AnimationEvent(string functionName, float time) { this.functionName = functionName; this.time = time; }
+    }
+
+    public struct AnimatorStateInfo
+    {
+        internal string stateName;
+        internal float time, len;
+        public bool IsName(string name) => name == stateName || name.EndsWith("." + stateName);
+        public float normalizedTime => len > 0f ? time / len : 0f;
+        public float length => len;
+        public float speed => 1f;
+        public bool loop { get; internal set; }
+        public int shortNameHash => Animator.StringToHash(stateName ?? "");
+        public int fullPathHash => Animator.StringToHash("Base Layer." + stateName);
+        public int nameHash => fullPathHash;
+        public bool IsTag(string tag) => false;
+    }
+
+    public struct AnimatorTransitionInfo
+    {
+        internal string userName;
+        internal float norm;
+        public bool IsUserName(string name) => userName != null && userName == name;
+        public bool IsName(string name) => false;
+        public float normalizedTime => norm;
+        public int userNameHash => Animator.StringToHash(userName ?? "");
+        public bool anyState => false;
+    }
+
+    public abstract class StateMachineBehaviour : ScriptableObject
+    {
+        public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+        public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex, AnimatorControllerPlayable controller) =>
+            OnStateEnter(animator, stateInfo, layerIndex);
+        public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+        public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex, AnimatorControllerPlayable controller) =>
+            OnStateUpdate(animator, stateInfo, layerIndex);
+        public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+        public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex, AnimatorControllerPlayable controller) =>
+            OnStateExit(animator, stateInfo, layerIndex);
+        public virtual void OnStateMove(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+        public virtual void OnStateIK(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+    }
+
+    public class Animator : Behaviour
+    {
+        sealed class State { public string name; public AnimationClip clip; public bool hasExitTime; }
+
+        Dictionary<string, State> states = new Dictionary<string, State>();
+        List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
+        Dictionary<string, object> parameters = new Dictionary<string, object>();
+        List<string> triggers = new List<string>();
+        State current;
+        float stateTime;
+        bool entered;
+        int exitFrame = -1;
+        bool exiting;
+
+        public float speed { get; set; } = 1f;
+        public bool applyRootMotion { get; set; }
+        public bool isInitialized => true;
+        public int layerCount => 1;
+
+        // ---- host side ----
+        public void AddState(string stateName, AnimationClip clip, bool hasExitTime = true) =>
+            states[stateName] = new State { name = stateName, clip = clip, hasExitTime = hasExitTime };
+        public void AddBehaviour(StateMachineBehaviour b) => behaviours.Add(b);
+        internal override void AfterClone()
+        {
+            states = new Dictionary<string, State>(states);
+            behaviours = behaviours.Select(b => (StateMachineBehaviour)Instantiate(b)).ToList();
+            parameters = new Dictionary<string, object>(parameters);
+            triggers = new List<string>(); current = null; entered = false; exitFrame = -1;
+        }
+
+        // ---- parameters ----
+        public static int StringToHash(string name)
+        {
+            unchecked { int h = 0; foreach (char c in name) h = h * 31 + c; return h; }
+        }
+        public void SetTrigger(string name) { if (!triggers.Contains(name)) triggers.Add(name); }
+        public void ResetTrigger(string name) => triggers.Remove(name);
+        public void SetBool(string name, bool value) => parameters[name] = value;
+        public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && v is bool b ? b : triggers.Contains(name);
+        public void SetInteger(string name, int value) => parameters[name] = value;
+        public int GetInteger(string name) => parameters.TryGetValue(name, out var v) && v is int i ? i : 0;
+        public void SetFloat(string name, float value) => parameters[name] = value;
+        public void SetFloat(string name, float value, float dampTime, float deltaTime) => parameters[name] = value;
+        public float GetFloat(string name) => parameters.TryGetValue(name, out var v) && v is float f ? f : 0f;
+
+        // ---- state ----
+        State Idle => states.TryGetValue("Idle", out var s) ? s : (states["Idle"] = new State { name = "Idle", hasExitTime = false });
+        static float Len(State s) => s.clip != null ? Math.Max(s.clip.length, 1e-4f) : 1f;
+        AnimatorStateInfo Info(State s) => new AnimatorStateInfo { stateName = s.name, time = stateTime, len = Len(s), loop = !s.hasExitTime };
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => Info(current ?? Idle);
+        public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) => default;
+        public AnimatorTransitionInfo GetAnimatorTransitionInfo(int layerIndex) =>
+            exiting || exitFrame == Time.frameCount ? new AnimatorTransitionInfo { userName = "HasExitTime", norm = 0f } : default;
+        public bool IsInTransition(int layerIndex) => exiting || exitFrame == Time.frameCount;
+        public void Play(string stateName, int layer = -1, float normalizedTime = 0f)
+        {
+            if (states.TryGetValue(stateName, out var s)) Enter(s, false);
+        }
+        public void CrossFade(string stateName, float duration, int layer = -1) => Play(stateName, layer);
+        public void Rebind() { current = null; entered = false; }
+        public void Update(float deltaTime) => Tick(deltaTime);
+
+        void CallBehaviours(Action<StateMachineBehaviour, AnimatorStateInfo> f)
+        {
+            var info = Info(current);
+            foreach (var b in behaviours.ToArray())
+            {
+                try { f(b, info); }
+                catch (Exception e) { Messages.Report(e); }
+            }
+        }
+
+        void Enter(State s, bool endedByExitTime)
+        {
+            if (entered && current != null)
+            {
+                exiting = endedByExitTime;
+                if (endedByExitTime) exitFrame = Time.frameCount;
+                CallBehaviours((b, i) => b.OnStateExit(this, i, 0, default));
+                exiting = false;
+            }
+            current = s; stateTime = 0f; entered = true;
+            CallBehaviours((b, i) => b.OnStateEnter(this, i, 0, default));
+            FireEvents(-1f, 0f);
+        }
+
+        internal void Tick(float dt)
+        {
+            if (!entered) Enter(Idle, false);
+            // A set trigger that names a state starts that state.
+            foreach (var t in triggers.ToArray())
+                if (states.ContainsKey(t))
+                {
+                    triggers.Remove(t);
+                    Enter(states[t], false);
+                    return;
+                }
+            float len = Len(current);
+            float prev = stateTime;
+            stateTime += dt * speed;
+            FireEvents(prev, stateTime);
+            if (destroyed || current == null) return;
+            if (current.hasExitTime && current != Idle && stateTime >= len - 1e-5f)
+            {
+                Enter(Idle, true);
+                return;
+            }
+            if (!current.hasExitTime && stateTime >= len - 1e-5f)
+            {
+                stateTime -= len;
+                FireEvents(-1f, stateTime);
+            }
+            CallBehaviours((b, i) => b.OnStateUpdate(this, i, 0, default));
+        }
+
+        void FireEvents(float from, float to)
+        {
+            var clip = current?.clip;
+            if (clip == null) return;
+            foreach (var e in clip.eventList.ToArray())
+            {
+                if (!(e.time > from + 1e-5f && e.time <= to + 1e-5f)) continue;
+                bool got = Messages.Send(gameObject, e.functionName, t =>
+                    t == typeof(string) ? e.stringParameter :
+                    t == typeof(int) ? e.intParameter :
+                    t == typeof(float) ? e.floatParameter :
+                    t == typeof(AnimationEvent) ? e :
+                    t.IsEnum ? Enum.ToObject(t, e.intParameter) :
+                    typeof(Object).IsAssignableFrom(t) ? e.objectReferenceParameter : null);
+                if (!got && e.messageOptions == SendMessageOptions.RequireReceiver)
+                    Debug.LogError($"'{name}' AnimationEvent '{e.functionName}' on animation '{clip.name}' has no receiver! Are you missing a component?");
+                if (destroyed || !gameObject.activeInHierarchy) return;
+            }
+        }
+    }
+
+    [Serializable]
+    public struct Keyframe
+    {
+        public float time, value, inTangent, outTangent;
+        public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = outTangent = 0f; }
+        public Keyframe(float time, float value, float inTangent, float outTangent)
+        { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
+    }
+
+    public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8 }
+
+    [Serializable]
+    public class AnimationCurve
+    {
+        public Keyframe[] keys = new Keyframe[0];
+        public WrapMode preWrapMode, postWrapMode;
+        public AnimationCurve() { }
+        public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
+        public int length => keys.Length;
+        public Keyframe this[int index] => keys[index];
+        public int AddKey(float time, float value) => AddKey(new Keyframe(time, value));
+        public int AddKey(Keyframe key)
+        {
+            var l = keys.ToList(); l.Add(key); l.Sort((a, b) => a.time.CompareTo(b.time)); keys = l.ToArray();
+            return Array.IndexOf(keys, key);
+        }
+        public float Evaluate(float time)
+        {
+            if (keys == null || keys.Length == 0) return 0f;
+            var k = keys;
+            if (time <= k[0].time) return k[0].value;
+            for (int i = 1; i < k.Length; i++)
+                if (time <= k[i].time)
+                {
+                    float span = k[i].time - k[i - 1].time;
+                    return span <= 0f ? k[i].value : Mathf.LerpUnclamped(k[i - 1].value, k[i].value, (time - k[i - 1].time) / span);
+                }
+            return k[k.Length - 1].value;
+        }
+        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd) =>
+            new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
+        public static AnimationCurve Constant(float timeStart, float timeEnd, float value) => Linear(timeStart, value, timeEnd, value);
+        // Ease in and out, sampled (this stand-in interpolates linearly between keys).
+        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
+        {
+            var k = new Keyframe[17];
+            for (int i = 0; i <= 16; i++)
+            {
+                float u = i / 16f;
+                k[i] = new Keyframe(Mathf.LerpUnclamped(timeStart, timeEnd, u), Mathf.LerpUnclamped(valueStart, valueEnd, u * u * (3f - 2f * u)));
+            }
+            return new AnimationCurve(k);
+        }
+    }
+}

@@ -1,0 +1,278 @@
+// Stand-in for UnityEngine's Component, Behaviour and MonoBehaviour (Unity can't run here): the GetComponent family,
+// enabled, coroutines (yield null / WaitForSeconds / WaitUntil / nested IEnumerator / Coroutine), Invoke, and the
+// by-name message lookup Unity uses for Awake, Update, OnTriggerEnter and the rest.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public class Component : Object
+    {
+        internal GameObject gameObjectField;
+        internal bool awoken, started, enabledCalled;
+        Messages msgs;
+        internal Messages Msgs => msgs ??= Messages.For(GetType());
+        internal virtual bool IsEnabled => true;
+        internal virtual void AfterClone() { }
+
+        public GameObject gameObject => gameObjectField;
+        public Transform transform => gameObjectField.transform;
+        public string tag { get => gameObjectField.tag; set => gameObjectField.tag = value; }
+        internal override string GetName() => gameObjectField != null ? gameObjectField.name : base.GetName();
+        internal override void SetName(string v) { if (gameObjectField != null) gameObjectField.name = v; else base.SetName(v); }
+        public bool CompareTag(string t) => gameObjectField.CompareTag(t);
+
+        public Component GetComponent(Type type) => gameObjectField.GetComponent(type);
+        public T GetComponent<T>() => gameObjectField.GetComponent<T>();
+        public bool TryGetComponent<T>(out T component) => gameObjectField.TryGetComponent(out component);
+        public T[] GetComponents<T>() => gameObjectField.GetComponents<T>();
+        public Component[] GetComponents(Type type) => gameObjectField.GetComponents(type);
+        public T GetComponentInChildren<T>(bool includeInactive = false) => gameObjectField.GetComponentInChildren<T>(includeInactive);
+        public Component GetComponentInChildren(Type type, bool includeInactive = false) => gameObjectField.GetComponentInChildren(type, includeInactive);
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObjectField.GetComponentsInChildren<T>(includeInactive);
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => gameObjectField.GetComponentsInChildren(type, includeInactive);
+        public T GetComponentInParent<T>(bool includeInactive = false) => gameObjectField.GetComponentInParent<T>(includeInactive);
+        public Component GetComponentInParent(Type type, bool includeInactive = false) => gameObjectField.GetComponentInParent(type, includeInactive);
+        public T[] GetComponentsInParent<T>(bool includeInactive = false) => gameObjectField.GetComponentsInParent<T>(includeInactive);
+        public void SendMessage(string methodName) => gameObjectField.SendMessage(methodName);
+        public void SendMessage(string methodName, object value) => gameObjectField.SendMessage(methodName, value);
+        public void SendMessage(string methodName, object value, SendMessageOptions options) => gameObjectField.SendMessage(methodName, value, options);
+        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) =>
+            gameObjectField.BroadcastMessage(methodName, value, options);
+    }
+
+    public class Behaviour : Component
+    {
+        internal bool enabledField = true;
+        internal override bool IsEnabled => enabledField;
+        public bool enabled { get => enabledField; set => EngineHost.SetEnabled(this, value); }
+        public bool isActiveAndEnabled => enabledField && gameObjectField != null && gameObjectField.activeInHierarchy;
+    }
+
+    public class MonoBehaviour : Behaviour
+    {
+        internal readonly List<Coroutine> routines = new List<Coroutine>();
+
+        public Coroutine StartCoroutine(IEnumerator routine) => StartCoroutine(routine, null);
+        public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
+        public Coroutine StartCoroutine(string methodName, object value)
+        {
+            var m = Messages.FindAny(GetType(), methodName, value != null);
+            if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
+            {
+                Debug.LogError($"Coroutine '{methodName}' couldn't be started!");
+                return null;
+            }
+            var e = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null);
+            return StartCoroutine(e, methodName);
+        }
+        Coroutine StartCoroutine(IEnumerator routine, string methodName)
+        {
+            if (routine == null) return null;
+            if (gameObjectField == null || !gameObjectField.activeInHierarchy)
+            {
+                Debug.LogError($"Coroutine couldn't be started because the the game object '{name}' is inactive!");
+                return null;
+            }
+            var co = new Coroutine(this, routine, methodName);
+            routines.Add(co);
+            EngineHost.coroutines.Add(co);
+            co.Advance();
+            return co;
+        }
+        public void StopCoroutine(Coroutine routine) { routine?.Stop(); }
+        public void StopCoroutine(IEnumerator routine) { foreach (var c in routines.ToArray()) if (c.root == routine) c.Stop(); }
+        public void StopCoroutine(string methodName) { foreach (var c in routines.ToArray()) if (c.methodName == methodName) c.Stop(); }
+        public void StopAllCoroutines() { foreach (var c in routines.ToArray()) c.Stop(); }
+
+        public void Invoke(string methodName, float time) => EngineHost.invokes.Add(new EngineHost.Invocation(this, methodName, EngineHost.time + time, -1));
+        public void InvokeRepeating(string methodName, float time, float repeatRate) =>
+            EngineHost.invokes.Add(new EngineHost.Invocation(this, methodName, EngineHost.time + time, repeatRate));
+        public void CancelInvoke() => EngineHost.invokes.RemoveAll(i => i.owner == this);
+        public void CancelInvoke(string methodName) => EngineHost.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
+        public bool IsInvoking() => EngineHost.invokes.Any(i => i.owner == this);
+        public bool IsInvoking(string methodName) => EngineHost.invokes.Any(i => i.owner == this && i.method == methodName);
+
+        public static void print(object message) => Debug.Log(message);
+    }
+
+    public class YieldInstruction { }
+
+    public sealed class WaitForSeconds : YieldInstruction
+    {
+        internal float seconds;
+        public WaitForSeconds(float seconds) { this.seconds = seconds; }
+    }
+    public sealed class WaitForFixedUpdate : YieldInstruction { }
+    public sealed class WaitForEndOfFrame : YieldInstruction { }
+    public sealed class WaitUntil : YieldInstruction
+    {
+        internal Func<bool> predicate;
+        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
+    }
+    public sealed class WaitWhile : YieldInstruction
+    {
+        internal Func<bool> predicate;
+        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
+    }
+
+    public sealed class Coroutine : YieldInstruction
+    {
+        internal readonly MonoBehaviour owner;
+        internal readonly IEnumerator root;
+        internal readonly string methodName;
+        readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal bool done;
+        object wait;
+        double resumeAt;
+        int yieldFrame;
+        internal bool waitsFixed => wait is WaitForFixedUpdate;
+
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        {
+            this.owner = owner; root = routine; this.methodName = methodName;
+            stack.Push(routine);
+        }
+
+        internal void Stop() { done = true; owner.routines.Remove(this); }
+
+        internal bool Ready(bool fixedPhase)
+        {
+            if (done) return false;
+            switch (wait)
+            {
+                case WaitForFixedUpdate _: return fixedPhase;
+                case WaitForSeconds _: return !fixedPhase && Time.frameCount > yieldFrame && EngineHost.time >= resumeAt - 1e-9;
+                case WaitUntil u: return !fixedPhase && u.predicate();
+                case WaitWhile w: return !fixedPhase && !w.predicate();
+                case Coroutine c: return !fixedPhase && c.done;
+                default: return !fixedPhase && Time.frameCount > yieldFrame;
+            }
+        }
+
+        internal void Advance()
+        {
+            while (!done)
+            {
+                if (stack.Count == 0) { Stop(); return; }
+                var e = stack.Peek();
+                bool more;
+                try { more = e.MoveNext(); }
+                catch (Exception ex) { Messages.Report(ex); Stop(); return; }
+                if (done) return;
+                if (!more) { stack.Pop(); continue; }
+                object y = e.Current;
+                if (y is IEnumerator inner) { stack.Push(inner); continue; }
+                wait = y; yieldFrame = Time.frameCount;
+                if (y is WaitForSeconds ws) resumeAt = EngineHost.time + ws.seconds;
+                if (y is WaitUntil u && u.predicate()) continue;
+                if (y is WaitWhile w && !w.predicate()) continue;
+                if (y is Coroutine c && c.done) continue;
+                return;
+            }
+        }
+    }
+
+    // By-name message lookup, cached per type. Unity calls the most-derived declaration whatever its visibility.
+    internal sealed class Messages
+    {
+        static readonly Dictionary<Type, Messages> cache = new Dictionary<Type, Messages>();
+        static readonly Dictionary<(Type, string), MethodInfo[]> anyCache = new Dictionary<(Type, string), MethodInfo[]>();
+        const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+
+        public readonly MethodInfo Awake, OnEnable, Start, Update, FixedUpdate, LateUpdate, OnDisable, OnDestroy;
+        public readonly MethodInfo TriggerEnter, TriggerStay, TriggerExit, CollisionEnter, CollisionStay, CollisionExit;
+        readonly Type type;
+
+        Messages(Type t)
+        {
+            type = t;
+            Awake = Find(t, "Awake"); OnEnable = Find(t, "OnEnable"); Start = Find(t, "Start"); Update = Find(t, "Update");
+            FixedUpdate = Find(t, "FixedUpdate"); LateUpdate = Find(t, "LateUpdate"); OnDisable = Find(t, "OnDisable"); OnDestroy = Find(t, "OnDestroy");
+            TriggerEnter = Find(t, "OnTriggerEnter", 1); TriggerStay = Find(t, "OnTriggerStay", 1); TriggerExit = Find(t, "OnTriggerExit", 1);
+            CollisionEnter = Find(t, "OnCollisionEnter", 1); CollisionStay = Find(t, "OnCollisionStay", 1); CollisionExit = Find(t, "OnCollisionExit", 1);
+        }
+
+        public static Messages For(Type t)
+        {
+            lock (cache)
+            {
+                if (!cache.TryGetValue(t, out var m)) cache[t] = m = new Messages(t);
+                return m;
+            }
+        }
+
+        static MethodInfo Find(Type type, string name, int maxParams = 0)
+        {
+            for (Type t = type; t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
+            {
+                var ms = t.GetMethods(Flags).Where(m => m.Name == name && !m.IsGenericMethod && m.GetParameters().Length <= maxParams).ToArray();
+                if (ms.Length > 0) return ms.OrderByDescending(m => m.GetParameters().Length).First();
+            }
+            return null;
+        }
+
+        // Any method of that name (inherited too), as SendMessage / Invoke / StartCoroutine(string) find it.
+        internal static MethodInfo[] FindAll(Type type, string name)
+        {
+            lock (anyCache)
+            {
+                if (anyCache.TryGetValue((type, name), out var r)) return r;
+                var list = new List<MethodInfo>();
+                for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
+                    list.AddRange(t.GetMethods(Flags).Where(m => m.Name == name && !m.IsGenericMethod && m.GetParameters().Length <= 1
+                                                              && !list.Any(o => o.GetBaseDefinition() == m.GetBaseDefinition())));
+                return anyCache[(type, name)] = list.ToArray();
+            }
+        }
+        internal static MethodInfo FindAny(Type type, string name, bool withArg)
+        {
+            var ms = FindAll(type, name);
+            return ms.FirstOrDefault(m => m.GetParameters().Length == (withArg ? 1 : 0)) ?? ms.FirstOrDefault();
+        }
+
+        public void Call(object target, string name)
+        {
+            var f = typeof(Messages).GetField(name);
+            Call((MethodInfo)f.GetValue(this), target);
+        }
+
+        public static object Call(MethodInfo m, object target, object arg = null)
+        {
+            if (m == null) return null;
+            try
+            {
+                var ps = m.GetParameters();
+                object r = m.Invoke(target, ps.Length == 0 ? null : new[] { arg });
+                if (r is IEnumerator e && target is MonoBehaviour mb && mb.gameObject != null && (m.Name == "Start" || m.Name.StartsWith("On")))
+                    mb.StartCoroutine(e);
+                return r;
+            }
+            catch (TargetInvocationException ex) { Report(ex.InnerException); return null; }
+        }
+
+        internal static void Report(Exception ex) => EngineHost.Output?.Invoke("Error: " + ex);
+
+        // SendMessage: call the method on every MonoBehaviour of the object; argFor picks the argument for its parameter type.
+        internal static bool Send(GameObject go, string name, Func<Type, object> argFor)
+        {
+            bool any = false;
+            foreach (var c in go.comps.ToArray())
+            {
+                if (!(c is MonoBehaviour) || c.destroyed) continue;
+                var ms = FindAll(c.GetType(), name);
+                if (ms.Length == 0) continue;
+                var m = ms.FirstOrDefault(x => x.GetParameters().Length == 1) ?? ms[0];
+                var ps = m.GetParameters();
+                Call(m, c, ps.Length == 1 ? argFor(ps[0].ParameterType) : null);
+                any = true;
+            }
+            return any;
+        }
+        internal static bool Send(GameObject go, string name, object value, bool hasArg) =>
+            Send(go, name, t => value != null && t.IsInstanceOfType(value) ? value : t.IsValueType ? Activator.CreateInstance(t) : null);
+    }
+}

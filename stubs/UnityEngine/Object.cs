@@ -1,0 +1,246 @@
+// Stand-in for UnityEngine.Object and ScriptableObject (Unity can't run here): names, Unity's null semantics for
+// destroyed objects, Instantiate (deep clone of a GameObject hierarchy), Destroy, DontDestroyOnLoad and the Find calls.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine
+{
+    public class Object
+    {
+        static int nextId;
+        internal readonly int id = ++nextId;
+        internal bool destroyed;
+        string objName = "";
+
+        public string name { get => GetName(); set => SetName(value); }
+        internal virtual string GetName() => objName;
+        internal virtual void SetName(string v) => objName = v;
+        public int GetInstanceID() => id;
+        public HideFlags hideFlags { get; set; }
+
+        public static bool operator ==(Object a, Object b)
+        {
+            bool an = (object)a == null || a.destroyed, bn = (object)b == null || b.destroyed;
+            if (an || bn) return an && bn;
+            return ReferenceEquals(a, b);
+        }
+        public static bool operator !=(Object a, Object b) => !(a == b);
+        public static implicit operator bool(Object o) => o != null;
+        public override bool Equals(object o) => o == null ? destroyed : ReferenceEquals(this, o);
+        public override int GetHashCode() => id;
+        public override string ToString() => $"{name} ({GetType().FullName})";
+
+        // ---- Instantiate ----
+        public static Object Instantiate(Object original) => Cloner.Clone(original, null, false, null, null);
+        public static Object Instantiate(Object original, Transform parent) => Cloner.Clone(original, parent, false, null, null);
+        public static Object Instantiate(Object original, Transform parent, bool worldSpace) => Cloner.Clone(original, parent, worldSpace, null, null);
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, null, false, position, rotation);
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Cloner.Clone(original, parent, false, position, rotation);
+        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, false, null, null);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, false, null, null);
+        public static T Instantiate<T>(T original, Transform parent, bool worldSpace) where T : Object => (T)Cloner.Clone(original, parent, worldSpace, null, null);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloner.Clone(original, null, false, position, rotation);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, false, position, rotation);
+
+        // ---- Destroy ----
+        public static void Destroy(Object obj) => Destroy(obj, 0f);
+        public static void Destroy(Object obj, float t)
+        {
+            if (obj == null) return;
+            if (!EngineHost.inFrame && t <= 0f) { EngineHost.DestroyNow(obj); return; }
+            EngineHost.pendingDestroy.Add((obj, EngineHost.time + Math.Max(0f, t)));
+        }
+        public static void DestroyImmediate(Object obj) { if (obj != null) EngineHost.DestroyNow(obj); }
+        public static void DontDestroyOnLoad(Object target)
+        {
+            GameObject go = target as GameObject ?? (target as Component)?.gameObject;
+            if (go == null) return;
+            go = go.transform.root.gameObject;
+            go.sceneHandle = SceneManager.dontDestroyHandle;
+        }
+
+        // ---- Find ----
+        public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
+        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
+        public static Object[] FindObjectsOfType(Type type)
+        {
+            var list = new List<Object>();
+            if (typeof(Component).IsAssignableFrom(type) || type.IsInterface)
+            {
+                foreach (var c in EngineHost.components)
+                    if (type.IsInstanceOfType(c) && !c.destroyed && c.gameObject.activeInHierarchy) list.Add(c);
+            }
+            else if (type == typeof(GameObject) || type == typeof(Object))
+            {
+                foreach (var g in EngineHost.objects) if (!g.destroyed && g.activeInHierarchy) list.Add(g);
+            }
+            return list.ToArray();
+        }
+        public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
+        public static T FindFirstObjectByType<T>() where T : Object => FindObjectOfType<T>();
+        public static T FindAnyObjectByType<T>() where T : Object => FindObjectOfType<T>();
+    }
+
+    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 52, HideAndDontSave = 61 }
+
+    public class ScriptableObject : Object
+    {
+        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
+        public static ScriptableObject CreateInstance(Type type)
+        {
+            var so = (ScriptableObject)Activator.CreateInstance(type, true);
+            so.name = "";
+            Messages.For(type).Call(so, "Awake");
+            Messages.For(type).Call(so, "OnEnable");
+            return so;
+        }
+    }
+
+    // Deep clone for Instantiate. Serialized fields of game classes are copied (Unity's rule: public or [SerializeField],
+    // not [NonSerialized]); stand-in classes copy every field of their own. Arrays, lists and [Serializable] plain classes
+    // are copied; references into the cloned hierarchy go to the copies; assets (ScriptableObjects, clips, ...) are shared.
+    internal static class Cloner
+    {
+        static readonly Assembly standIn = typeof(Object).Assembly;
+        static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
+
+        public static Object Clone(Object original, Transform parent, bool worldSpace, Vector3? pos, Quaternion? rot)
+        {
+            if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
+            GameObject srcGo = original as GameObject ?? (original as Component)?.gameObject;
+            if (srcGo == null)
+            {
+                var copy = (Object)Activator.CreateInstance(original.GetType(), true);
+                CopyFields(original, copy, new Dictionary<Object, Object>());
+                copy.name = original.name + "(Clone)";
+                return copy;
+            }
+            var map = new Dictionary<Object, Object>();
+            var order = new List<GameObject>();
+            GameObject root = CreateShell(srcGo, map, order);
+            root.name = srcGo.name + "(Clone)";
+            foreach (var kv in map.ToList())
+                if (kv.Key is Component sc && !(sc is Transform)) CopyFields(sc, kv.Value, map);
+            foreach (var v in map.Values) (v as Component)?.AfterClone();
+
+            // Place and register the copy, then wake it up.
+            Transform rt = root.transform, st = srcGo.transform;
+            if (parent != null)
+            {
+                rt.SetParentSilently(parent);
+                if (pos.HasValue) { rt.position = pos.Value; rt.rotation = rot.Value; }
+                else if (worldSpace) { rt.position = st.position; rt.rotation = st.rotation; }
+            }
+            else if (pos.HasValue) { rt.localPosition = pos.Value; rt.localRotation = rot.Value; }
+            foreach (var g in order) g.template = false;
+            root.sceneHandle = parent != null ? parent.root.gameObject.sceneHandle : SceneManager.activeSceneHandle;
+            foreach (var g in order) { EngineHost.objects.Add(g); foreach (var c in g.comps) EngineHost.components.Add(c); }
+            if (root.activeInHierarchy) EngineHost.ActivateTree(root);
+            return map[original];
+        }
+
+        static GameObject CreateShell(GameObject src, Dictionary<Object, Object> map, List<GameObject> order)
+        {
+            var go = new GameObject(src.name, true);
+            go.tag = src.tag; go.layer = src.layer; go.activeSelfField = src.activeSelf; go.template = true;
+            map[src] = go; order.Add(go);
+            Transform s = src.transform, t = go.transform;
+            t.localPositionField = s.localPosition; t.localRotationField = s.localRotation; t.localScaleField = s.localScale;
+            map[s] = t;
+            foreach (var sc in src.comps)
+            {
+                if (sc is Transform) continue;
+                var c = (Component)Activator.CreateInstance(sc.GetType(), true);
+                if (sc is Behaviour sb) ((Behaviour)c).enabledField = sb.enabledField;
+                go.Attach(c, false);
+                map[sc] = c;
+            }
+            foreach (Transform child in s)
+            {
+                var cg = CreateShell(child.gameObject, map, order);
+                cg.transform.SetParentSilently(t);
+            }
+            return go;
+        }
+
+        static FieldInfo[] Fields(Type type)
+        {
+            lock (fieldCache)
+            {
+                if (fieldCache.TryGetValue(type, out var f)) return f;
+                var list = new List<FieldInfo>();
+                for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component)
+                     && t != typeof(Object) && t != typeof(ScriptableObject) && t != typeof(object); t = t.BaseType)
+                {
+                    bool own = t.Assembly == standIn;
+                    foreach (var fi in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    {
+                        if (own) { list.Add(fi); continue; }
+                        if (fi.IsInitOnly || fi.IsNotSerialized) continue;
+                        if (!fi.IsPublic && fi.GetCustomAttribute<SerializeField>() == null) continue;
+                        if (!Serializable(fi.FieldType)) continue;
+                        list.Add(fi);
+                    }
+                }
+                return fieldCache[type] = list.ToArray();
+            }
+        }
+
+        internal static bool Serializable(Type t)
+        {
+            if (t.IsPrimitive || t.IsEnum || t == typeof(string) || t.IsValueType) return true;
+            if (typeof(Object).IsAssignableFrom(t)) return true;
+            if (t.IsArray) return Serializable(t.GetElementType());
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Serializable(t.GetGenericArguments()[0]);
+            return t.IsClass && !t.IsAbstract && t.IsSerializable && !typeof(Delegate).IsAssignableFrom(t) && t.Namespace?.StartsWith("System") != true;
+        }
+
+        static void CopyFields(object src, object dst, Dictionary<Object, Object> map, int depth = 0)
+        {
+            foreach (var fi in Fields(src.GetType()))
+                fi.SetValue(dst, CopyValue(fi.GetValue(src), map, depth));
+        }
+
+        static object CopyValue(object v, Dictionary<Object, Object> map, int depth)
+        {
+            if (v == null) return null;
+            if (v is Object o) return map.TryGetValue(o, out var c) ? c : o;
+            Type t = v.GetType();
+            if (t.IsPrimitive || t.IsEnum || v is string || depth > 10) return v;
+            if (t.IsValueType)
+            {
+                if (t.Assembly == standIn) return v;
+                object box = v; CopyFields(v, box, map, depth + 1); return box;
+            }
+            if (v is Array a)
+            {
+                var na = Array.CreateInstance(t.GetElementType(), a.Length);
+                for (int i = 0; i < a.Length; i++) na.SetValue(CopyValue(a.GetValue(i), map, depth + 1), i);
+                return na;
+            }
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                var nl = (IList)Activator.CreateInstance(t);
+                foreach (var e in (IList)v) nl.Add(CopyValue(e, map, depth + 1));
+                return nl;
+            }
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(Dictionary<,>))
+            {
+                var nd = (IDictionary)Activator.CreateInstance(t);
+                foreach (DictionaryEntry e in (IDictionary)v) nd[e.Key] = e.Value;
+                return nd;
+            }
+            if (t.IsSerializable && !typeof(Delegate).IsAssignableFrom(t) && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+            {
+                var n = Activator.CreateInstance(t, true);
+                CopyFields(v, n, map, depth + 1);
+                return n;
+            }
+            return v;
+        }
+    }
+}
