@@ -98,7 +98,7 @@ public static class FlowBuild
         var enemyGate = new GameObject("EnemyGate");
         enemyGate.transform.position = new Vector3(-40f, 0f, 20f);
         var enemyDoor = Gate<EnemyDoor>(enemyGate, "EnemyDoor", new Vector3(0f, 0f, 10f));
-        enemyDoor.Set("objList", Spawns(enemyGate, new Vector3(0f, 0f, 16f)));
+        enemyDoor.Set("objList", Spawns(enemyGate, new Vector3(0f, 0.45f, 16f)));
         var enemySwitch = Box("Switch", enemyGate, new Vector3(0f, 1.1f, -8f), new Vector3(1f, 2f, 1f), true)
             .AddComponent<CountDownGimmickWithEnemyDoor>();
         enemySwitch.Set("door", Gate<Door>(enemyGate, "Door", Vector3.zero));
@@ -110,7 +110,7 @@ public static class FlowBuild
         denGate.transform.position = new Vector3(-30f, 0f, 45f);
         var denDoor = Gate<EnemyDoor>(denGate, "EnemyDoor", Vector3.zero);
         denDoor.Set("SpawnOnAwake", true);
-        denDoor.Set("objList", Spawns(denGate, new Vector3(0f, 0f, 8f)));
+        denDoor.Set("objList", Spawns(denGate, new Vector3(0f, 0.45f, 8f)));
 
         // Crystal: breaks after three hits, throwing magic out on each.
         var crystal = Box("Crystal", null, new Vector3(-20f, 1f, 0f), new Vector3(1f, 2f, 1f), false);
@@ -119,7 +119,7 @@ public static class FlowBuild
         crystalScript.Set("AttackableTimes", 3);
         crystalScript.emitAmount = 4;
         crystalScript.emitPower = 150f;
-        crystal.GetComponent<EmitMagicParticle>().particle_prefab = MagicParticle();
+        crystal.GetComponent<EmitMagicParticle>().particle_prefab = EnemyBuild.MagicParticle();
 
         // Split screen: player 1's camera on the left, player 2's on the right.
         var composer = new GameObject("CameraComposer").AddComponent<CameraComposer>();
@@ -161,17 +161,24 @@ public static class FlowBuild
         text.enabled = false;
         var director = gate.AddComponent<PlayableDirector>();
         director.playOnAwake = false;
-        var subtitle = ScriptableObject.CreateInstance<SubtitlePlayableAsset>();
-        subtitle.message = "The fox is waiting beyond the gate...";
-        subtitle.textField = new ExposedReference<TextMeshProUGUI> { exposedName = "Subtitle" };
         director.SetReferenceValue("Subtitle", text);
         var timeline = ScriptableObject.CreateInstance<TimelineAsset>();
-        timeline.clips.Add(new TimelineClip { start = 0.5, duration = 2.5, asset = subtitle });
+        timeline.clips.Add(Subtitle(0.5, 2.0, "Something burns beyond the gate..."));
+        timeline.clips.Add(Subtitle(3.0, 1.0, "The fox is waiting."));
         director.playableAsset = timeline;
         var timelineTrigger = gate.AddComponent<STAGE0_TimelineTrigger>();
         timelineTrigger.Set("director", director);
         timelineTrigger.Set("playOnce", true);
         timelineTrigger.Set("tags", new[] { "Player/Player1", "Player/Player2" });
+    }
+
+    /// <summary>A subtitle clip showing message on the "Subtitle" text from start for duration seconds.</summary>
+    static TimelineClip Subtitle(double start, double duration, string message)
+    {
+        var subtitle = ScriptableObject.CreateInstance<SubtitlePlayableAsset>();
+        subtitle.message = message;
+        subtitle.textField = new ExposedReference<TextMeshProUGUI> { exposedName = "Subtitle" };
+        return new TimelineClip { start = start, duration = duration, asset = subtitle };
     }
 
     /// <summary>A door between two markers under the root: closed at offset, open 3 units higher.</summary>
@@ -208,16 +215,6 @@ public static class FlowBuild
         collider.size = size;
         collider.isTrigger = trigger;
         return box;
-    }
-
-    /// <summary>The magic a hit crystal throws out: a small body the players collect.</summary>
-    static GameObject MagicParticle()
-    {
-        var prefab = EngineHost.CreatePrefab("MagicParticle");
-        prefab.tag = "MagicParticle";
-        prefab.AddComponent<SphereCollider>().radius = 0.2f;
-        prefab.AddComponent<Rigidbody>();
-        return prefab;
     }
 
     static GameObject PlayerCamera(string characterTag) =>

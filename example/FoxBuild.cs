@@ -8,20 +8,21 @@ using UnityEngine;
 public static class FoxBuild
 {
     /// <summary>
-    /// Each animator state the fox code triggers: its clip (length) and the clip's animation events. The
-    /// stand-in animator plays one clip per trigger, so a clip that stands for two Unity states in a row (wind-up,
-    /// then the move) carries a "ToNext" event where the first one ends, as that state's exit would.
+    /// Each animator state the fox code triggers: its clip (length), the state its exit leads to (a move in two
+    /// states, e.g. wind-up then swing, tells the behaviour ToNext at each exit), and the clip's animation event.
     /// </summary>
-    static readonly (string state, string clip, float length, (string function, float time)[] events)[] States =
+    static readonly (string state, float length, string next, string function, float time)[] States =
     {
-        ("ToCreateBarrier", "FoxRushBefore", 2f, new[] { ("CreateBarrier", 1f) }),
-        ("ToBackStep", "FoxBackStep", 1.7f, new[] { ("ToNext", 0.5f) }),
-        ("ToEnd_BackStep", "FoxEndBackStep", 0.5f, new (string, float)[0]),
-        ("ToSmallFire", "FoxSmallFire", 2f, new (string, float)[0]),
-        ("ToBigFire", "FoxBigFire", 1.2f, new (string, float)[0]),
-        ("ToTailAttack", "FoxTailAttack", 1.6f, new[] { ("ToNext", 0.8f) }),
-        ("ToFalter", "FoxFalter", 4f, new (string, float)[0]),
-        ("ToDie", "FoxDie", 2f, new (string, float)[0]),
+        ("ToCreateBarrier", 2f, null, "CreateBarrier", 1f),  // the clip "FoxRushBefore" makes the barrier half way
+        ("ToBackStep", 0.5f, "BackStepJump", null, 0f),
+        ("BackStepJump", 1.2f, null, null, 0f),
+        ("ToEnd_BackStep", 0.5f, null, null, 0f),
+        ("ToSmallFire", 2f, null, null, 0f),
+        ("ToBigFire", 1.2f, null, null, 0f),
+        ("ToTailAttack", 0.8f, "TailSwing", null, 0f),
+        ("TailSwing", 0.8f, null, null, 0f),
+        ("ToFalter", 4f, null, null, 0f),
+        ("ToDie", Const.EnemyC.ANIMATIONSECOND_DIE, null, null, 0f),
     };
 
     public static void Boss()
@@ -69,10 +70,9 @@ public static class FoxBuild
         AnimationClip smallFireClip = null;
         foreach (var s in States)
         {
-            var events = new AnimationEvent[s.events.Length];
-            for (int i = 0; i < events.Length; i++) events[i] = new AnimationEvent(s.events[i].function, s.events[i].time);
-            var clip = EngineHost.Clip(s.clip, s.length, events);
-            animator.AddState(s.state, clip);
+            var events = s.function != null ? new[] { new AnimationEvent(s.function, s.time) } : new AnimationEvent[0];
+            var clip = EngineHost.Clip(s.state == "ToCreateBarrier" ? "FoxRushBefore" : s.state, s.length, events);
+            animator.AddState(s.state, clip, true, s.next);
             if (s.state == "ToSmallFire") smallFireClip = clip;
         }
         animator.AddBehaviour(ScriptableObject.CreateInstance<EnemyStateMachine>());
@@ -119,7 +119,6 @@ public static class FoxBuild
         var child = new GameObject(name);
         child.transform.SetParent(parent.transform, false);
         child.transform.localPosition = localPosition;
-        child.tag = parent.tag;
         return child;
     }
 }

@@ -97,7 +97,7 @@ public static class PlayerBuild
         var character = Child(root, "Character", new Vector3(0f, 1f, 0f));
         character.tag = "Player/Player" + number;
         character.layer = LayerMask.NameToLayer("Player");
-        character.AddComponent<Rigidbody>().freezeRotation = true;
+        character.AddComponent<Rigidbody>();
         character.AddComponent<CapsuleCollider>();
         Animator(character.AddComponent<Animator>());
         character.AddComponent<PlayerController>();
@@ -135,7 +135,7 @@ public static class PlayerBuild
         {
             var events = new AnimationEvent[s.events.Length];
             for (int i = 0; i < events.Length; i++)
-                events[i] = new AnimationEvent(s.events[i], 0.1f + 0.05f * i);
+                events[i] = new AnimationEvent { functionName = s.events[i], time = 0.1f + 0.05f * i };
             animator.AddState(s.state, EngineHost.Clip(s.state, s.length, events), !s.loop);
         }
     }

@@ -20,10 +20,10 @@ public static class Scenes
         EngineHost.RegisterScene("STAGE0", () =>
         {
             FlowBuild.Managers();
-            FlowBuild.Stage0();
+            PlayerBuild.Stage0();
             PlayerBuild.Stage0Props();
             EnemyBuild.Stage0();
-            PlayerBuild.Stage0();
+            FlowBuild.Stage0();
         });
         EngineHost.RegisterScene("STAGE0_BOSS MOVIE", () =>
         {

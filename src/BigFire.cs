@@ -18,6 +18,8 @@ public class BigFire : EnemyMultipleBehavior {
 
     public int Pre() {
         if (isFirstCall) {
+            // Aims at the player drawn with this attack (Fox.CalculateBehavior's nextTarget).
+            methods.UpdateTarget();
             animator.SetTrigger("ToBigFire");
             chargeStartTime = Time.time;
             // The prefab's position is its place relative to the fox while charging.

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// EnemyEnum.Chase: runs after the target at DashSpeed until within distance, then nextBehav (the
-/// wolf's bite).
+/// EnemyEnum.Chase: runs after the target at DashSpeed until within distance and facing it, then
+/// nextBehav (the wolf's bite).
 /// </summary>
 public class Chase : EnemySingleBehavior
 {
@@ -23,13 +23,15 @@ public class Chase : EnemySingleBehavior
             animator.SetTrigger("ToRun");
         }
         var targetPosition = target.transform.position;
-        if (methods.DistanceTo(targetPosition) <= distance)
+        var isFacing = methods.Slerp(methods.AngleTo(targetPosition));
+        if (methods.DistanceTo(targetPosition) > distance)
         {
-            return nextBehav;
+            methods.MoveTo(targetPosition, statusOut.DashSpeed);
+            return behavNum;
         }
-        methods.MoveTo(targetPosition, statusOut.DashSpeed);
-        methods.Slerp(methods.AngleTo(targetPosition));
-        return behavNum;
+        // Close enough: it stops and moves on once it faces the target.
+        methods.Stop();
+        return isFacing ? nextBehav : behavNum;
     }
 
     public void Finally()

@@ -1,9 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// EnemyEnum.LookPlayerTransform: after a hit, turns to the player that hit it, then runs
-/// afterBehavs[0] (the wolf's howl); an enemy that was already chasing goes on with afterBehavs[1]
-/// (the chase).
+/// EnemyEnum.LookPlayerTransform: after a hit, turns to the player that hit it, then goes on with
+/// afterBehavs in order: the first runs next and leads on to the rest (the wolf's howl, then its chase).
 /// </summary>
 public class LookPlayerTransform : EnemySingleBehavior
 {
@@ -23,9 +22,7 @@ public class LookPlayerTransform : EnemySingleBehavior
         }
         if (methods.Slerp(methods.AngleTo(target.transform.position)))
         {
-            var next = canChase ? afterBehavs[1] : afterBehavs[0];
-            canChase = true;
-            return next;
+            return afterBehavs[0];
         }
         return behavNum;
     }

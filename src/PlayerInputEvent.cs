@@ -63,7 +63,6 @@ public class PlayerInputEvent : MonoBehaviour
             .Take(1)
             .Subscribe(_ => Run(id, target, direction));
         events.Add(id, values);
-        Debug.Log(tag + ": prompt " + id + " (" + values.expressNameToUI + ")");
     }
 
     /// <summary>

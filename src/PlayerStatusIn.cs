@@ -65,7 +65,7 @@ public class PlayerStatusIn : IStatus
     /// </summary>
     public int Attack
     {
-        get { return (int)(statusTable.BaseATK * (1f + statusTable.ATKRate * gauge)); }
+        get { return Mathf.RoundToInt(statusTable.BaseATK * (1f + statusTable.ATKRate * gauge)); }
     }
 
     /// <summary>

@@ -17,14 +17,10 @@ namespace UnityEngine
     public class AnimationClip : Object
     {
         public float length { get; set; } = 1f;
-        public float frameRate { get; set; } = 60f;
-        public bool isLooping { get; set; }
+        // Root motion of the clip (local units per second): moves the object while it plays with applyRootMotion.
+        public Vector3 averageSpeed { get; set; }
         internal readonly List<AnimationEvent> eventList = new List<AnimationEvent>();
-        public AnimationEvent[] events
-        {
-            get => eventList.ToArray();
-            set { eventList.Clear(); if (value != null) eventList.AddRange(value); eventList.Sort((a, b) => a.time.CompareTo(b.time)); }
-        }
+        public AnimationEvent[] events => eventList.ToArray();
         public void AddEvent(AnimationEvent e) { eventList.Add(e); eventList.Sort((a, b) => a.time.CompareTo(b.time)); }
     }
 
@@ -36,7 +32,6 @@ namespace UnityEngine
         public int intParameter;
         public float floatParameter;
         public Object objectReferenceParameter;
-        public SendMessageOptions messageOptions = SendMessageOptions.RequireReceiver;
         public AnimationEvent() { }
         public AnimationEvent(string functionName, float time) { this.functionName = functionName; this.time = time; }
     }
@@ -48,23 +43,12 @@ namespace UnityEngine
         public bool IsName(string name) => name == stateName || name.EndsWith("." + stateName);
         public float normalizedTime => len > 0f ? time / len : 0f;
         public float length => len;
-        public float speed => 1f;
-        public bool loop { get; internal set; }
-        public int shortNameHash => Animator.StringToHash(stateName ?? "");
-        public int fullPathHash => Animator.StringToHash("Base Layer." + stateName);
-        public int nameHash => fullPathHash;
-        public bool IsTag(string tag) => false;
     }
 
     public struct AnimatorTransitionInfo
     {
         internal string userName;
-        internal float norm;
         public bool IsUserName(string name) => userName != null && userName == name;
-        public bool IsName(string name) => false;
-        public float normalizedTime => norm;
-        public int userNameHash => Animator.StringToHash(userName ?? "");
-        public bool anyState => false;
     }
 
     public abstract class StateMachineBehaviour : ScriptableObject
@@ -78,13 +62,11 @@ namespace UnityEngine
         public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex, AnimatorControllerPlayable controller) =>
             OnStateExit(animator, stateInfo, layerIndex);
-        public virtual void OnStateMove(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateIK(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
     }
 
     public class Animator : Behaviour
     {
-        sealed class State { public string name; public AnimationClip clip; public bool hasExitTime; }
+        sealed class State { public string name; public AnimationClip clip; public bool hasExitTime; public string next; }
 
         Dictionary<string, State> states = new Dictionary<string, State>();
         List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
@@ -98,12 +80,11 @@ namespace UnityEngine
 
         public float speed { get; set; } = 1f;
         public bool applyRootMotion { get; set; }
-        public bool isInitialized => true;
-        public int layerCount => 1;
 
         // ---- host side ----
-        public void AddState(string stateName, AnimationClip clip, bool hasExitTime = true) =>
-            states[stateName] = new State { name = stateName, clip = clip, hasExitTime = hasExitTime };
+        // next: the state its "HasExitTime" transition leads to (default "Idle").
+        public void AddState(string stateName, AnimationClip clip, bool hasExitTime = true, string next = null) =>
+            states[stateName] = new State { name = stateName, clip = clip, hasExitTime = hasExitTime, next = next };
         public void AddBehaviour(StateMachineBehaviour b) => behaviours.Add(b);
         internal override void AfterClone()
         {
@@ -114,10 +95,6 @@ namespace UnityEngine
         }
 
         // ---- parameters ----
-        public static int StringToHash(string name)
-        {
-            unchecked { int h = 0; foreach (char c in name) h = h * 31 + c; return h; }
-        }
         public void SetTrigger(string name) { if (!triggers.Contains(name)) triggers.Add(name); }
         public void ResetTrigger(string name) => triggers.Remove(name);
         public void SetBool(string name, bool value) => parameters[name] = value;
@@ -125,26 +102,16 @@ namespace UnityEngine
         public void SetInteger(string name, int value) => parameters[name] = value;
         public int GetInteger(string name) => parameters.TryGetValue(name, out var v) && v is int i ? i : 0;
         public void SetFloat(string name, float value) => parameters[name] = value;
-        public void SetFloat(string name, float value, float dampTime, float deltaTime) => parameters[name] = value;
         public float GetFloat(string name) => parameters.TryGetValue(name, out var v) && v is float f ? f : 0f;
 
         // ---- state ----
         State Idle => states.TryGetValue("Idle", out var s) ? s : (states["Idle"] = new State { name = "Idle", hasExitTime = false });
         static float Len(State s) => s.clip != null ? Math.Max(s.clip.length, 1e-4f) : 1f;
-        AnimatorStateInfo Info(State s) => new AnimatorStateInfo { stateName = s.name, time = stateTime, len = Len(s), loop = !s.hasExitTime };
+        AnimatorStateInfo Info(State s) => new AnimatorStateInfo { stateName = s.name, time = stateTime, len = Len(s) };
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => Info(current ?? Idle);
-        public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) => default;
         public AnimatorTransitionInfo GetAnimatorTransitionInfo(int layerIndex) =>
-            exiting || exitFrame == Time.frameCount ? new AnimatorTransitionInfo { userName = "HasExitTime", norm = 0f } : default;
-        public bool IsInTransition(int layerIndex) => exiting || exitFrame == Time.frameCount;
-        public void Play(string stateName, int layer = -1, float normalizedTime = 0f)
-        {
-            if (states.TryGetValue(stateName, out var s)) Enter(s, false);
-        }
-        public void CrossFade(string stateName, float duration, int layer = -1) => Play(stateName, layer);
-        public void Rebind() { current = null; entered = false; }
-        public void Update(float deltaTime) => Tick(deltaTime);
+            exiting || exitFrame == Time.frameCount ? new AnimatorTransitionInfo { userName = "HasExitTime" } : default;
 
         void CallBehaviours(Action<StateMachineBehaviour, AnimatorStateInfo> f)
         {
@@ -184,11 +151,13 @@ namespace UnityEngine
             float len = Len(current);
             float prev = stateTime;
             stateTime += dt * speed;
+            if (applyRootMotion && current.clip != null)
+                transform.position += transform.rotation * current.clip.averageSpeed * (dt * speed);
             FireEvents(prev, stateTime);
             if (destroyed || current == null) return;
             if (current.hasExitTime && current != Idle && stateTime >= len - 1e-5f)
             {
-                Enter(Idle, true);
+                Enter(current.next != null && states.TryGetValue(current.next, out var next) ? next : Idle, true);
                 return;
             }
             if (!current.hasExitTime && stateTime >= len - 1e-5f)
@@ -213,7 +182,7 @@ namespace UnityEngine
                     t == typeof(AnimationEvent) ? e :
                     t.IsEnum ? Enum.ToObject(t, e.intParameter) :
                     typeof(Object).IsAssignableFrom(t) ? e.objectReferenceParameter : null);
-                if (!got && e.messageOptions == SendMessageOptions.RequireReceiver)
+                if (!got)
                     Debug.LogError($"'{name}' AnimationEvent '{e.functionName}' on animation '{clip.name}' has no receiver! Are you missing a component?");
                 if (destroyed || !gameObject.activeInHierarchy) return;
             }
@@ -223,29 +192,16 @@ namespace UnityEngine
     [Serializable]
     public struct Keyframe
     {
-        public float time, value, inTangent, outTangent;
-        public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = outTangent = 0f; }
-        public Keyframe(float time, float value, float inTangent, float outTangent)
-        { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
+        public float time, value;
+        public Keyframe(float time, float value) { this.time = time; this.value = value; }
     }
-
-    public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8 }
 
     [Serializable]
     public class AnimationCurve
     {
         public Keyframe[] keys = new Keyframe[0];
-        public WrapMode preWrapMode, postWrapMode;
         public AnimationCurve() { }
         public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
-        public int length => keys.Length;
-        public Keyframe this[int index] => keys[index];
-        public int AddKey(float time, float value) => AddKey(new Keyframe(time, value));
-        public int AddKey(Keyframe key)
-        {
-            var l = keys.ToList(); l.Add(key); l.Sort((a, b) => a.time.CompareTo(b.time)); keys = l.ToArray();
-            return Array.IndexOf(keys, key);
-        }
         public float Evaluate(float time)
         {
             if (keys == null || keys.Length == 0) return 0f;
@@ -255,7 +211,7 @@ namespace UnityEngine
                 if (time <= k[i].time)
                 {
                     float span = k[i].time - k[i - 1].time;
-                    return span <= 0f ? k[i].value : Mathf.LerpUnclamped(k[i - 1].value, k[i].value, (time - k[i - 1].time) / span);
+                    return span <= 0f ? k[i].value : k[i - 1].value + (k[i].value - k[i - 1].value) * (time - k[i - 1].time) / span;
                 }
             return k[k.Length - 1].value;
         }
@@ -269,7 +225,7 @@ namespace UnityEngine
             for (int i = 0; i <= 16; i++)
             {
                 float u = i / 16f;
-                k[i] = new Keyframe(Mathf.LerpUnclamped(timeStart, timeEnd, u), Mathf.LerpUnclamped(valueStart, valueEnd, u * u * (3f - 2f * u)));
+                k[i] = new Keyframe(timeStart + (timeEnd - timeStart) * u, valueStart + (valueEnd - valueStart) * u * u * (3f - 2f * u));
             }
             return new AnimationCurve(k);
         }

@@ -27,21 +27,12 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) => gameObjectField.GetComponent(type);
         public T GetComponent<T>() => gameObjectField.GetComponent<T>();
-        public bool TryGetComponent<T>(out T component) => gameObjectField.TryGetComponent(out component);
         public T[] GetComponents<T>() => gameObjectField.GetComponents<T>();
-        public Component[] GetComponents(Type type) => gameObjectField.GetComponents(type);
         public T GetComponentInChildren<T>(bool includeInactive = false) => gameObjectField.GetComponentInChildren<T>(includeInactive);
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) => gameObjectField.GetComponentInChildren(type, includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObjectField.GetComponentsInChildren<T>(includeInactive);
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => gameObjectField.GetComponentsInChildren(type, includeInactive);
         public T GetComponentInParent<T>(bool includeInactive = false) => gameObjectField.GetComponentInParent<T>(includeInactive);
-        public Component GetComponentInParent(Type type, bool includeInactive = false) => gameObjectField.GetComponentInParent(type, includeInactive);
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => gameObjectField.GetComponentsInParent<T>(includeInactive);
-        public void SendMessage(string methodName) => gameObjectField.SendMessage(methodName);
-        public void SendMessage(string methodName, object value) => gameObjectField.SendMessage(methodName, value);
-        public void SendMessage(string methodName, object value, SendMessageOptions options) => gameObjectField.SendMessage(methodName, value, options);
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) =>
-            gameObjectField.BroadcastMessage(methodName, value, options);
+        public void SendMessage(string methodName, object value = null) => gameObjectField.SendMessage(methodName, value);
     }
 
     public class Behaviour : Component
@@ -57,17 +48,15 @@ namespace UnityEngine
         internal readonly List<Coroutine> routines = new List<Coroutine>();
 
         public Coroutine StartCoroutine(IEnumerator routine) => StartCoroutine(routine, null);
-        public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
-        public Coroutine StartCoroutine(string methodName, object value)
+        public Coroutine StartCoroutine(string methodName)
         {
-            var m = Messages.FindAny(GetType(), methodName, value != null);
-            if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
+            var m = Messages.FindAny(GetType(), methodName);
+            if (m == null || m.GetParameters().Length > 0 || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
             {
                 Debug.LogError($"Coroutine '{methodName}' couldn't be started!");
                 return null;
             }
-            var e = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null);
-            return StartCoroutine(e, methodName);
+            return StartCoroutine((IEnumerator)m.Invoke(this, null), methodName);
         }
         Coroutine StartCoroutine(IEnumerator routine, string methodName)
         {
@@ -88,15 +77,9 @@ namespace UnityEngine
         public void StopCoroutine(string methodName) { foreach (var c in routines.ToArray()) if (c.methodName == methodName) c.Stop(); }
         public void StopAllCoroutines() { foreach (var c in routines.ToArray()) c.Stop(); }
 
-        public void Invoke(string methodName, float time) => EngineHost.invokes.Add(new EngineHost.Invocation(this, methodName, EngineHost.time + time, -1));
-        public void InvokeRepeating(string methodName, float time, float repeatRate) =>
-            EngineHost.invokes.Add(new EngineHost.Invocation(this, methodName, EngineHost.time + time, repeatRate));
+        public void Invoke(string methodName, float time) => EngineHost.invokes.Add(new EngineHost.Invocation(this, methodName, EngineHost.time + time));
         public void CancelInvoke() => EngineHost.invokes.RemoveAll(i => i.owner == this);
         public void CancelInvoke(string methodName) => EngineHost.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
-        public bool IsInvoking() => EngineHost.invokes.Any(i => i.owner == this);
-        public bool IsInvoking(string methodName) => EngineHost.invokes.Any(i => i.owner == this && i.method == methodName);
-
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class YieldInstruction { }
@@ -107,16 +90,10 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
     public sealed class WaitForFixedUpdate : YieldInstruction { }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
     public sealed class WaitUntil : YieldInstruction
     {
         internal Func<bool> predicate;
         public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-    }
-    public sealed class WaitWhile : YieldInstruction
-    {
-        internal Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -147,7 +124,6 @@ namespace UnityEngine
                 case WaitForFixedUpdate _: return fixedPhase;
                 case WaitForSeconds _: return !fixedPhase && Time.frameCount > yieldFrame && EngineHost.time >= resumeAt - 1e-9;
                 case WaitUntil u: return !fixedPhase && u.predicate();
-                case WaitWhile w: return !fixedPhase && !w.predicate();
                 case Coroutine c: return !fixedPhase && c.done;
                 default: return !fixedPhase && Time.frameCount > yieldFrame;
             }
@@ -169,7 +145,6 @@ namespace UnityEngine
                 wait = y; yieldFrame = Time.frameCount;
                 if (y is WaitForSeconds ws) resumeAt = EngineHost.time + ws.seconds;
                 if (y is WaitUntil u && u.predicate()) continue;
-                if (y is WaitWhile w && !w.predicate()) continue;
                 if (y is Coroutine c && c.done) continue;
                 return;
             }
@@ -185,11 +160,9 @@ namespace UnityEngine
 
         public readonly MethodInfo Awake, OnEnable, Start, Update, FixedUpdate, LateUpdate, OnDisable, OnDestroy;
         public readonly MethodInfo TriggerEnter, TriggerStay, TriggerExit, CollisionEnter, CollisionStay, CollisionExit;
-        readonly Type type;
 
         Messages(Type t)
         {
-            type = t;
             Awake = Find(t, "Awake"); OnEnable = Find(t, "OnEnable"); Start = Find(t, "Start"); Update = Find(t, "Update");
             FixedUpdate = Find(t, "FixedUpdate"); LateUpdate = Find(t, "LateUpdate"); OnDisable = Find(t, "OnDisable"); OnDestroy = Find(t, "OnDestroy");
             TriggerEnter = Find(t, "OnTriggerEnter", 1); TriggerStay = Find(t, "OnTriggerStay", 1); TriggerExit = Find(t, "OnTriggerExit", 1);
@@ -228,11 +201,7 @@ namespace UnityEngine
                 return anyCache[(type, name)] = list.ToArray();
             }
         }
-        internal static MethodInfo FindAny(Type type, string name, bool withArg)
-        {
-            var ms = FindAll(type, name);
-            return ms.FirstOrDefault(m => m.GetParameters().Length == (withArg ? 1 : 0)) ?? ms.FirstOrDefault();
-        }
+        internal static MethodInfo FindAny(Type type, string name) => FindAll(type, name).FirstOrDefault(m => m.GetParameters().Length == 0);
 
         public void Call(object target, string name)
         {
@@ -272,7 +241,7 @@ namespace UnityEngine
             }
             return any;
         }
-        internal static bool Send(GameObject go, string name, object value, bool hasArg) =>
+        internal static bool Send(GameObject go, string name, object value) =>
             Send(go, name, t => value != null && t.IsInstanceOfType(value) ? value : t.IsValueType ? Activator.CreateInstance(t) : null);
     }
 }

@@ -21,13 +21,13 @@ namespace UnityEngine
         internal static readonly List<Invocation> invokes = new List<Invocation>();
         internal static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         internal static bool inFrame;
-        internal static double time, fixedTime, unscaledTime;
+        internal static double time, fixedTime;
         internal static bool inFixed;
 
         internal sealed class Invocation
         {
-            public readonly MonoBehaviour owner; public readonly string method; public double due; public readonly double repeat;
-            public Invocation(MonoBehaviour o, string m, double d, double r) { owner = o; method = m; due = d; repeat = r; }
+            public readonly MonoBehaviour owner; public readonly string method; public readonly double due;
+            public Invocation(MonoBehaviour o, string m, double d) { owner = o; method = m; due = d; }
         }
 
         public static void Reset()
@@ -35,7 +35,7 @@ namespace UnityEngine
             foreach (var g in objects) { g.destroyed = true; foreach (var c in g.comps) c.destroyed = true; }
             objects.Clear(); components.Clear(); pendingDestroy.Clear(); coroutines.Clear(); invokes.Clear(); scenes.Clear();
             Physics.ResetWorld();
-            time = fixedTime = unscaledTime = 0; inFrame = inFixed = false;
+            time = fixedTime = 0; inFrame = inFixed = false;
             Time.frameCountField = 0; Time.timeScale = 1f; Time.fixedDeltaTime = 0.02f;
             Input.ResetAll(); Resources.Clear(); SceneManager.ResetScenes();
             Random.InitState(0);
@@ -66,8 +66,7 @@ namespace UnityEngine
             try
             {
                 Time.frameCountField++;
-                Time.deltaTimeField = Time.fixedDeltaTimeIsScaled(1f / 60f);
-                unscaledTime += 1.0 / 60.0;
+                Time.deltaTimeField = Time.timeScale / 60f;
                 time += Time.deltaTimeField;
                 Input.BeginFrame();
 
@@ -92,7 +91,12 @@ namespace UnityEngine
                 RunInvokes();
                 foreach (var c in components.ToArray())
                     if (c is Animator a && a.enabledField && !a.destroyed && a.gameObject.activeInHierarchy) a.Tick(Time.deltaTimeField);
-                Timers?.Invoke();
+                if (Timers != null)
+                    foreach (Action t in Timers.GetInvocationList())
+                    {
+                        try { t(); }
+                        catch (Exception e) { Messages.Report(e); }
+                    }
                 CallAll(m => m.LateUpdate);
                 SceneManager.RunPending();
                 RunDestroy();
@@ -127,8 +131,8 @@ namespace UnityEngine
             {
                 if (inv.owner.destroyed) { invokes.Remove(inv); continue; }
                 if (time < inv.due - 1e-9 || !invokes.Contains(inv)) continue;
-                if (inv.repeat >= 0) inv.due += Math.Max(inv.repeat, 1e-4); else invokes.Remove(inv);
-                var m = Messages.FindAny(inv.owner.GetType(), inv.method, false);
+                invokes.Remove(inv);
+                var m = Messages.FindAny(inv.owner.GetType(), inv.method);
                 if (m == null) Debug.LogError($"Trying to Invoke method: {inv.owner.GetType().Name}.{inv.method} couldn't be called.");
                 else Messages.Call(m, inv.owner);
             }
@@ -235,15 +239,8 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float time => (float)(EngineHost.inFixed ? EngineHost.fixedTime : EngineHost.time);
-        public static float fixedTime => (float)EngineHost.fixedTime;
-        public static float unscaledTime => (float)EngineHost.unscaledTime;
-        public static float timeSinceLevelLoad => (float)(EngineHost.time - SceneManager.loadTime);
         public static float deltaTime => EngineHost.inFixed ? fixedDeltaTime * timeScale : deltaTimeField;
-        public static float unscaledDeltaTime => 1f / 60f;
-        public static float smoothDeltaTime => deltaTimeField;
         public static int frameCount => frameCountField;
-        public static bool inFixedTimeStep => EngineHost.inFixed;
-        internal static float fixedDeltaTimeIsScaled(float dt) => dt * timeScale;
     }
 
     // The input device: the host holds buttons and sets axes per frame.
@@ -264,31 +261,15 @@ namespace UnityEngine
         public static bool GetButtonDown(string buttonName) => Now(buttonName) && !prev.Contains(buttonName);
         public static bool GetButtonUp(string buttonName) => !Now(buttonName) && prev.Contains(buttonName);
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out var v) ? v : 0f;
-        public static float GetAxisRaw(string axisName) => GetAxis(axisName);
-        public static bool GetMouseButton(int button) => GetButton("Mouse" + button);
         public static bool GetMouseButtonDown(int button) => GetButtonDown("Mouse" + button);
-        public static bool GetMouseButtonUp(int button) => GetButtonUp("Mouse" + button);
-        public static bool GetKey(string name) => GetButton(name);
-        public static bool GetKeyDown(string name) => GetButtonDown(name);
-        public static bool anyKey => held.Count > 0;
-        public static Vector3 mousePosition => Vector3.zero;
     }
 
     public static class Debug
     {
         public static void Log(object message) => EngineHost.Output?.Invoke(Text(message));
-        public static void Log(object message, Object context) => Log(message);
         public static void LogWarning(object message) => EngineHost.Output?.Invoke("Warning: " + Text(message));
-        public static void LogWarning(object message, Object context) => LogWarning(message);
         public static void LogError(object message) => EngineHost.Output?.Invoke("Error: " + Text(message));
-        public static void LogError(object message, Object context) => LogError(message);
         public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-        public static void LogWarningFormat(string format, params object[] args) => LogWarning(string.Format(format, args));
-        public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
-        public static void LogException(Exception e) => LogError(e);
-        public static void DrawLine(Vector3 a, Vector3 b, Color c = default, float d = 0f) { }
-        public static void DrawRay(Vector3 a, Vector3 dir, Color c = default, float d = 0f) { }
-        public static void Assert(bool condition, object message = null) { if (!condition) LogError("Assertion failed" + (message != null ? ": " + message : "")); }
         static string Text(object m) => m == null ? "Null" : m.ToString();
     }
 
@@ -297,11 +278,8 @@ namespace UnityEngine
         static readonly Dictionary<string, Object> registry = new Dictionary<string, Object>();
         public static void Register(string path, Object obj) => registry[path] = obj;
         internal static void Clear() => registry.Clear();
-        public static Object Load(string path) => registry.TryGetValue(path, out var o) && o != null ? o : null;
-        public static Object Load(string path, Type type) => Load(path) is Object o && type.IsInstanceOfType(o) ? o : null;
+        public static Object Load(string path) => registry.TryGetValue(path, out var o) ? o : null;
         public static T Load<T>(string path) where T : Object => Load(path) as T;
-        public static T[] LoadAll<T>(string path) where T : Object =>
-            registry.Where(kv => kv.Key == path || kv.Key.StartsWith(path.TrimEnd('/') + "/")).Select(kv => kv.Value).OfType<T>().ToArray();
     }
 
     public static class Application
@@ -324,11 +302,6 @@ namespace UnityEngine
             set => streaming = value;
         }
         public static string dataPath { get => data ?? System.IO.Path.Combine(Root, "assets"); set => data = value; }
-        public static string persistentDataPath => System.IO.Path.Combine(System.IO.Path.GetTempPath(), "unity-standin");
-        public static bool isPlaying => true;
-        public static bool isEditor => false;
-        public static int targetFrameRate { get; set; } = 60;
-        public static void Quit() => EngineHost.Output?.Invoke("Application.Quit");
     }
 
     [Serializable]
@@ -351,7 +324,7 @@ namespace UnityEngine
             names = new string[32];
             for (int i = 0; i < layerNames.Length && i < 32; i++) names[i] = string.IsNullOrEmpty(layerNames[i]) ? null : layerNames[i];
         }
-        public static int NameToLayer(string layerName) => Array.IndexOf(names, layerName);
+        public static int NameToLayer(string layerName) => string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(names, layerName);
         public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? names[layer] ?? "" : "";
         public static int GetMask(params string[] layerNames)
         {

@@ -6,23 +6,11 @@ namespace UnityEngine.EventSystems
 {
     public interface IEventSystemHandler { }
 
-    public class EventSystem : Behaviour
-    {
-        public static EventSystem current { get; set; }
-    }
+    public class EventSystem : Behaviour { }
 
-    public abstract class AbstractEventData
-    {
-        protected bool m_Used;
-        public virtual bool used => m_Used;
-        public virtual void Use() => m_Used = true;
-        public virtual void Reset() => m_Used = false;
-    }
-
-    public class BaseEventData : AbstractEventData
+    public class BaseEventData
     {
         public BaseEventData(EventSystem eventSystem) { }
-        public GameObject selectedObject { get; set; }
     }
 
     public static class ExecuteEvents
@@ -42,7 +30,5 @@ namespace UnityEngine.EventSystems
             }
             return handlers.Count > 0;
         }
-
-        public static bool CanHandleEvent<T>(GameObject go) where T : IEventSystemHandler => go != null && go.GetComponent<T>() != null;
     }
 }

@@ -24,10 +24,6 @@ namespace UnityEngine
             EngineHost.objects.Add(this);
             EngineHost.components.Add(trans);
         }
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (var t in components) AddComponent(t);
-        }
         internal GameObject(string name, bool shell)
         {
             this.name = name;
@@ -96,10 +92,7 @@ namespace UnityEngine
             return null;
         }
         public T GetComponent<T>() { foreach (var c in comps) if (c is T t) return t; return default; }
-        public Component GetComponent(string type) => comps.FirstOrDefault(c => c.GetType().Name == type);
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
         public T[] GetComponents<T>() => comps.OfType<T>().ToArray();
-        public Component[] GetComponents(Type type) => comps.Where(type.IsInstanceOfType).ToArray();
 
         public T GetComponentInChildren<T>(bool includeInactive = false) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
         public Component GetComponentInChildren(Type type, bool includeInactive = false)
@@ -138,52 +131,17 @@ namespace UnityEngine
             }
             return null;
         }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            var list = new List<T>();
-            for (Transform t = trans; t != null; t = t.parentField)
-                if (includeInactive || t.gameObject.ActiveChain) list.AddRange(t.gameObject.comps.OfType<T>());
-            return list.ToArray();
-        }
 
         // ---- messages ----
-        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        public void SendMessage(string methodName, object value = null)
         {
-            if (!Messages.Send(this, methodName, value, value != null) && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError($"SendMessage {methodName} has no receiver!");
-        }
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            bool any = false;
-            foreach (var go in new[] { this }.Concat(trans.GetComponentsInChildren<Transform>().Select(t => t.gameObject)).Distinct())
-                any |= Messages.Send(go, methodName, value, value != null);
-            if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError($"BroadcastMessage {methodName} has no receiver!");
+            if (!Messages.Send(this, methodName, value)) Debug.LogError($"SendMessage {methodName} has no receiver!");
         }
 
         // ---- finding ----
         static IEnumerable<GameObject> Live() => EngineHost.objects.Where(g => !g.destroyed && g.activeInHierarchy);
-        public static GameObject Find(string name)
-        {
-            if (name.Contains('/'))
-            {
-                string[] parts = name.Trim('/').Split('/');
-                foreach (var g in Live())
-                    if (g.transform.parent == null && g.name == parts[0])
-                    {
-                        var t = parts.Length == 1 ? g.transform : g.transform.Find(string.Join("/", parts.Skip(1)));
-                        if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-                    }
-                return null;
-            }
-            return Live().FirstOrDefault(g => g.name == name);
-        }
+        public static GameObject Find(string name) => Live().FirstOrDefault(g => g.name == name);
         public static GameObject FindGameObjectWithTag(string tag) => Live().FirstOrDefault(g => g.tagField == tag);
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
         public static GameObject[] FindGameObjectsWithTag(string tag) => Live().Where(g => g.tagField == tag).ToArray();
     }
-
-    public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
 }

@@ -20,7 +20,6 @@ namespace UnityEngine
         internal virtual string GetName() => objName;
         internal virtual void SetName(string v) => objName = v;
         public int GetInstanceID() => id;
-        public HideFlags hideFlags { get; set; }
 
         public static bool operator ==(Object a, Object b)
         {
@@ -35,16 +34,10 @@ namespace UnityEngine
         public override string ToString() => $"{name} ({GetType().FullName})";
 
         // ---- Instantiate ----
-        public static Object Instantiate(Object original) => Cloner.Clone(original, null, false, null, null);
-        public static Object Instantiate(Object original, Transform parent) => Cloner.Clone(original, parent, false, null, null);
-        public static Object Instantiate(Object original, Transform parent, bool worldSpace) => Cloner.Clone(original, parent, worldSpace, null, null);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, null, false, position, rotation);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Cloner.Clone(original, parent, false, position, rotation);
-        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, false, null, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, false, null, null);
-        public static T Instantiate<T>(T original, Transform parent, bool worldSpace) where T : Object => (T)Cloner.Clone(original, parent, worldSpace, null, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloner.Clone(original, null, false, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, false, position, rotation);
+        public static Object Instantiate(Object original, Transform parent) => Cloner.Clone(original, parent, null, null);
+        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, null, null);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, null, null);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloner.Clone(original, null, position, rotation);
 
         // ---- Destroy ----
         public static void Destroy(Object obj) => Destroy(obj, 0f);
@@ -54,7 +47,6 @@ namespace UnityEngine
             if (!EngineHost.inFrame && t <= 0f) { EngineHost.DestroyNow(obj); return; }
             EngineHost.pendingDestroy.Add((obj, EngineHost.time + Math.Max(0f, t)));
         }
-        public static void DestroyImmediate(Object obj) { if (obj != null) EngineHost.DestroyNow(obj); }
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -66,26 +58,18 @@ namespace UnityEngine
         // ---- Find ----
         public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
-        public static Object[] FindObjectsOfType(Type type)
+        static Object[] FindObjectsOfType(Type type)
         {
             var list = new List<Object>();
-            if (typeof(Component).IsAssignableFrom(type) || type.IsInterface)
-            {
-                foreach (var c in EngineHost.components)
-                    if (type.IsInstanceOfType(c) && !c.destroyed && c.gameObject.activeInHierarchy) list.Add(c);
-            }
-            else if (type == typeof(GameObject) || type == typeof(Object))
-            {
+            // FindObjectsOfType<GameObject>() lists every active GameObject (SumEnumerableTest, LogManager).
+            if (type == typeof(GameObject))
                 foreach (var g in EngineHost.objects) if (!g.destroyed && g.activeInHierarchy) list.Add(g);
-            }
+            foreach (var c in EngineHost.components)
+                if (type.IsInstanceOfType(c) && !c.destroyed && c.gameObject.activeInHierarchy) list.Add(c);
             return list.ToArray();
         }
         public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
-        public static T FindFirstObjectByType<T>() where T : Object => FindObjectOfType<T>();
-        public static T FindAnyObjectByType<T>() where T : Object => FindObjectOfType<T>();
     }
-
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 52, HideAndDontSave = 61 }
 
     public class ScriptableObject : Object
     {
@@ -101,14 +85,14 @@ namespace UnityEngine
     }
 
     // Deep clone for Instantiate. Serialized fields of game classes are copied (Unity's rule: public or [SerializeField],
-    // not [NonSerialized]); stand-in classes copy every field of their own. Arrays, lists and [Serializable] plain classes
-    // are copied; references into the cloned hierarchy go to the copies; assets (ScriptableObjects, clips, ...) are shared.
+    // not [NonSerialized]); stand-in classes copy all their fields of serializable types and dictionaries. Arrays, lists and
+    // [Serializable] plain classes are copied; references into the cloned hierarchy go to the copies; assets are shared.
     internal static class Cloner
     {
         static readonly Assembly standIn = typeof(Object).Assembly;
         static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
 
-        public static Object Clone(Object original, Transform parent, bool worldSpace, Vector3? pos, Quaternion? rot)
+        public static Object Clone(Object original, Transform parent, Vector3? pos, Quaternion? rot)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject srcGo = original as GameObject ?? (original as Component)?.gameObject;
@@ -128,14 +112,9 @@ namespace UnityEngine
             foreach (var v in map.Values) (v as Component)?.AfterClone();
 
             // Place and register the copy, then wake it up.
-            Transform rt = root.transform, st = srcGo.transform;
-            if (parent != null)
-            {
-                rt.SetParentSilently(parent);
-                if (pos.HasValue) { rt.position = pos.Value; rt.rotation = rot.Value; }
-                else if (worldSpace) { rt.position = st.position; rt.rotation = st.rotation; }
-            }
-            else if (pos.HasValue) { rt.localPosition = pos.Value; rt.localRotation = rot.Value; }
+            Transform rt = root.transform;
+            rt.SetParentSilently(parent);
+            if (pos.HasValue) { rt.position = pos.Value; rt.rotation = rot.Value; }
             foreach (var g in order) g.template = false;
             root.sceneHandle = parent != null ? parent.root.gameObject.sceneHandle : SceneManager.activeSceneHandle;
             foreach (var g in order) { EngineHost.objects.Add(g); foreach (var c in g.comps) EngineHost.components.Add(c); }
@@ -179,10 +158,10 @@ namespace UnityEngine
                     bool own = t.Assembly == standIn;
                     foreach (var fi in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
-                        if (own) { list.Add(fi); continue; }
-                        if (fi.IsInitOnly || fi.IsNotSerialized) continue;
-                        if (!fi.IsPublic && fi.GetCustomAttribute<SerializeField>() == null) continue;
-                        if (!Serializable(fi.FieldType)) continue;
+                        Type ft = fi.FieldType;
+                        bool dict = ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(Dictionary<,>);
+                        if (own ? !(Serializable(ft) || dict)
+                                : fi.IsInitOnly || fi.IsDefined(typeof(NonSerializedAttribute), false) || !Serializable(ft) || (!fi.IsPublic && fi.GetCustomAttribute<SerializeField>() == null)) continue;
                         list.Add(fi);
                     }
                 }
@@ -196,7 +175,7 @@ namespace UnityEngine
             if (typeof(Object).IsAssignableFrom(t)) return true;
             if (t.IsArray) return Serializable(t.GetElementType());
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Serializable(t.GetGenericArguments()[0]);
-            return t.IsClass && !t.IsAbstract && t.IsSerializable && !typeof(Delegate).IsAssignableFrom(t) && t.Namespace?.StartsWith("System") != true;
+            return t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t) && t.Namespace?.StartsWith("System") != true;
         }
 
         static void CopyFields(object src, object dst, Dictionary<Object, Object> map, int depth = 0)
@@ -234,7 +213,7 @@ namespace UnityEngine
                 foreach (DictionaryEntry e in (IDictionary)v) nd[e.Key] = e.Value;
                 return nd;
             }
-            if (t.IsSerializable && !typeof(Delegate).IsAssignableFrom(t) && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+            if (t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t) && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
             {
                 var n = Activator.CreateInstance(t, true);
                 CopyFields(v, n, map, depth + 1);

@@ -15,15 +15,6 @@ namespace UnityEngine
         None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32,
         FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
     }
-    public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
-    public enum CollisionDetectionMode { Discrete, Continuous, ContinuousDynamic, ContinuousSpeculative }
-
-    public struct Ray
-    {
-        public Vector3 origin, direction;
-        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-        public Vector3 GetPoint(float d) => origin + direction * d;
-    }
 
     public struct RaycastHit
     {
@@ -41,7 +32,6 @@ namespace UnityEngine
         public Vector3 normal { get; internal set; }
         public Collider thisCollider { get; internal set; }
         public Collider otherCollider { get; internal set; }
-        public float separation { get; internal set; }
     }
 
     public class Collision
@@ -51,39 +41,25 @@ namespace UnityEngine
         public GameObject gameObject => rigidbody != null ? rigidbody.gameObject : collider.gameObject;
         public Transform transform => rigidbody != null ? rigidbody.transform : collider.transform;
         public ContactPoint[] contacts { get; internal set; }
-        public int contactCount => contacts.Length;
-        public ContactPoint GetContact(int i) => contacts[i];
-        public Vector3 relativeVelocity { get; internal set; }
-        public Vector3 impulse { get; internal set; }
     }
 
     public class Rigidbody : Component
     {
         public Vector3 velocity { get; set; }
-        public Vector3 linearVelocity { get => velocity; set => velocity = value; }
-        public Vector3 angularVelocity { get; set; }
         public bool useGravity { get; set; } = true;
         public bool isKinematic { get; set; }
         public float mass { get; set; } = 1f;
         public float drag { get; set; }
-        public float angularDrag { get; set; } = 0.05f;
-        public bool detectCollisions { get; set; } = true;
         public RigidbodyConstraints constraints { get; set; }
-        public RigidbodyInterpolation interpolation { get; set; }
-        public CollisionDetectionMode collisionDetectionMode { get; set; }
         public bool freezeRotation
         {
             get => (constraints & RigidbodyConstraints.FreezeRotation) == RigidbodyConstraints.FreezeRotation;
             set => constraints = value ? constraints | RigidbodyConstraints.FreezeRotation : constraints & ~RigidbodyConstraints.FreezeRotation;
         }
         internal Vector3 accel, deltaV;
-        internal Vector3? movePos;
-        internal Quaternion? moveRot;
 
         public Vector3 position { get => transform.position; set => transform.position = value; }
-        public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
         public void AddForce(Vector3 force) => AddForce(force, ForceMode.Force);
-        public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) => AddForce(new Vector3(x, y, z), mode);
         public void AddForce(Vector3 force, ForceMode mode)
         {
             switch (mode)
@@ -94,20 +70,14 @@ namespace UnityEngine
                 default: deltaV += force; break;
             }
         }
-        public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) => AddForce(transform.TransformDirection(force), mode);
-        public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { }
-        public void MovePosition(Vector3 position) => movePos = position;
-        public void MoveRotation(Quaternion rot) => moveRot = rot;
-        public void Sleep() { }
-        public void WakeUp() { }
-        public bool IsSleeping() => false;
+        // Applied at once (Unity applies it at the next physics step; several calls between steps would lose motion).
+        public void MovePosition(Vector3 position) => transform.position = position;
     }
 
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
-        public float contactOffset { get; set; } = 0.01f;
         public Rigidbody attachedRigidbody
         {
             get
@@ -122,14 +92,6 @@ namespace UnityEngine
         }
         public Bounds bounds => GetShape().Bounds();
         public Vector3 ClosestPointOnBounds(Vector3 position) => bounds.ClosestPoint(position);
-        public Vector3 ClosestPoint(Vector3 position) => GetShape().Closest(position, out _);
-        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
-        {
-            hitInfo = default;
-            if (!GetShape().Ray(ray.origin, ray.direction.normalized, 0f, out float t, out Vector3 n, out Vector3 p) || t > maxDistance) return false;
-            hitInfo = new RaycastHit { point = p, normal = n, distance = t, collider = this };
-            return true;
-        }
         internal virtual Shape GetShape() => Shape.Sphere(transform.position, 0f);
         internal bool Live => enabled && !destroyed && gameObjectField.activeInHierarchy;
         internal static Vector3 AbsScale(Transform t) { var s = t.lossyScale; return new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z)); }
@@ -386,7 +348,13 @@ namespace UnityEngine
         }
         public static bool GetIgnoreLayerCollision(int a, int b) => (ignoreMatrix[a] & (1 << b)) != 0;
 
-        sealed class Entry { public Collider col; public Shape shape; public Bounds bounds; public Rigidbody rb; }
+        sealed class Entry
+        {
+            public Collider col; public Shape shape; public Bounds bounds; public Rigidbody rb; public Vector3 lo, hi;
+            public void Update() { shape = col.GetShape(); bounds = shape.Bounds(); lo = bounds.min; hi = bounds.max; }
+            public bool Near(Entry o, float m) =>
+                lo.x - m <= o.hi.x && hi.x + m >= o.lo.x && lo.y - m <= o.hi.y && hi.y + m >= o.lo.y && lo.z - m <= o.hi.z && hi.z + m >= o.lo.z;
+        }
         static List<(Collider a, Collider b, bool trigger)> contacts = new List<(Collider, Collider, bool)>();
 
         internal static void ResetWorld()
@@ -401,8 +369,9 @@ namespace UnityEngine
             foreach (var c in EngineHost.components)
                 if (c is Collider col && col.Live)
                 {
-                    var s = col.GetShape();
-                    list.Add(new Entry { col = col, shape = s, bounds = s.Bounds(), rb = col.attachedRigidbody });
+                    var e = new Entry { col = col, rb = col.attachedRigidbody };
+                    e.Update();
+                    list.Add(e);
                 }
             return list;
         }
@@ -413,11 +382,7 @@ namespace UnityEngine
             var bodies = EngineHost.components.OfType<Rigidbody>().Where(b => !b.destroyed && b.gameObject.activeInHierarchy).ToList();
             foreach (var rb in bodies)
             {
-                if (rb.isKinematic)
-                {
-                    if (rb.movePos.HasValue) rb.transform.position = rb.movePos.Value;
-                }
-                else
+                if (!rb.isKinematic)
                 {
                     Vector3 v = rb.velocity + rb.accel * dt + rb.deltaV;
                     if (rb.useGravity) v += gravity * dt;
@@ -426,11 +391,9 @@ namespace UnityEngine
                     if ((k & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0;
                     if ((k & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0;
                     rb.velocity = v;
-                    if (rb.movePos.HasValue) rb.transform.position = rb.movePos.Value;
-                    else rb.transform.position += v * dt;
+                    rb.transform.position += v * dt;
                 }
-                if (rb.moveRot.HasValue) rb.transform.rotation = rb.moveRot.Value;
-                rb.accel = rb.deltaV = Vector3.zero; rb.movePos = null; rb.moveRot = null;
+                rb.accel = rb.deltaV = Vector3.zero;
             }
 
             // 2. Push dynamic bodies out of static (or kinematic) solid colliders.
@@ -438,24 +401,24 @@ namespace UnityEngine
             var solidStatic = all.Where(e => !e.col.isTrigger && (e.rb == null || e.rb.isKinematic)).ToList();
             foreach (var rb in bodies)
             {
-                if (rb.isKinematic || !rb.detectCollisions) continue;
-                var own = all.Where(e => e.rb == rb && !e.col.isTrigger).Select(e => e.col).ToList();
+                if (rb.isKinematic) continue;
+                var own = all.Where(e => e.rb == rb && !e.col.isTrigger).ToList();
                 if (own.Count == 0) continue;
                 for (int iter = 0; iter < 4; iter++)
                 {
                     bool moved = false;
-                    foreach (var col in own)
+                    foreach (var e in own)
                     {
-                        var s = col.GetShape(); var bnd = s.Bounds();
+                        e.Update();
                         foreach (var o in solidStatic)
                         {
-                            if (o.rb == rb || !bnd.Intersects(o.bounds) || GetIgnoreLayerCollision(col.gameObject.layer, o.col.gameObject.layer)) continue;
-                            float depth = Shape.Penetration(s, o.shape, out Vector3 n, out _);
+                            if (o.rb == rb || !e.Near(o, 0f) || GetIgnoreLayerCollision(e.col.gameObject.layer, o.col.gameObject.layer)) continue;
+                            float depth = Shape.Penetration(e.shape, o.shape, out Vector3 n, out _);
                             if (depth <= 1e-5f) continue;
                             rb.transform.position += n * depth;
                             float vn = Vector3.Dot(rb.velocity, n);
                             if (vn < 0f) rb.velocity -= n * vn;
-                            s = col.GetShape(); bnd = s.Bounds(); moved = true;
+                            e.Update(); moved = true;
                         }
                     }
                     if (!moved) break;
@@ -463,26 +426,29 @@ namespace UnityEngine
             }
 
             // 3. Overlaps -> trigger / collision messages.
-            all = LiveColliders();
+            foreach (var e in all) if (e.rb != null) e.Update();
             var now = new List<(Collider, Collider, bool)>();
             var info = new Dictionary<(Collider, Collider), (Vector3 n, Vector3 p, float depth)>();
             for (int i = 0; i < all.Count; i++)
-                for (int j = i + 1; j < all.Count; j++)
+            {
+                if (all[i].rb == null) continue;
+                for (int j = 0; j < all.Count; j++)
                 {
-                    Entry A = all[i], B = all[j];
-                    if (A.rb == null && B.rb == null || A.rb == B.rb) continue;
+                    if (j == i || (all[j].rb != null && j < i)) continue;
+                    Entry A = i < j ? all[i] : all[j], B = i < j ? all[j] : all[i];
+                    if (A.rb == B.rb) continue;
                     bool trig = A.col.isTrigger || B.col.isTrigger;
                     if (!trig && (A.rb == null || A.rb.isKinematic) && (B.rb == null || B.rb.isKinematic)) continue;
-                    if ((A.rb != null && !A.rb.detectCollisions) || (B.rb != null && !B.rb.detectCollisions)) continue;
+                    const float margin = 0.01f;   // contact offset: touching shapes count as overlapping
+                    if (!A.Near(B, margin)) continue;
                     if (GetIgnoreLayerCollision(A.col.gameObject.layer, B.col.gameObject.layer)) continue;
-                    float margin = trig ? 0f : 0.01f;
-                    Bounds ab = A.bounds; ab.extents += Vector3.one * margin;
-                    if (!ab.Intersects(B.bounds)) continue;
                     float depth = Shape.Penetration(A.shape, B.shape, out Vector3 n, out Vector3 p);
-                    if (trig ? depth <= 0f : depth < -margin) continue;
+                    if (depth < -margin) continue;
                     now.Add((A.col, B.col, trig));
                     info[(A.col, B.col)] = (n, p, depth);
                 }
+            }
+            now.Sort((x, y) => Order(x.Item1, x.Item2).CompareTo(Order(y.Item1, y.Item2)));
 
             var prevSet = new HashSet<(Collider, Collider)>(contacts.Select(c => (c.a, c.b)));
             var nowSet = new HashSet<(Collider, Collider)>(now.Select(c => (c.Item1, c.Item2)));
@@ -493,6 +459,8 @@ namespace UnityEngine
             foreach (var (a, b, trig) in now)
                 if (a.Live && b.Live) Dispatch(a, b, trig, prevSet.Contains((a, b)) ? 1 : 0, info[(a, b)]);
         }
+
+        static long Order(Collider a, Collider b) => ((long)a.GetInstanceID() << 32) + b.GetInstanceID();
 
         static void Dispatch(Collider a, Collider b, bool trig, int phase, (Vector3 n, Vector3 p, float depth) ci)
         {
@@ -508,12 +476,10 @@ namespace UnityEngine
 
         static Collision MakeCollision(Collider self, Collider other, Vector3 n, Vector3 p, float depth)
         {
-            var rs = self.attachedRigidbody; var ro = other.attachedRigidbody;
             return new Collision
             {
                 collider = other,
-                contacts = new[] { new ContactPoint { point = p, normal = n, thisCollider = self, otherCollider = other, separation = -depth } },
-                relativeVelocity = (rs != null ? rs.velocity : Vector3.zero) - (ro != null ? ro.velocity : Vector3.zero)
+                contacts = new[] { new ContactPoint { point = p, normal = n, thisCollider = self, otherCollider = other } }
             };
         }
 
@@ -562,30 +528,11 @@ namespace UnityEngine
             QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) =>
             Cast(origin, 0f, direction, maxDistance, layerMask, queryTriggerInteraction).Count > 0;
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity,
-            int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            var h = Cast(origin, 0f, direction, maxDistance, layerMask, queryTriggerInteraction);
-            hitInfo = h.Count > 0 ? h[0] : default;
-            return h.Count > 0;
-        }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers,
-            QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) =>
-            Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask, queryTriggerInteraction);
-        public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers,
-            QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) =>
-            Raycast(ray.origin, ray.direction, maxDistance, layerMask, queryTriggerInteraction);
-        public static bool Linecast(Vector3 start, Vector3 end, int layerMask = DefaultRaycastLayers,
-            QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) =>
-            Raycast(start, end - start, (end - start).magnitude, layerMask, queryTriggerInteraction);
-        public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = DefaultRaycastLayers,
-            QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) =>
-            Raycast(start, end - start, out hitInfo, (end - start).magnitude, layerMask, queryTriggerInteraction);
+            int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) =>
+            SphereCast(origin, 0f, direction, out hitInfo, maxDistance, layerMask, queryTriggerInteraction);
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity,
             int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) =>
             Cast(origin, 0f, direction, maxDistance, layerMask, queryTriggerInteraction).ToArray();
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers,
-            QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) =>
-            RaycastAll(ray.origin, ray.direction, maxDistance, layerMask, queryTriggerInteraction);
         public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity,
             int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
@@ -593,9 +540,6 @@ namespace UnityEngine
             hitInfo = h.Count > 0 ? h[0] : default;
             return h.Count > 0;
         }
-        public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float maxDistance = float.PositiveInfinity,
-            int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) =>
-            Cast(origin, radius, direction, maxDistance, layerMask, queryTriggerInteraction).ToArray();
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers,
             QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
@@ -606,8 +550,5 @@ namespace UnityEngine
                     && Shape.Penetration(probe, col.GetShape(), out _, out _) >= 0f) list.Add(col);
             return list.ToArray();
         }
-        public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers,
-            QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) =>
-            OverlapSphere(position, radius, layerMask, queryTriggerInteraction).Length > 0;
     }
 }

@@ -16,13 +16,6 @@ namespace UnityEngine.SceneManagement
         public string name => SceneManager.Info(handle)?.name;
         public bool isLoaded => SceneManager.Info(handle)?.loaded ?? false;
         public bool IsValid() => SceneManager.Info(handle) != null;
-        public int buildIndex => -1;
-        public int rootCount => GetRootGameObjects().Length;
-        public GameObject[] GetRootGameObjects()
-        {
-            int h = handle;
-            return EngineHost.objects.Where(g => !g.destroyed && g.transform.parent == null && !g.template && g.sceneHandle == h).ToArray();
-        }
         public static bool operator ==(Scene a, Scene b) => a.handle == b.handle;
         public static bool operator !=(Scene a, Scene b) => a.handle != b.handle;
         public override bool Equals(object o) => o is Scene s && s.handle == handle;
@@ -37,11 +30,8 @@ namespace UnityEngine.SceneManagement
         static readonly List<(string name, LoadSceneMode mode)> pending = new List<(string, LoadSceneMode)>();
         static int nextHandle = 1;
         internal static int activeSceneHandle, buildingSceneHandle, dontDestroyHandle = -1;
-        internal static double loadTime;
 
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
-        public static event Action<Scene> sceneUnloaded;
-        public static event Action<Scene, Scene> activeSceneChanged;
 
         static SceneManager() { ResetScenes(); }
 
@@ -55,22 +45,12 @@ namespace UnityEngine.SceneManagement
             var s = new SceneInfo { handle = nextHandle++, name = "", loaded = true };
             loaded.Add(s);
             activeSceneHandle = buildingSceneHandle = s.handle;
-            loadTime = 0;
-            sceneLoaded = null; sceneUnloaded = null; activeSceneChanged = null;
+            sceneLoaded = null;
         }
 
         public static int sceneCount => loaded.Count;
         public static Scene GetActiveScene() => new Scene(activeSceneHandle);
-        public static Scene GetSceneAt(int index) => new Scene(loaded[index].handle);
         public static Scene GetSceneByName(string name) => new Scene(loaded.FirstOrDefault(s => s.name == name)?.handle ?? 0);
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (!scene.IsValid()) return false;
-            var old = GetActiveScene();
-            activeSceneHandle = buildingSceneHandle = scene.handle;
-            activeSceneChanged?.Invoke(old, scene);
-            return true;
-        }
 
         public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
         public static void LoadScene(string sceneName, LoadSceneMode mode)
@@ -78,19 +58,6 @@ namespace UnityEngine.SceneManagement
             if (EngineHost.inFrame) pending.Add((sceneName, mode));
             else Load(sceneName, mode);
         }
-        public static void LoadScene(int sceneBuildIndex) => Debug.LogError($"Scene with build index {sceneBuildIndex} couldn't be loaded (no build list here).");
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
-        {
-            LoadScene(sceneName, mode);
-            return new AsyncOperation();
-        }
-        public static AsyncOperation UnloadSceneAsync(string sceneName)
-        {
-            var s = loaded.FirstOrDefault(x => x.name == sceneName);
-            if (s != null) Unload(s);
-            return new AsyncOperation();
-        }
-
         internal static void RunPending()
         {
             while (pending.Count > 0)
@@ -107,7 +74,6 @@ namespace UnityEngine.SceneManagement
                 if (!g.destroyed && g.transform.parent == null && !g.template && g.sceneHandle == s.handle) EngineHost.DestroyNow(g);
             s.loaded = false;
             loaded.Remove(s);
-            sceneUnloaded?.Invoke(new Scene(s.handle));
         }
 
         static void Load(string name, LoadSceneMode mode)
@@ -118,21 +84,11 @@ namespace UnityEngine.SceneManagement
             loaded.Add(info);
             int prevBuilding = buildingSceneHandle;
             buildingSceneHandle = info.handle;
-            if (mode == LoadSceneMode.Single) { activeSceneHandle = info.handle; loadTime = EngineHost.time; }
+            if (mode == LoadSceneMode.Single) activeSceneHandle = info.handle;
             try { if (EngineHost.scenes.TryGetValue(name, out var build)) build(); }
             finally { buildingSceneHandle = mode == LoadSceneMode.Single ? info.handle : prevBuilding; }
             info.loaded = true;
             sceneLoaded?.Invoke(new Scene(info.handle), mode);
         }
-    }
-}
-
-namespace UnityEngine
-{
-    public class AsyncOperation : YieldInstruction
-    {
-        public bool isDone => true;
-        public float progress => 1f;
-        public bool allowSceneActivation { get; set; } = true;
     }
 }

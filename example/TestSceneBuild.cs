@@ -1,0 +1,144 @@
+using UnityEngine;
+
+/// <summary>
+/// The "TestScene": one object per debug and test script, with the fields the inspector sets, on a floor
+/// (top y = 0, x and z in [-40, 40]), with the managers (effects) and the objects the scripts look for.
+/// </summary>
+public static class TestSceneBuild
+{
+    public static void Build()
+    {
+        FlowBuild.Managers();
+        var floor = Box("Floor", null, new Vector3(0f, -0.5f, 0f), new Vector3(80f, 1f, 80f), false);
+        floor.tag = "Field";
+        floor.layer = LayerMask.NameToLayer("Field");
+
+        // The debug line prefab ShowForward and ShowLine load.
+        var line = EngineHost.CreatePrefab("Line");
+        line.AddComponent<LineRenderer>();
+        Resources.Register("Prefabs/Debug/Line", line);
+
+        var forward = Place("ShowForward", new Vector3(-10f, 0f, 0f)).AddComponent<ShowForward>();
+        forward.transform.rotation = Quaternion.Euler(0f, 45f, 0f);
+        forward.Length = 3f;
+        forward.color = Color.red;
+        var showLine = Place("ShowLine", new Vector3(-10f, 0f, 5f)).AddComponent<ShowLine>();
+        showLine.startPosition = new Vector3(-12f, 0f, 5f);
+        showLine.endPosition = new Vector3(-8f, 2f, 5f);
+
+        ViewTestArea(line);
+
+        Assets.Set(Place("MagicalCircle", new Vector3(-10f, 0.1f, -5f)).AddComponent<MagicalCircle>(), "rotatePerSecond", new Vector3(0f, 90f, 0f));
+
+        // A quad (two triangles) for ObjExport to write out.
+        var exported = Place("ObjExport", new Vector3(-10f, 0f, -10f));
+        exported.AddComponent<MeshFilter>().mesh = new Mesh
+        {
+            name = "Quad",
+            vertices = new[] { new Vector3(0f, 0f, 0f), new Vector3(1f, 0f, 0f), new Vector3(1f, 0f, 1f), new Vector3(0f, 0f, 1f) },
+            normals = new[] { Vector3.up, Vector3.up, Vector3.up, Vector3.up },
+            uv = new[] { new Vector2(0f, 0f), new Vector2(1f, 0f), new Vector2(1f, 1f), new Vector2(0f, 1f) },
+            triangles = new[] { 0, 2, 1, 0, 3, 2 },
+        };
+        exported.AddComponent<ObjExport>();
+
+        // Two balls drop onto the box at different times: the effect plays at each contact.
+        var target = Box("CollisionEffectTest", null, new Vector3(-20f, 0.5f, -20f), new Vector3(4f, 1f, 4f), false);
+        Assets.Set(target.AddComponent<CollisionEffectTest>(), "effectName", "Damaged");
+        Ball("FallingBall1", new Vector3(-21f, 3f, -20f));
+        Ball("FallingBall2", new Vector3(-19f, 6f, -20f));
+
+        Assets.Set(Place("EffectTestScript", new Vector3(0f, 1f, -20f)).AddComponent<EffectTestScript>(), "effectName", "DestroyCrystal");
+
+        // A body whose colliders are its children: one ball lands on the solid child, one falls into the trigger child.
+        var parent = Place("ParentColliderTest", new Vector3(20f, 0f, -20f));
+        parent.AddComponent<Rigidbody>().isKinematic = true;
+        parent.AddComponent<ParentColliderTest>();
+        Box("SolidChild", parent, new Vector3(0f, 0.5f, 0f), new Vector3(2f, 1f, 2f), false);
+        Box("TriggerChild", parent, new Vector3(4f, 1f, 0f), new Vector3(2f, 2f, 2f), true);
+        Ball("DropBall", new Vector3(20f, 3f, -20f));
+        Ball("TriggerBall", new Vector3(24f, 4f, -20f));
+
+        // Its idle clip loops, calling the three event targets with a string and an enum argument.
+        var eventTest = Place("AnimationEventTest", new Vector3(10f, 0f, 0f));
+        eventTest.AddComponent<AnimationEventTest>();
+        eventTest.AddComponent<Animator>().AddState("Idle", EngineHost.Clip("EventTest", 1f,
+            new AnimationEvent("DisplayName", 0.25f),
+            new AnimationEvent("DisplayArg_str", 0.5f) { stringParameter = "hello" },
+            new AnimationEvent("DisplayEnum", 0.75f) { intParameter = (int)AnimationEventTest.AnimEnum.Type3 }), false);
+
+        // The emitter floats away from the floor, so its particles fall clear of the other tests.
+        var emitter = Place("EmitMagicTest", new Vector3(100f, 5f, 0f));
+        emitter.AddComponent<EmitMagicTest>();
+        emitter.GetComponent<EmitMagicParticle>().particle_prefab = EnemyBuild.MagicParticle();
+
+        Place("GaussianRandomTest", new Vector3(0f, 0f, -30f)).AddComponent<GaussianRandomTest>().prefab = EngineHost.CreatePrefab("GaussianMarker");
+
+        Place("SumEnumerableTest", new Vector3(10f, 0f, 10f)).AddComponent<SumEnumerableTest>();
+        Place("TameWolf", new Vector3(12f, 0f, 10f)).tag = "Wolf";
+        Place("Boar", new Vector3(14f, 0f, 10f)).tag = "Enemy/Boar";
+
+        Place("lambdaTest", new Vector3(10f, 0f, -10f)).AddComponent<lambdaTest>();
+        Place("LogManager", new Vector3(0f, 0f, -5f)).AddComponent<LogManager>();
+    }
+
+    /// <summary>
+    /// ViewTest on a wolf facing +z, with its line, two player dummies in its view and a wall that hides the
+    /// nearer one (Player2), so the line goes to Player1.
+    /// </summary>
+    static void ViewTestArea(GameObject linePrefab)
+    {
+        var wolf = Object.Instantiate(EnemyBuild.WolfPrefab(), new Vector3(0f, 0.45f, 20f), Quaternion.identity);
+        wolf.name = "ViewTestWolf";
+        var players = Place("Players", Vector3.zero);
+        var player1 = PlayerDummy("Player1", players, new Vector3(0f, 0f, 28f));
+        PlayerDummy("Player2", players, new Vector3(3f, 0f, 24f));
+        var wall = Box("Wall", null, new Vector3(1.5f, 1f, 22f), new Vector3(1f, 2f, 1f), false);
+        wall.layer = LayerMask.NameToLayer("Field");
+
+        var viewLine = Object.Instantiate(linePrefab);
+        viewLine.name = "ViewLine";
+        var view = wolf.AddComponent<ViewTest>();
+        view.Player = player1;
+        view.Line = viewLine;
+    }
+
+    // A player stand-in: a capsule on the Player layer, tagged "Player", under an untagged parent.
+    static GameObject PlayerDummy(string name, GameObject parent, Vector3 position)
+    {
+        var player = Place(name, position);
+        player.transform.SetParent(parent.transform, true);
+        player.tag = "Player";
+        player.layer = LayerMask.NameToLayer("Player");
+        var capsule = player.AddComponent<CapsuleCollider>();
+        capsule.center = new Vector3(0f, 1f, 0f);
+        capsule.radius = 0.4f;
+        return player;
+    }
+
+    static GameObject Ball(string name, Vector3 position)
+    {
+        var ball = Place(name, position);
+        ball.AddComponent<SphereCollider>().radius = 0.25f;
+        ball.AddComponent<Rigidbody>();
+        return ball;
+    }
+
+    static GameObject Place(string name, Vector3 position)
+    {
+        var go = new GameObject(name);
+        go.transform.position = position;
+        return go;
+    }
+
+    static GameObject Box(string name, GameObject parent, Vector3 localPosition, Vector3 size, bool trigger)
+    {
+        var box = new GameObject(name);
+        if (parent != null) box.transform.SetParent(parent.transform, false);
+        box.transform.localPosition = localPosition;
+        var collider = box.AddComponent<BoxCollider>();
+        collider.size = size;
+        collider.isTrigger = trigger;
+        return box;
+    }
+}
