@@ -106,7 +106,7 @@ public static class EnemyBuild
     {
         var prefab = WolfPrefab();
         Wolf("LoopWolf", prefab, false, new Vector3(-8f, 0f, 20f), new Vector3(-8f, 0f, 32f), new Vector3(0f, 0f, 32f), new Vector3(0f, 0f, 20f));
-        Wolf("ReturnWolf", prefab, true, new Vector3(8f, 0f, 36f), new Vector3(8f, 0f, 22f));
+        Wolf("ReturnWolf", prefab, true, new Vector3(9f, 0f, 36f), new Vector3(9f, 0f, 22f));
     }
 
     static void Wolf(string name, GameObject prefab, bool isReturn, params Vector3[] points)

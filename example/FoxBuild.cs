@@ -13,7 +13,7 @@ public static class FoxBuild
     /// </summary>
     static readonly (string state, float length, string next, string function, float time)[] States =
     {
-        ("ToCreateBarrier", 2f, null, "CreateBarrier", 1f),  // the clip "FoxRushBefore" makes the barrier half way
+        ("ToCreateBarrier", 2f, null, "CreateBarrier", 1f),  // Fox.cs's clip "FoxRushBefore": the barrier half way
         ("ToBackStep", 0.5f, "BackStepJump", null, 0f),
         ("BackStepJump", 1.2f, null, null, 0f),
         ("ToEnd_BackStep", 0.5f, null, null, 0f),
@@ -21,7 +21,7 @@ public static class FoxBuild
         ("ToBigFire", 1.2f, null, null, 0f),
         ("ToTailAttack", 0.8f, "TailSwing", null, 0f),
         ("TailSwing", 0.8f, null, null, 0f),
-        ("ToFalter", 4f, null, null, 0f),
+        ("ToFalter", 4f, null, null, 0f),  // outlasts BarrierBrokenSecond: stunned until the 404
         ("ToDie", Const.EnemyC.ANIMATIONSECOND_DIE, null, null, 0f),
     };
 
@@ -71,7 +71,7 @@ public static class FoxBuild
         foreach (var s in States)
         {
             var events = s.function != null ? new[] { new AnimationEvent(s.function, s.time) } : new AnimationEvent[0];
-            var clip = EngineHost.Clip(s.state == "ToCreateBarrier" ? "FoxRushBefore" : s.state, s.length, events);
+            var clip = EngineHost.Clip(s.state, s.length, events);
             animator.AddState(s.state, clip, true, s.next);
             if (s.state == "ToSmallFire") smallFireClip = clip;
         }

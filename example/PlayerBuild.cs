@@ -85,8 +85,11 @@ public static class PlayerBuild
         return settings;
     }
 
-    static GameObject Spawn(PlayerScriptableObjects settings, int number, Vector3 position) =>
-        Object.Instantiate(Prefab(settings, number), position, Quaternion.identity);
+    static void Spawn(PlayerScriptableObjects settings, int number, Vector3 position)
+    {
+        var player = Object.Instantiate(Prefab(settings, number), position, Quaternion.identity);
+        player.name = "Player" + number;
+    }
 
     /// <summary>The player prefab; number picks the character's tag ("Player/Player1" or "Player/Player2").</summary>
     public static GameObject Prefab(PlayerScriptableObjects settings, int number)

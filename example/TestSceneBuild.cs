@@ -55,9 +55,9 @@ public static class TestSceneBuild
         parent.AddComponent<Rigidbody>().isKinematic = true;
         parent.AddComponent<ParentColliderTest>();
         Box("SolidChild", parent, new Vector3(0f, 0.5f, 0f), new Vector3(2f, 1f, 2f), false);
-        Box("TriggerChild", parent, new Vector3(4f, 1f, 0f), new Vector3(2f, 2f, 2f), true);
+        Box("TriggerChild", parent, new Vector3(4f, 2f, 0f), new Vector3(2f, 2f, 2f), true);
         Ball("DropBall", new Vector3(20f, 3f, -20f));
-        Ball("TriggerBall", new Vector3(24f, 4f, -20f));
+        Ball("TriggerBall", new Vector3(24f, 5f, -20f));
 
         // Its idle clip loops, calling the three event targets with a string and an enum argument.
         var eventTest = Place("AnimationEventTest", new Vector3(10f, 0f, 0f));

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Hit zone that damages each opposing object at most once for the lifetime of this component.
+/// Hit zone that damages each opposing object at most once per attack (each Initial starts one).
 /// </summary>
 public class AttackCollider : MonoBehaviour {
 	public Vector3 PositionOffset;
@@ -27,6 +27,7 @@ public class AttackCollider : MonoBehaviour {
 		
 	public void Initial(int _attack, GameObject _parent, Action<GameObject> _finishCallMethod) {
 		attack = _attack;
+		alreadyAttackedObjects = new List<GameObject> ();
 		finishCallMethod = _finishCallMethod;
 		parent = _parent;
 		// Opponents come from the owner's top tag. Only Enemy and Player owners are mapped.

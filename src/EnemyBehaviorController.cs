@@ -74,6 +74,11 @@ public class EnemyBehaviorController : MonoBehaviour
 
     void Switch(int behavNum, object[] newArgs)
     {
+        // A dying enemy stays dying.
+        if (currentBehav_int == (int)EnemyEnum.Die)
+        {
+            return;
+        }
         if (currentBehavior != null)
         {
             currentBehavior.CleanUp(args);

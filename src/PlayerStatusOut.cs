@@ -28,10 +28,6 @@ public class PlayerStatusOut
     {
         get { return statusIn.Attack; }
     }
-    public MoveStates MoveState
-    {
-        get { return statusIn.moveState; }
-    }
     public float MoveSpeed
     {
         get { return statusIn.MoveSpeed; }

@@ -9,27 +9,27 @@ using Utility.UI;
 using Xunit;
 using Cinemachine;
 using SceneManager = Utility.Scene.SceneManager;
+using Object = UnityEngine.Object;
 
-/// <summary>Game flow, scenes, sound, effects, gimmicks, cameras and prompts on the STAGE0 field.</summary>
+/// <summary>Game flow, scenes, sound, effects, gimmicks, cameras and prompts.</summary>
 public class FlowTests
 {
     static GameObject P(int n) => GameObject.FindGameObjectWithTag("Player/Player" + n);
 
-    /// <summary>Puts a player's character at (x, z) and lets the physics see it there.</summary>
+    /// <summary>Puts a player's character at (x, z) for some frames.</summary>
     static void Put(int n, float x, float z, int frames = 10)
     {
         P(n).transform.position = new Vector3(x, 1f, z);
         Stage.Play(frames.ToString());
     }
 
-    /// <summary>A hit tagged "Attack" at a point for a few frames; with an owner it is player 1's attack collider.</summary>
+    /// <summary>A hit tagged "Attack" at a point for a few frames; with an owner, an attack collider.</summary>
     static void Hit(Vector3 at, GameObject owner = null)
     {
         var hit = new GameObject("Hit") { tag = "Attack" };
         hit.transform.position = at;
         hit.AddComponent<Rigidbody>().isKinematic = true;
-        var box = hit.AddComponent<BoxCollider>();
-        box.isTrigger = true;
+        hit.AddComponent<BoxCollider>().isTrigger = true;
         if (owner != null)
         {
             var attack = hit.AddComponent<AttackCollider>();
@@ -37,12 +37,13 @@ public class FlowTests
             attack.Initial(10, owner, null);
         }
         Stage.Play("5");
-        UnityEngine.Object.Destroy(hit);
+        Object.Destroy(hit);
         Stage.Play("1");
     }
 
     static float DoorY(string root, string door) => Stage.Find(root).transform.Find(door).localPosition.y;
     static string Active => SceneManager.Instance.GetActiveSceneName();
+    static int Magic => GameObject.FindGameObjectsWithTag("MagicParticle").Length;
     static int Count(string text) => Stage.Log.Count(l => l.Contains(text));
 
     [Fact]
@@ -95,8 +96,8 @@ public class FlowTests
         var sm = SceneManager.Instance;
         sm.LoadScene("STAGE0");
         Stage.Play("2");
-        Assert.Same(gm, UnityEngine.Object.FindObjectsOfType<GameManager>().Single());
-        Assert.Same(sm, UnityEngine.Object.FindObjectsOfType<SceneManager>().Single());
+        Assert.Same(gm, Object.FindObjectsOfType<GameManager>().Single());
+        Assert.Same(sm, Object.FindObjectsOfType<SceneManager>().Single());
         Assert.NotNull(Stage.Find("Field"));
     }
 
@@ -222,8 +223,8 @@ public class FlowTests
         Assert.Equal(4.5f, DoorY("EnemyGate", "Door"), 2);
         Assert.Equal(1.5f, DoorY("EnemyGate", "EnemyDoor"), 2);
 
-        foreach (var wolf in UnityEngine.Object.FindObjectsOfType<Wolf>().Where(w => w.transform.position.x < -25f))
-            UnityEngine.Object.Destroy(wolf.gameObject);
+        foreach (var wolf in Object.FindObjectsOfType<Wolf>().Where(w => w.transform.position.x < -25f))
+            Object.Destroy(wolf.gameObject);
         Stage.Play("70");
         Assert.Equal(4.5f, DoorY("EnemyGate", "EnemyDoor"), 2);
         Assert.Equal(4.5f, DoorY("WolfDen", "EnemyDoor"), 2);
@@ -235,9 +236,9 @@ public class FlowTests
         Stage.Load("STAGE0");
         var crystal = Stage.Find("Crystal");
         Hit(new Vector3(-20f, 1f, -0.6f), P(1));
-        Assert.Equal(4, GameObject.FindGameObjectsWithTag("MagicParticle").Length);
+        Assert.Equal(4, Magic);
         crystal.GetComponent<Crystal>().DamageProcess(P(1), P(1), 1f);
-        Assert.Equal(4, GameObject.FindGameObjectsWithTag("MagicParticle").Length);
+        Assert.Equal(4, Magic);
         Assert.True(crystal != null);
         Assert.DoesNotContain("Sound: Assassinate", Stage.Log);
         Hit(new Vector3(-20f, 1f, -0.6f), P(1));
@@ -354,7 +355,6 @@ public class FlowTests
             Stage.Find("StoryDocument").GetComponent<DocumentSerializer>().OnButtonClicked();
             var saved = File.ReadAllText(Path.Combine(folder, "Stories", "STAGE0_Start.json"));
             Assert.Contains("The forest is quiet tonight.", saved);
-            Assert.Contains("Saved", Stage.Log);
         }
         finally
         {

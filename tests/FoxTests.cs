@@ -224,6 +224,22 @@ public class FoxTests
     }
 
     [Fact]
+    public void TailAttack_EverySwingHurtsAgain()
+    {
+        var fox = LoadFox();
+        for (int swing = 0; swing < 2; swing++)
+        {
+            RunUntil(() => Behav(fox) == (int)FoxEnum.TailAttack, 120f);
+            Put(1, 0f, -3.5f);
+            Put(2, -15f, 15f);
+            int hp = Hp(1);
+            RunUntil(() => Behav(fox) != (int)FoxEnum.TailAttack, 2f);
+            Assert.Equal(hp - 15, Hp(1));
+            Put(1, -15f, -15f);
+        }
+    }
+
+    [Fact]
     public void FoxHpZero_Dies_AndTheGameLoadsTheEndScene()
     {
         var fox = LoadFox();

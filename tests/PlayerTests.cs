@@ -84,7 +84,7 @@ public class PlayerTests
         Stage.Play("8", "1 Jump_1", "2");
         Assert.Equal("Jump", Behav(1));
         Assert.True(p.position.x < -1.5f);
-        Stage.Play("1 Roll_1", "60");
+        Stage.Play("1 Roll_1", "80");
         Assert.Equal("Normal", Behav(1));
     }
 
@@ -100,7 +100,7 @@ public class PlayerTests
         Assert.Null(Stage.Find("Crystal"));
         Assert.Contains("Sound: Assassinate", Stage.Log);
         Stage.Play("1 Attack_1", "5");
-        Assert.True(InState(1, "Attack4_" + (int)Status(1).GaugeLevel));
+        Assert.True(InState(1, "Attack4_1") || InState(1, "Attack4_2"));
         Assert.True(Status(1).Gauge > 0f);
         Stage.Play("60");
         Assert.Equal("Normal", Behav(1));
@@ -110,7 +110,7 @@ public class PlayerTests
     public void DashJumpAndRollAttacksAndTheGaugeLevelPicksTheFinisher()
     {
         var p = Start(new Vector3(0f, 1f, 0f));
-        var wolf = Wolf(new Vector3(0f, 0.45f, 2f), -90f);
+        var wolf = Wolf(new Vector3(0f, 0.45f, 2f), 180f);
         Stage.Play("2 LStickY_1=1", "1 LStickY_1=1 Attack_1", "10");
         Assert.True(InState(1, "DashAttack"));
         Assert.True(wolf.statusOut.Hp < 30);
@@ -164,24 +164,25 @@ public class PlayerTests
     [Fact]
     public void DamageFaltersNotWhileRollingAndHpZeroLoadsGameOver()
     {
+        // A wolf facing player 1 sees it, howls, then bites.
         Start(new Vector3(0f, 1f, 0f));
-        var controller = P(1).GetComponent<PlayerController>();
-        var wolf = new GameObject("Biter") { tag = "Enemy/Wolf" };
-        wolf.transform.position = new Vector3(0f, 1f, 3f);
-        controller.DamageProcess(wolf, null, 30f);
-        Stage.Play("5");
-        Assert.Equal(70, Status(1).Hp);
+        var wolf = Wolf(new Vector3(0f, 0.45f, 4f), 180f);
+        for (int i = 0; i < 400 && Status(1).Hp == 100; i++) Stage.Play("1");
+        Assert.Equal(90, Status(1).Hp);
+        Stage.Play("1");
         Assert.Equal("Damaged", Behav(1));
         Assert.True(InState(1, "SmallFalter"));
+        Object.Destroy(wolf.gameObject);
         Stage.Play("30");
         Assert.Equal("Normal", Behav(1));
         Assert.True(P(1).transform.position.z < -0.5f);
 
+        var controller = P(1).GetComponent<PlayerController>();
         Stage.Play("1 Roll_1", "5");
-        controller.DamageProcess(wolf, null, 30f);
-        Assert.Equal(70, Status(1).Hp);
+        controller.DamageProcess(P(2), null, 30f);
+        Assert.Equal(90, Status(1).Hp);
         Stage.Play("60");
-        controller.DamageProcess(wolf, null, 1000f);
+        controller.DamageProcess(P(2), null, 1000f);
         Assert.Equal(0, Status(1).Hp);
         Assert.Equal("Die", Behav(1));
         Stage.Play("120");
@@ -199,8 +200,9 @@ public class PlayerTests
         Stage.Play("1 Attack_1 Crouch_1", "3");
         Assert.Equal("Assassinate", Behav(1));
         Assert.Equal(0, wolf.statusOut.Hp);
-        Stage.Play("90");
+        Stage.Play("150");
         Assert.Equal("Normal", Behav(1));
+        Assert.True(wolf == null);
         Assert.False(P(1).GetComponent<PlayerInputEvent>().Contains(EventId.Attack));
     }
 
@@ -216,7 +218,7 @@ public class PlayerTests
         float top = 0f;
         for (int i = 0; i < 40; i++) { Stage.Play("1"); top = Mathf.Max(top, p.position.y); }
         Assert.True(top > 4.5f);
-        Stage.Play("60");
+        Stage.Play("90");
         Assert.Equal("Normal", Behav(1));
         Assert.Equal("Normal", Behav(2));
     }

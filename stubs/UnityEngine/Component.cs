@@ -209,13 +209,15 @@ namespace UnityEngine
             Call((MethodInfo)f.GetValue(this), target);
         }
 
+        static readonly Dictionary<MethodInfo, bool> takesArg = new Dictionary<MethodInfo, bool>();
         public static object Call(MethodInfo m, object target, object arg = null)
         {
             if (m == null) return null;
             try
             {
-                var ps = m.GetParameters();
-                object r = m.Invoke(target, ps.Length == 0 ? null : new[] { arg });
+                bool one;
+                lock (takesArg) if (!takesArg.TryGetValue(m, out one)) takesArg[m] = one = m.GetParameters().Length == 1;
+                object r = m.Invoke(target, one ? new[] { arg } : null);
                 if (r is IEnumerator e && target is MonoBehaviour mb && mb.gameObject != null && (m.Name == "Start" || m.Name.StartsWith("On")))
                     mb.StartCoroutine(e);
                 return r;

@@ -219,33 +219,34 @@ namespace UnityEngine
 
         static float CapsuleBox(in Shape cap, in Shape bx, out Vector3 normal, out Vector3 point)
         {
+            // Work in the box's frame: find the segment point nearest the box (squared distance is convex along it).
+            Quaternion inv = Quaternion.Inverse(bx.q);
+            Vector3 la = inv * (cap.a - bx.c), lb = inv * (cap.b - bx.c), ab = lb - la, h = bx.h;
+            Vector3 Clamp(Vector3 v) => new Vector3(Mathf.Clamp(v.x, -h.x, h.x), Mathf.Clamp(v.y, -h.y, h.y), Mathf.Clamp(v.z, -h.z, h.z));
             float lo = 0f, hi = 1f;
-            Vector3 ab = cap.b - cap.a;
-            for (int i = 0; i < 40 && (ab.sqrMagnitude > 1e-12f); i++)
+            for (int i = 0; i < 30 && ab.sqrMagnitude > 1e-12f; i++)
             {
                 float m1 = lo + (hi - lo) / 3f, m2 = hi - (hi - lo) / 3f;
-                bx.Closest(cap.a + ab * m1, out float d1); bx.Closest(cap.a + ab * m2, out float d2);
-                if (d1 <= d2) hi = m2; else lo = m1;
+                Vector3 p1 = la + ab * m1, p2 = la + ab * m2;
+                if ((p1 - Clamp(p1)).sqrMagnitude <= (p2 - Clamp(p2)).sqrMagnitude) hi = m2; else lo = m1;
             }
-            Vector3 p = cap.a + ab * ((lo + hi) * 0.5f);
-            Vector3 qp = bx.Closest(p, out float dist);
+            Vector3 p = la + ab * ((lo + hi) * 0.5f), q = Clamp(p), d = p - q;
+            float dist = d.magnitude;
+            point = bx.c + bx.q * q;
             if (dist > 1e-6f)
             {
-                normal = (p - qp) / dist; point = qp;
+                normal = bx.q * (d / dist);
                 return cap.r - dist;
             }
             // The core segment is inside the box: push out along the box axis that needs the least travel.
-            Quaternion inv = Quaternion.Inverse(bx.q);
-            Vector3 la = inv * (cap.a - bx.c), lb = inv * (cap.b - bx.c);
             float best = float.MaxValue; normal = Vector3.up;
             for (int i = 0; i < 3; i++)
             {
-                float up = bx.h[i] - (Math.Min(la[i], lb[i]) - cap.r), down = Math.Max(la[i], lb[i]) + cap.r + bx.h[i];
+                float up = h[i] - (Math.Min(la[i], lb[i]) - cap.r), down = Math.Max(la[i], lb[i]) + cap.r + h[i];
                 Vector3 axis = Vector3.zero; axis[i] = 1f;
                 if (up < best) { best = up; normal = bx.q * axis; }
                 if (down < best) { best = down; normal = bx.q * -axis; }
             }
-            point = qp;
             return best;
         }
 
