@@ -141,7 +141,6 @@ public class Fox : Enemy
 					.Take (1)
 					.Subscribe (_ => 
 						{
-							if (behavCon.CurrentBehav_int == (int)EnemyEnum.Die) return;
 							data.canFalter = true;
 							behavCon.SetBehavior(404);
 							isInvincible = true;

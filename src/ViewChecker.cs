@@ -73,8 +73,8 @@ public class ViewChecker : MonoBehaviour {
             // a wall.
             if (angle <= viewDegree && hit.collider.gameObject == obj)
             {
-                // Keyed by hit distance; two targets at exactly the same distance make Add throw.
-                distObjs.Add(hit.distance, obj);
+                // Keyed by hit distance; of two targets at exactly the same distance the later one stays.
+                distObjs[hit.distance] = obj;
             }
         }
         if (distObjs.Count() == 0) return false;
