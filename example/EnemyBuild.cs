@@ -54,18 +54,18 @@ public static class EnemyBuild
         var wolf = EngineHost.CreatePrefab("Wolf");
         wolf.tag = "Enemy/Wolf";
 
-        var head = Child(wolf, "Head", new Vector3(0f, 0.35f, 0.7f));
+        var head = Objects.Child(wolf, "Head", new Vector3(0f, 0.35f, 0.7f));
         // The core on the wolf's back: seen and struck from inside its area behind the wolf (assassination).
-        var core = Child(wolf, "Core", new Vector3(0f, 0.95f, -0.3f));
+        var core = Objects.Child(wolf, "Core", new Vector3(0f, 0.95f, -0.3f));
         core.tag = "Enemy/Core";
         core.AddComponent<SphereCollider>().radius = 0.25f;
-        var area = Child(core, "AreaCollider", new Vector3(0f, -0.95f, -1.7f));
+        var area = Objects.Child(core, "AreaCollider", new Vector3(0f, -0.95f, -1.7f));
         area.tag = "Enemy/AreaCollider";
         area.layer = LayerMask.NameToLayer("Ignore Raycast");
         var areaCollider = area.AddComponent<SphereCollider>();
         areaCollider.isTrigger = true;
         areaCollider.radius = 1.5f;
-        var post = Child(wolf, "Post", new Vector3(0f, 0f, 0.01f));
+        var post = Objects.Child(wolf, "Post", new Vector3(0f, 0f, 0.01f));
 
         wolf.AddComponent<Rigidbody>().freezeRotation = true;
         wolf.AddComponent<BoxCollider>().size = new Vector3(0.6f, 0.9f, 1.4f);
@@ -145,19 +145,11 @@ public static class EnemyBuild
         var ui = root.AddComponent<EnemyEmotionUI>();
         for (int i = 0; i < 2; i++)
         {
-            var canvas = Child(root, "Canvas" + (i + 1), Vector3.zero);
+            var canvas = Objects.Child(root, "Canvas" + (i + 1), Vector3.zero);
             canvas.AddComponent<Canvas>();
-            Child(canvas, "Mark", Vector3.zero).AddComponent<Text>().text = mark;
+            Objects.Child(canvas, "Mark", Vector3.zero).AddComponent<Text>().text = mark;
             ui.canvases[i] = canvas;
         }
         return root;
-    }
-
-    static GameObject Child(GameObject parent, string name, Vector3 localPosition)
-    {
-        var child = new GameObject(name);
-        child.transform.SetParent(parent.transform, false);
-        child.transform.localPosition = localPosition;
-        return child;
     }
 }

@@ -75,7 +75,7 @@ public static class FlowBuild
 
     public static void Stage0()
     {
-        var field = Box("Field", null, new Vector3(0f, -0.5f, 0f), new Vector3(120f, 1f, 120f), false);
+        var field = Objects.Box("Field", null, new Vector3(0f, -0.5f, 0f), new Vector3(120f, 1f, 120f), false);
         field.tag = "Field";
         field.layer = LayerMask.NameToLayer("Field");
 
@@ -83,13 +83,13 @@ public static class FlowBuild
         var leverGate = new GameObject("LeverGate");
         leverGate.transform.position = new Vector3(-20f, 0f, 20f);
         var leverDoor = Gate<LeverDoor>(leverGate, "Door", Vector3.zero);
-        Box("Lever", leverGate, new Vector3(0f, 1.1f, -8f), new Vector3(1f, 2f, 1f), true)
+        Objects.Box("Lever", leverGate, new Vector3(0f, 1.1f, -8f), new Vector3(1f, 2f, 1f), true)
             .AddComponent<Lever>().Set("doors", new[] { leverDoor });
 
         // Count-down switch: an attack opens the gate for countTime seconds.
         var countGate = new GameObject("CountDownGate");
         countGate.transform.position = new Vector3(-30f, 0f, 20f);
-        var countSwitch = Box("Switch", countGate, new Vector3(0f, 1.1f, -8f), new Vector3(1f, 2f, 1f), true)
+        var countSwitch = Objects.Box("Switch", countGate, new Vector3(0f, 1.1f, -8f), new Vector3(1f, 2f, 1f), true)
             .AddComponent<CountDownGimmickHandler>();
         countSwitch.Set("door", Gate<Door>(countGate, "Door", Vector3.zero));
         countSwitch.Set("countTime", 3);
@@ -99,7 +99,7 @@ public static class FlowBuild
         enemyGate.transform.position = new Vector3(-40f, 0f, 20f);
         var enemyDoor = Gate<EnemyDoor>(enemyGate, "EnemyDoor", new Vector3(0f, 0f, 10f));
         enemyDoor.Set("objList", Spawns(enemyGate, new Vector3(0f, 0.45f, 16f)));
-        var enemySwitch = Box("Switch", enemyGate, new Vector3(0f, 1.1f, -8f), new Vector3(1f, 2f, 1f), true)
+        var enemySwitch = Objects.Box("Switch", enemyGate, new Vector3(0f, 1.1f, -8f), new Vector3(1f, 2f, 1f), true)
             .AddComponent<CountDownGimmickWithEnemyDoor>();
         enemySwitch.Set("door", Gate<Door>(enemyGate, "Door", Vector3.zero));
         enemySwitch.Set("countTime", 5);
@@ -113,7 +113,7 @@ public static class FlowBuild
         denDoor.Set("objList", Spawns(denGate, new Vector3(0f, 0.45f, 8f)));
 
         // Crystal: breaks after three hits, throwing magic out on each.
-        var crystal = Box("Crystal", null, new Vector3(-20f, 1f, 0f), new Vector3(1f, 2f, 1f), false);
+        var crystal = Objects.Box("Crystal", null, new Vector3(-20f, 1f, 0f), new Vector3(1f, 2f, 1f), false);
         crystal.tag = "Gimmick/Crystal";
         var crystalScript = crystal.AddComponent<Crystal>();
         crystalScript.Set("AttackableTimes", 3);
@@ -129,7 +129,7 @@ public static class FlowBuild
         composer.Set("isUseSecond", true);
 
         // A virtual camera that takes over while player 1 stands in its area.
-        var cameraArea = Box("CameraTrigger", null, new Vector3(0f, 1.1f, -16f), new Vector3(8f, 2f, 4f), true);
+        var cameraArea = Objects.Box("CameraTrigger", null, new Vector3(0f, 1.1f, -16f), new Vector3(8f, 2f, 4f), true);
         var vcam = new GameObject("AreaCamera");
         vcam.transform.SetParent(cameraArea.transform, false);
         vcam.transform.localPosition = new Vector3(0f, 4f, -6f);
@@ -139,13 +139,13 @@ public static class FlowBuild
         trigger.Set("priorityInTrigger", 20);
 
         // A sign: its prompt shows on the canvas of the player standing at it.
-        Box("SignTrigger", null, new Vector3(0f, 1.1f, -10f), new Vector3(8f, 2f, 4f), true)
+        Objects.Box("SignTrigger", null, new Vector3(0f, 1.1f, -10f), new Vector3(8f, 2f, 4f), true)
             .AddComponent<UITrigger>().Set("text", "batu: read the sign");
         PromptCanvas("Player/Player1");
         PromptCanvas("Player/Player2");
 
         // Player 1 stepping here opens the story scene; the story's document loads its lines.
-        var story = Box("StoryTrigger", null, new Vector3(0f, 1.1f, -22f), new Vector3(8f, 2f, 4f), true);
+        var story = Objects.Box("StoryTrigger", null, new Vector3(0f, 1.1f, -22f), new Vector3(8f, 2f, 4f), true);
         var handler = story.AddComponent<TriggerEventHandler>();
         handler.Tag = "Player/Player1";
         handler.TargetObject = 1;
@@ -155,7 +155,7 @@ public static class FlowBuild
         document.AddComponent<DocumentSerializer>().Set("conversation", new Conversation { Name = "STAGE0_Start" });
 
         // The cut-scene trigger: a subtitle timeline, then the boss scene.
-        var gate = Box("TimelineTrigger", null, new Vector3(0f, 1.1f, -40f), new Vector3(20f, 2f, 4f), true);
+        var gate = Objects.Box("TimelineTrigger", null, new Vector3(0f, 1.1f, -40f), new Vector3(20f, 2f, 4f), true);
         var text = new GameObject("Subtitle").AddComponent<TextMeshProUGUI>();
         text.transform.SetParent(gate.transform, false);
         text.enabled = false;
@@ -185,9 +185,9 @@ public static class FlowBuild
     static T Gate<T>(GameObject root, string name, Vector3 offset) where T : Door
     {
         var closed = offset + new Vector3(0f, 1.5f, 0f);
-        var door = Box(name, root, closed, new Vector3(4f, 3f, 0.5f), false).AddComponent<T>();
-        door.Set("closePosition", Marker(root, name + "Closed", closed));
-        door.Set("openPosition", Marker(root, name + "Open", closed + new Vector3(0f, 3f, 0f)));
+        var door = Objects.Box(name, root, closed, new Vector3(4f, 3f, 0.5f), false).AddComponent<T>();
+        door.Set("closePosition", Objects.Child(root, name + "Closed", closed));
+        door.Set("openPosition", Objects.Child(root, name + "Open", closed + new Vector3(0f, 3f, 0f)));
         return door;
     }
 
@@ -195,27 +195,8 @@ public static class FlowBuild
     static List<GameObjectWithTransformObj> Spawns(GameObject root, Vector3 at) =>
         new List<GameObjectWithTransformObj>
         {
-            new GameObjectWithTransformObj { obj = EnemyBuild.WolfPrefab(), transformObj = Marker(root, "WolfSpawn", at) },
+            new GameObjectWithTransformObj { obj = EnemyBuild.WolfPrefab(), transformObj = Objects.Child(root, "WolfSpawn", at) },
         };
-
-    static GameObject Marker(GameObject root, string name, Vector3 localPosition)
-    {
-        var marker = new GameObject(name);
-        marker.transform.SetParent(root.transform, false);
-        marker.transform.localPosition = localPosition;
-        return marker;
-    }
-
-    static GameObject Box(string name, GameObject parent, Vector3 localPosition, Vector3 size, bool trigger)
-    {
-        var box = new GameObject(name);
-        if (parent != null) box.transform.SetParent(parent.transform, false);
-        box.transform.localPosition = localPosition;
-        var collider = box.AddComponent<BoxCollider>();
-        collider.size = size;
-        collider.isTrigger = trigger;
-        return box;
-    }
 
     static GameObject PlayerCamera(string characterTag) =>
         GameObject.FindGameObjectWithTag(characterTag).transform.root.GetComponentInChildren<Camera>().gameObject;

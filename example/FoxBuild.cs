@@ -50,14 +50,14 @@ public static class FoxBuild
         fox.AddComponent<EmitMagicParticle>().particle_prefab = EnemyBuild.MagicParticle();
 
         // The barrier: a sphere around the fox, just clear of the floor.
-        var barrier = Child(fox, "Barrier", new Vector3(0f, 2.5f, 0f));
+        var barrier = Objects.Child(fox, "Barrier", new Vector3(0f, 2.5f, 0f));
         barrier.tag = "Barrier";
         var barrierCollider = barrier.AddComponent<SphereCollider>();
         barrierCollider.radius = 2.45f;
         fox.GetComponent<Fox>().barrierCollider = barrierCollider;
 
         // The tail's swing: the area around the fox, hurting only while TailAttack enables it.
-        var tail = Child(fox, "Tail", new Vector3(0f, 1f, 0f));
+        var tail = Objects.Child(fox, "Tail", new Vector3(0f, 1f, 0f));
         tail.tag = "Enemy/Fox";
         tail.layer = LayerMask.NameToLayer("BossTail");
         var tailCollider = tail.AddComponent<BoxCollider>();
@@ -112,13 +112,5 @@ public static class FoxBuild
         prefab.AddComponent<Rigidbody>().useGravity = false;
         prefab.AddComponent<AttackCollider>().isObject = true;
         return prefab;
-    }
-
-    static GameObject Child(GameObject parent, string name, Vector3 localPosition)
-    {
-        var child = new GameObject(name);
-        child.transform.SetParent(parent.transform, false);
-        child.transform.localPosition = localPosition;
-        return child;
     }
 }

@@ -63,8 +63,8 @@ public static class PlayerBuild
         face.transform.position = new Vector3(17.95f, 3f, 0f);
         face.AddComponent<BoxCollider>().size = new Vector3(0.1f, 6f, 10f);
         var climbable = face.AddComponent<ClimbableObject>();
-        Assets.Set(climbable, "startPoint", Child(face, "ClimbStart", new Vector3(-0.05f, -3f, 0f)));
-        Assets.Set(climbable, "endPoint", Child(face, "ClimbEnd", new Vector3(0.5f, 3f, 0f)));
+        Assets.Set(climbable, "startPoint", Objects.Child(face, "ClimbStart", new Vector3(-0.05f, -3f, 0f)));
+        Assets.Set(climbable, "endPoint", Objects.Child(face, "ClimbEnd", new Vector3(0.5f, 3f, 0f)));
     }
 
     /// <summary>The player's settings assets, shared by both players as one prefab's assets are.</summary>
@@ -97,7 +97,7 @@ public static class PlayerBuild
         var root = EngineHost.CreatePrefab("Player" + number);
 
         // Children join the template before they get components, so nothing wakes up here.
-        var character = Child(root, "Character", new Vector3(0f, 1f, 0f));
+        var character = Objects.Child(root, "Character", new Vector3(0f, 1f, 0f));
         character.tag = "Player/Player" + number;
         character.layer = LayerMask.NameToLayer("Player");
         character.AddComponent<Rigidbody>();
@@ -106,19 +106,19 @@ public static class PlayerBuild
         character.AddComponent<PlayerController>();
         character.AddComponent<PlayerCollider>();
 
-        var coopArea = Child(character, "CoopArea", Vector3.zero);
+        var coopArea = Objects.Child(character, "CoopArea", Vector3.zero);
         coopArea.tag = "CoopAreaCollider";
         var area = coopArea.AddComponent<SphereCollider>();
         area.isTrigger = true;
         area.radius = 1.5f;
 
-        var rightHand = Child(character, "RightHand", new Vector3(0.4f, 0.2f, 0.3f));
-        var swordTip = Child(rightHand, "SwordTip", new Vector3(-0.4f, 0f, 0.7f));
+        var rightHand = Objects.Child(character, "RightHand", new Vector3(0.4f, 0.2f, 0.3f));
+        var swordTip = Objects.Child(rightHand, "SwordTip", new Vector3(-0.4f, 0f, 0.7f));
         var behaviors = character.GetComponent<PlayerBehaviors>();
         behaviors.rightHand = rightHand;
         behaviors.swordTip = swordTip;
 
-        var camera = Child(root, "Camera", new Vector3(0f, 3f, -6f));
+        var camera = Objects.Child(root, "Camera", new Vector3(0f, 3f, -6f));
         camera.tag = "MainCamera";
         camera.layer = LayerMask.NameToLayer("Camera" + number);
         camera.transform.rotation = Quaternion.Euler(15f, 0f, 0f);
@@ -153,13 +153,5 @@ public static class PlayerBuild
         box.size = size;
         prefab.AddComponent<AttackCollider>();
         return box;
-    }
-
-    static GameObject Child(GameObject parent, string name, Vector3 localPosition)
-    {
-        var child = new GameObject(name);
-        child.transform.SetParent(parent.transform, false);
-        child.transform.localPosition = localPosition;
-        return child;
     }
 }

@@ -9,7 +9,7 @@ public static class TestSceneBuild
     public static void Build()
     {
         FlowBuild.Managers();
-        var floor = Box("Floor", null, new Vector3(0f, -0.5f, 0f), new Vector3(80f, 1f, 80f), false);
+        var floor = Objects.Box("Floor", null, new Vector3(0f, -0.5f, 0f), new Vector3(80f, 1f, 80f), false);
         floor.tag = "Field";
         floor.layer = LayerMask.NameToLayer("Field");
 
@@ -18,20 +18,20 @@ public static class TestSceneBuild
         line.AddComponent<LineRenderer>();
         Resources.Register("Prefabs/Debug/Line", line);
 
-        var forward = Place("ShowForward", new Vector3(-10f, 0f, 0f)).AddComponent<ShowForward>();
+        var forward = Objects.Child(null, "ShowForward", new Vector3(-10f, 0f, 0f)).AddComponent<ShowForward>();
         forward.transform.rotation = Quaternion.Euler(0f, 45f, 0f);
         forward.Length = 3f;
         forward.color = Color.red;
-        var showLine = Place("ShowLine", new Vector3(-10f, 0f, 5f)).AddComponent<ShowLine>();
+        var showLine = Objects.Child(null, "ShowLine", new Vector3(-10f, 0f, 5f)).AddComponent<ShowLine>();
         showLine.startPosition = new Vector3(-12f, 0f, 5f);
         showLine.endPosition = new Vector3(-8f, 2f, 5f);
 
         ViewTestArea(line);
 
-        Assets.Set(Place("MagicalCircle", new Vector3(-10f, 0.1f, -5f)).AddComponent<MagicalCircle>(), "rotatePerSecond", new Vector3(0f, 90f, 0f));
+        Assets.Set(Objects.Child(null, "MagicalCircle", new Vector3(-10f, 0.1f, -5f)).AddComponent<MagicalCircle>(), "rotatePerSecond", new Vector3(0f, 90f, 0f));
 
         // A quad (two triangles) for ObjExport to write out.
-        var exported = Place("ObjExport", new Vector3(-10f, 0f, -10f));
+        var exported = Objects.Child(null, "ObjExport", new Vector3(-10f, 0f, -10f));
         exported.AddComponent<MeshFilter>().mesh = new Mesh
         {
             name = "Quad",
@@ -43,24 +43,24 @@ public static class TestSceneBuild
         exported.AddComponent<ObjExport>();
 
         // Two balls drop onto the box at different times: the effect plays at each contact.
-        var target = Box("CollisionEffectTest", null, new Vector3(-20f, 0.5f, -20f), new Vector3(4f, 1f, 4f), false);
+        var target = Objects.Box("CollisionEffectTest", null, new Vector3(-20f, 0.5f, -20f), new Vector3(4f, 1f, 4f), false);
         Assets.Set(target.AddComponent<CollisionEffectTest>(), "effectName", "Damaged");
         Ball("FallingBall1", new Vector3(-21f, 3f, -20f));
         Ball("FallingBall2", new Vector3(-19f, 6f, -20f));
 
-        Assets.Set(Place("EffectTestScript", new Vector3(0f, 1f, -20f)).AddComponent<EffectTestScript>(), "effectName", "DestroyCrystal");
+        Assets.Set(Objects.Child(null, "EffectTestScript", new Vector3(0f, 1f, -20f)).AddComponent<EffectTestScript>(), "effectName", "DestroyCrystal");
 
         // A body whose colliders are its children: one ball lands on the solid child, one falls into the trigger child.
-        var parent = Place("ParentColliderTest", new Vector3(20f, 0f, -20f));
+        var parent = Objects.Child(null, "ParentColliderTest", new Vector3(20f, 0f, -20f));
         parent.AddComponent<Rigidbody>().isKinematic = true;
         parent.AddComponent<ParentColliderTest>();
-        Box("SolidChild", parent, new Vector3(0f, 0.5f, 0f), new Vector3(2f, 1f, 2f), false);
-        Box("TriggerChild", parent, new Vector3(4f, 2f, 0f), new Vector3(2f, 2f, 2f), true);
+        Objects.Box("SolidChild", parent, new Vector3(0f, 0.5f, 0f), new Vector3(2f, 1f, 2f), false);
+        Objects.Box("TriggerChild", parent, new Vector3(4f, 2f, 0f), new Vector3(2f, 2f, 2f), true);
         Ball("DropBall", new Vector3(20f, 3f, -20f));
         Ball("TriggerBall", new Vector3(24f, 5f, -20f));
 
         // Its idle clip loops, calling the three event targets with a string and an enum argument.
-        var eventTest = Place("AnimationEventTest", new Vector3(10f, 0f, 0f));
+        var eventTest = Objects.Child(null, "AnimationEventTest", new Vector3(10f, 0f, 0f));
         eventTest.AddComponent<AnimationEventTest>();
         eventTest.AddComponent<Animator>().AddState("Idle", EngineHost.Clip("EventTest", 1f,
             new AnimationEvent("DisplayName", 0.25f),
@@ -68,18 +68,18 @@ public static class TestSceneBuild
             new AnimationEvent("DisplayEnum", 0.75f) { intParameter = (int)AnimationEventTest.AnimEnum.Type3 }), false);
 
         // The emitter floats away from the floor, so its particles fall clear of the other tests.
-        var emitter = Place("EmitMagicTest", new Vector3(100f, 5f, 0f));
+        var emitter = Objects.Child(null, "EmitMagicTest", new Vector3(100f, 5f, 0f));
         emitter.AddComponent<EmitMagicTest>();
         emitter.GetComponent<EmitMagicParticle>().particle_prefab = EnemyBuild.MagicParticle();
 
-        Place("GaussianRandomTest", new Vector3(0f, 0f, -30f)).AddComponent<GaussianRandomTest>().prefab = EngineHost.CreatePrefab("GaussianMarker");
+        Objects.Child(null, "GaussianRandomTest", new Vector3(0f, 0f, -30f)).AddComponent<GaussianRandomTest>().prefab = EngineHost.CreatePrefab("GaussianMarker");
 
-        Place("SumEnumerableTest", new Vector3(10f, 0f, 10f)).AddComponent<SumEnumerableTest>();
-        Place("TameWolf", new Vector3(12f, 0f, 10f)).tag = "Wolf";
-        Place("Boar", new Vector3(14f, 0f, 10f)).tag = "Enemy/Boar";
+        Objects.Child(null, "SumEnumerableTest", new Vector3(10f, 0f, 10f)).AddComponent<SumEnumerableTest>();
+        Objects.Child(null, "TameWolf", new Vector3(12f, 0f, 10f)).tag = "Wolf";
+        Objects.Child(null, "Boar", new Vector3(14f, 0f, 10f)).tag = "Enemy/Boar";
 
-        Place("lambdaTest", new Vector3(10f, 0f, -10f)).AddComponent<lambdaTest>();
-        Place("LogManager", new Vector3(0f, 0f, -5f)).AddComponent<LogManager>();
+        Objects.Child(null, "lambdaTest", new Vector3(10f, 0f, -10f)).AddComponent<lambdaTest>();
+        Objects.Child(null, "LogManager", new Vector3(0f, 0f, -5f)).AddComponent<LogManager>();
     }
 
     /// <summary>
@@ -90,10 +90,10 @@ public static class TestSceneBuild
     {
         var wolf = Object.Instantiate(EnemyBuild.WolfPrefab(), new Vector3(0f, 0.45f, 20f), Quaternion.identity);
         wolf.name = "ViewTestWolf";
-        var players = Place("Players", Vector3.zero);
+        var players = Objects.Child(null, "Players", Vector3.zero);
         var player1 = PlayerDummy("Player1", players, new Vector3(0f, 0f, 28f));
         PlayerDummy("Player2", players, new Vector3(3f, 0f, 24f));
-        var wall = Box("Wall", null, new Vector3(1.5f, 1f, 22f), new Vector3(1f, 2f, 1f), false);
+        var wall = Objects.Box("Wall", null, new Vector3(1.5f, 1f, 22f), new Vector3(1f, 2f, 1f), false);
         wall.layer = LayerMask.NameToLayer("Field");
 
         var viewLine = Object.Instantiate(linePrefab);
@@ -106,7 +106,7 @@ public static class TestSceneBuild
     // A player stand-in: a capsule on the Player layer, tagged "Player", under an untagged parent.
     static GameObject PlayerDummy(string name, GameObject parent, Vector3 position)
     {
-        var player = Place(name, position);
+        var player = Objects.Child(null, name, position);
         player.transform.SetParent(parent.transform, true);
         player.tag = "Player";
         player.layer = LayerMask.NameToLayer("Player");
@@ -118,27 +118,9 @@ public static class TestSceneBuild
 
     static GameObject Ball(string name, Vector3 position)
     {
-        var ball = Place(name, position);
+        var ball = Objects.Child(null, name, position);
         ball.AddComponent<SphereCollider>().radius = 0.25f;
         ball.AddComponent<Rigidbody>();
         return ball;
-    }
-
-    static GameObject Place(string name, Vector3 position)
-    {
-        var go = new GameObject(name);
-        go.transform.position = position;
-        return go;
-    }
-
-    static GameObject Box(string name, GameObject parent, Vector3 localPosition, Vector3 size, bool trigger)
-    {
-        var box = new GameObject(name);
-        if (parent != null) box.transform.SetParent(parent.transform, false);
-        box.transform.localPosition = localPosition;
-        var collider = box.AddComponent<BoxCollider>();
-        collider.size = size;
-        collider.isTrigger = trigger;
-        return box;
     }
 }

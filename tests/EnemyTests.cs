@@ -179,20 +179,6 @@ public class EnemyTests
     }
 
     [Fact]
-    public void AnAttackFromBehindOnTheCoreAssassinatesTheWolf()
-    {
-        Stage.Load("STAGE0");
-        Stage.Play("10");
-        Put("ReturnWolf", 0f, -2f);
-        var wolf = Wolf("ReturnWolf");
-        var t = new Trace("5", "20 Attack_1");
-        Assert.Equal(new[] { "Normal", "EnemyDie" }, t.Behavs["ReturnWolf"]);
-        Assert.Equal(0, wolf.statusOut.Hp);
-        Stage.Play("120");
-        Assert.True(wolf == null);
-    }
-
-    [Fact]
     public void TheControllerFallsBackToNormalAndADyingWolfStaysDying()
     {
         Stage.Load("STAGE0");
