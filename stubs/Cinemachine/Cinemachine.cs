@@ -1,4 +1,4 @@
-// Stand-in for Cinemachine 2 (namespace Cinemachine): the virtual camera's priority and targets as plain state,
+// Stand-in for Cinemachine 2 (namespace Cinemachine): the virtual camera's priority as plain state,
 // plus the CameraState and CinemachineCore.Stage that src/Cinemachine/CinemachineCore.cs's interfaces name.
 // No brain blends the cameras here.
 using UnityEngine;
@@ -7,20 +7,16 @@ namespace Cinemachine
 {
     public struct CameraState
     {
-        public Vector3 RawPosition;
-        public Quaternion RawOrientation;
     }
 
     public sealed class CinemachineCore
     {
-        public enum Stage { Body, Aim, Noise, Finalize }
+        public enum Stage { }
     }
 
     public class CinemachineVirtualCamera : MonoBehaviour
     {
         /// <summary>The live camera is the one with the highest priority.</summary>
         public int Priority { get; set; } = 10;
-        public Transform Follow { get; set; }
-        public Transform LookAt { get; set; }
     }
 }

@@ -9,10 +9,9 @@ namespace UniRx
     public struct Unit
     {
         public static readonly Unit Default = new Unit();
-        public override string ToString() => "()";
     }
 
-    public enum FrameCountType { Update, FixedUpdate, EndOfFrame }
+    public enum FrameCountType { Update }
 
     // A System.Reactive sequence seen as a UniRx one.
     internal sealed class Wrapped<T> : IObservable<T>

@@ -6,7 +6,6 @@ namespace UniRx
     public sealed class Subject<T> : IObservable<T>, System.IObserver<T>
     {
         readonly System.Reactive.Subjects.Subject<T> inner = new System.Reactive.Subjects.Subject<T>();
-        public bool HasObservers => inner.HasObservers;
         public void OnNext(T value) => inner.OnNext(value);
         public void OnError(System.Exception error) => inner.OnError(error);
         public void OnCompleted() => inner.OnCompleted();
@@ -28,6 +27,5 @@ namespace UniRx
         }
 
         public System.IDisposable Subscribe(System.IObserver<T> observer) => inner.Subscribe(observer);
-        public override string ToString() => Value?.ToString();
     }
 }

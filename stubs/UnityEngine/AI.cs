@@ -16,11 +16,9 @@ namespace UnityEngine.AI
         public bool updateRotation { get; set; } = true;
         public bool isStopped { get; set; }
         public bool hasPath { get; private set; }
-        public Vector3 velocity { get; set; }
         Vector3 dest;
 
         public Vector3 destination { get => dest; set => SetDestination(value); }
-        public float remainingDistance => hasPath ? Vector3.Distance(transform.position, dest) : 0f;
 
         public bool SetDestination(Vector3 target) { dest = target; hasPath = true; return true; }
         public bool CalculatePath(Vector3 targetPosition, NavMeshPath path)
@@ -28,18 +26,15 @@ namespace UnityEngine.AI
             path.cornersField = new[] { transform.position, targetPosition };
             return true;
         }
-        public void ResetPath() { hasPath = false; velocity = Vector3.zero; }
-        public bool Warp(Vector3 newPosition) { transform.position = newPosition; ResetPath(); return true; }
 
         void Update()
         {
-            if (!hasPath || isStopped) { velocity = Vector3.zero; return; }
+            if (!hasPath || isStopped) return;
             Vector3 pos = transform.position, d = dest - pos;
             float dist = d.magnitude;
-            if (dist <= stoppingDistance || dist < 1e-4f) { velocity = Vector3.zero; return; }
+            if (dist <= stoppingDistance || dist < 1e-4f) return;
             Vector3 dir = d / dist;
             float step = Mathf.Min(speed * Time.deltaTime, dist - stoppingDistance);
-            velocity = dir * speed;
             transform.position = pos + dir * step;
             Vector3 flat = new Vector3(dir.x, 0f, dir.z);
             if (updateRotation && flat.sqrMagnitude > 1e-8f)

@@ -20,7 +20,6 @@ namespace UnityEngine
         // Root motion of the clip (local units per second): moves the object while it plays with applyRootMotion.
         public Vector3 averageSpeed { get; set; }
         internal readonly List<AnimationEvent> eventList = new List<AnimationEvent>();
-        public AnimationEvent[] events => eventList.ToArray();
         public void AddEvent(AnimationEvent e) { eventList.Add(e); eventList.Sort((a, b) => a.time.CompareTo(b.time)); }
     }
 
@@ -42,7 +41,6 @@ namespace UnityEngine
         internal float time, len;
         public bool IsName(string name) => name == stateName || name.EndsWith("." + stateName);
         public float normalizedTime => len > 0f ? time / len : 0f;
-        public float length => len;
     }
 
     public struct AnimatorTransitionInfo
@@ -96,13 +94,8 @@ namespace UnityEngine
 
         // ---- parameters ----
         public void SetTrigger(string name) { if (!triggers.Contains(name)) triggers.Add(name); }
-        public void ResetTrigger(string name) => triggers.Remove(name);
         public void SetBool(string name, bool value) => parameters[name] = value;
-        public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && v is bool b ? b : triggers.Contains(name);
         public void SetInteger(string name, int value) => parameters[name] = value;
-        public int GetInteger(string name) => parameters.TryGetValue(name, out var v) && v is int i ? i : 0;
-        public void SetFloat(string name, float value) => parameters[name] = value;
-        public float GetFloat(string name) => parameters.TryGetValue(name, out var v) && v is float f ? f : 0f;
 
         // ---- state ----
         State Idle => states.TryGetValue("Idle", out var s) ? s : (states["Idle"] = new State { name = "Idle", hasExitTime = false });
@@ -193,7 +186,6 @@ namespace UnityEngine
     public struct Keyframe
     {
         public float time, value;
-        public Keyframe(float time, float value) { this.time = time; this.value = value; }
     }
 
     [Serializable]
@@ -201,7 +193,6 @@ namespace UnityEngine
     {
         public Keyframe[] keys = new Keyframe[0];
         public AnimationCurve() { }
-        public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
         public float Evaluate(float time)
         {
             if (keys == null || keys.Length == 0) return 0f;
@@ -214,20 +205,6 @@ namespace UnityEngine
                     return span <= 0f ? k[i].value : k[i - 1].value + (k[i].value - k[i - 1].value) * (time - k[i - 1].time) / span;
                 }
             return k[k.Length - 1].value;
-        }
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd) =>
-            new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
-        public static AnimationCurve Constant(float timeStart, float timeEnd, float value) => Linear(timeStart, value, timeEnd, value);
-        // Ease in and out, sampled (this stand-in interpolates linearly between keys).
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            var k = new Keyframe[17];
-            for (int i = 0; i <= 16; i++)
-            {
-                float u = i / 16f;
-                k[i] = new Keyframe(timeStart + (timeEnd - timeStart) * u, valueStart + (valueEnd - valueStart) * u * u * (3f - 2f * u));
-            }
-            return new AnimationCurve(k);
         }
     }
 }

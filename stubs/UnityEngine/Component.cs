@@ -23,16 +23,11 @@ namespace UnityEngine
         public string tag { get => gameObjectField.tag; set => gameObjectField.tag = value; }
         internal override string GetName() => gameObjectField != null ? gameObjectField.name : base.GetName();
         internal override void SetName(string v) { if (gameObjectField != null) gameObjectField.name = v; else base.SetName(v); }
-        public bool CompareTag(string t) => gameObjectField.CompareTag(t);
 
-        public Component GetComponent(Type type) => gameObjectField.GetComponent(type);
         public T GetComponent<T>() => gameObjectField.GetComponent<T>();
-        public T[] GetComponents<T>() => gameObjectField.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => gameObjectField.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObjectField.GetComponentsInChildren<T>(includeInactive);
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => gameObjectField.GetComponentsInChildren(type, includeInactive);
         public T GetComponentInParent<T>(bool includeInactive = false) => gameObjectField.GetComponentInParent<T>(includeInactive);
-        public void SendMessage(string methodName, object value = null) => gameObjectField.SendMessage(methodName, value);
     }
 
     public class Behaviour : Component
@@ -47,7 +42,6 @@ namespace UnityEngine
     {
         internal readonly List<Coroutine> routines = new List<Coroutine>();
 
-        public Coroutine StartCoroutine(IEnumerator routine) => StartCoroutine(routine, null);
         public Coroutine StartCoroutine(string methodName)
         {
             var m = Messages.FindAny(GetType(), methodName);
@@ -56,9 +50,9 @@ namespace UnityEngine
                 Debug.LogError($"Coroutine '{methodName}' couldn't be started!");
                 return null;
             }
-            return StartCoroutine((IEnumerator)m.Invoke(this, null), methodName);
+            return StartCoroutine((IEnumerator)m.Invoke(this, null));
         }
-        Coroutine StartCoroutine(IEnumerator routine, string methodName)
+        public Coroutine StartCoroutine(IEnumerator routine)
         {
             if (routine == null) return null;
             if (gameObjectField == null || !gameObjectField.activeInHierarchy)
@@ -66,20 +60,16 @@ namespace UnityEngine
                 Debug.LogError($"Coroutine couldn't be started because the the game object '{name}' is inactive!");
                 return null;
             }
-            var co = new Coroutine(this, routine, methodName);
+            var co = new Coroutine(this, routine);
             routines.Add(co);
             EngineHost.coroutines.Add(co);
             co.Advance();
             return co;
         }
         public void StopCoroutine(Coroutine routine) { routine?.Stop(); }
-        public void StopCoroutine(IEnumerator routine) { foreach (var c in routines.ToArray()) if (c.root == routine) c.Stop(); }
-        public void StopCoroutine(string methodName) { foreach (var c in routines.ToArray()) if (c.methodName == methodName) c.Stop(); }
         public void StopAllCoroutines() { foreach (var c in routines.ToArray()) c.Stop(); }
 
         public void Invoke(string methodName, float time) => EngineHost.invokes.Add(new EngineHost.Invocation(this, methodName, EngineHost.time + time));
-        public void CancelInvoke() => EngineHost.invokes.RemoveAll(i => i.owner == this);
-        public void CancelInvoke(string methodName) => EngineHost.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
     }
 
     public class YieldInstruction { }
@@ -99,8 +89,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour owner;
-        internal readonly IEnumerator root;
-        internal readonly string methodName;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal bool done;
         object wait;
@@ -108,9 +96,9 @@ namespace UnityEngine
         int yieldFrame;
         internal bool waitsFixed => wait is WaitForFixedUpdate;
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            this.owner = owner; root = routine; this.methodName = methodName;
+            this.owner = owner;
             stack.Push(routine);
         }
 

@@ -1,5 +1,5 @@
 // Stand-in for the Unity player loop (Unity can't run here): EngineHost is the host's handle on the world (Reset, Step,
-// Run, scenes, prefabs, clips), and runs each frame in Unity's order: fixed steps (FixedUpdate, physics, trigger and
+// scenes, prefabs, clips), and runs each frame in Unity's order: fixed steps (FixedUpdate, physics, trigger and
 // collision messages), Start, Update, coroutines, Invoke, animators, timers, LateUpdate, scene loads, destruction.
 using System;
 using System.Collections.Generic;
@@ -57,8 +57,6 @@ namespace UnityEngine
             foreach (var e in events) clip.AddEvent(e);
             return clip;
         }
-
-        public static void Run(int frames) { for (int i = 0; i < frames; i++) Step(); }
 
         public static void Step()
         {
@@ -259,7 +257,6 @@ namespace UnityEngine
         static bool Now(string n) => EngineHost.inFrame ? frameHeld.Contains(n) : held.Contains(n);
         public static bool GetButton(string buttonName) => Now(buttonName);
         public static bool GetButtonDown(string buttonName) => Now(buttonName) && !prev.Contains(buttonName);
-        public static bool GetButtonUp(string buttonName) => !Now(buttonName) && prev.Contains(buttonName);
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out var v) ? v : 0f;
         public static bool GetMouseButtonDown(int button) => GetButtonDown("Mouse" + button);
     }
@@ -269,7 +266,6 @@ namespace UnityEngine
         public static void Log(object message) => EngineHost.Output?.Invoke(Text(message));
         public static void LogWarning(object message) => EngineHost.Output?.Invoke("Warning: " + Text(message));
         public static void LogError(object message) => EngineHost.Output?.Invoke("Error: " + Text(message));
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
         static string Text(object m) => m == null ? "Null" : m.ToString();
     }
 
@@ -279,7 +275,6 @@ namespace UnityEngine
         public static void Register(string path, Object obj) => registry[path] = obj;
         internal static void Clear() => registry.Clear();
         public static Object Load(string path) => registry.TryGetValue(path, out var o) ? o : null;
-        public static T Load<T>(string path) where T : Object => Load(path) as T;
     }
 
     public static class Application
@@ -295,13 +290,12 @@ namespace UnityEngine
                 return root = System.IO.Directory.GetCurrentDirectory();
             }
         }
-        static string streaming, data;
+        static string streaming;
         public static string streamingAssetsPath
         {
             get => streaming ?? System.IO.Path.Combine(Root, "assets", "StreamingAssets");
             set => streaming = value;
         }
-        public static string dataPath { get => data ?? System.IO.Path.Combine(Root, "assets"); set => data = value; }
     }
 
     [Serializable]
@@ -316,7 +310,6 @@ namespace UnityEngine
         }
         public int m_Mask;
         public int value { get => m_Mask; set => m_Mask = value; }
-        public static implicit operator int(LayerMask m) => m.m_Mask;
         public static implicit operator LayerMask(int v) => new LayerMask { m_Mask = v };
 
         public static void SetLayers(params string[] layerNames)

@@ -6,12 +6,7 @@ namespace UnityEngine.EventSystems
 {
     public interface IEventSystemHandler { }
 
-    public class EventSystem : Behaviour { }
-
-    public class BaseEventData
-    {
-        public BaseEventData(EventSystem eventSystem) { }
-    }
+    public class BaseEventData { }
 
     public static class ExecuteEvents
     {

@@ -36,7 +36,6 @@ namespace UnityEngine
         public string tag { get => tagField; set => tagField = value ?? "Untagged"; }
         public int layer { get; set; }
         public bool activeSelf => activeSelfField;
-        internal bool IsTemplate => trans.root.gameObject.template;
         public bool activeInHierarchy
         {
             get
@@ -50,8 +49,6 @@ namespace UnityEngine
         {
             get { for (Transform t = trans; t != null; t = t.parentField) if (!t.gameObject.activeSelfField) return false; return true; }
         }
-        public Scene scene => new Scene(trans.root.gameObject.sceneHandle);
-        public bool CompareTag(string t) => tagField == t;
 
         public void SetActive(bool value)
         {
@@ -74,7 +71,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+                foreach (var req in new[] { rc.m_Type0 })
                 {
                     if (req == null || GetComponent(req) != null) continue;
                     Type add = req == typeof(Collider) ? typeof(BoxCollider) : req;

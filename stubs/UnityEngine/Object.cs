@@ -28,7 +28,6 @@ namespace UnityEngine
             return ReferenceEquals(a, b);
         }
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public static implicit operator bool(Object o) => o != null;
         public override bool Equals(object o) => o == null ? destroyed : ReferenceEquals(this, o);
         public override int GetHashCode() => id;
         public override string ToString() => $"{name} ({GetType().FullName})";

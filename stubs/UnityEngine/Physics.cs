@@ -1,6 +1,6 @@
 // Stand-in for Unity's physics (Unity can't run here): Box/Sphere/Capsule colliders (scaled and rotated), Rigidbody
 // (velocity, gravity, forces, MovePosition), a simple fixed-step solver that pushes dynamic bodies out of static solids,
-// trigger/collision messages with Enter/Stay/Exit, and Raycast/RaycastAll/SphereCast/OverlapSphere queries.
+// trigger/collision messages with Enter/Stay/Exit, and Raycast/RaycastAll/SphereCast queries.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,29 +9,18 @@ namespace UnityEngine
 {
     public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
     public enum QueryTriggerInteraction { UseGlobal = 0, Ignore = 1, Collide = 2 }
-    [Flags]
-    public enum RigidbodyConstraints
-    {
-        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32,
-        FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
-    }
 
     public struct RaycastHit
     {
         public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
         public float distance { get; set; }
         public Collider collider { get; internal set; }
-        public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
-        public Transform transform => rigidbody != null ? rigidbody.transform : collider != null ? collider.transform : null;
     }
 
     public struct ContactPoint
     {
         public Vector3 point { get; internal set; }
-        public Vector3 normal { get; internal set; }
         public Collider thisCollider { get; internal set; }
-        public Collider otherCollider { get; internal set; }
     }
 
     public class Collision
@@ -39,7 +28,6 @@ namespace UnityEngine
         public Collider collider { get; internal set; }
         public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
         public GameObject gameObject => rigidbody != null ? rigidbody.gameObject : collider.gameObject;
-        public Transform transform => rigidbody != null ? rigidbody.transform : collider.transform;
         public ContactPoint[] contacts { get; internal set; }
     }
 
@@ -49,16 +37,9 @@ namespace UnityEngine
         public bool useGravity { get; set; } = true;
         public bool isKinematic { get; set; }
         public float mass { get; set; } = 1f;
-        public float drag { get; set; }
-        public RigidbodyConstraints constraints { get; set; }
-        public bool freezeRotation
-        {
-            get => (constraints & RigidbodyConstraints.FreezeRotation) == RigidbodyConstraints.FreezeRotation;
-            set => constraints = value ? constraints | RigidbodyConstraints.FreezeRotation : constraints & ~RigidbodyConstraints.FreezeRotation;
-        }
+        public bool freezeRotation { get; set; }
         internal Vector3 accel, deltaV;
 
-        public Vector3 position { get => transform.position; set => transform.position = value; }
         public void AddForce(Vector3 force) => AddForce(force, ForceMode.Force);
         public void AddForce(Vector3 force, ForceMode mode)
         {
@@ -337,17 +318,7 @@ namespace UnityEngine
     {
         public const int IgnoreRaycastLayer = 4;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = -1;
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
-        public static bool queriesHitTriggers { get; set; } = true;
-        static readonly int[] ignoreMatrix = new int[32];
-
-        public static void IgnoreLayerCollision(int a, int b, bool ignore = true)
-        {
-            if (ignore) { ignoreMatrix[a] |= 1 << b; ignoreMatrix[b] |= 1 << a; }
-            else { ignoreMatrix[a] &= ~(1 << b); ignoreMatrix[b] &= ~(1 << a); }
-        }
-        public static bool GetIgnoreLayerCollision(int a, int b) => (ignoreMatrix[a] & (1 << b)) != 0;
 
         sealed class Entry
         {
@@ -360,8 +331,7 @@ namespace UnityEngine
 
         internal static void ResetWorld()
         {
-            contacts.Clear(); gravity = new Vector3(0f, -9.81f, 0f); queriesHitTriggers = true;
-            Array.Clear(ignoreMatrix, 0, 32);
+            contacts.Clear(); gravity = new Vector3(0f, -9.81f, 0f);
         }
 
         static List<Entry> LiveColliders()
@@ -387,10 +357,6 @@ namespace UnityEngine
                 {
                     Vector3 v = rb.velocity + rb.accel * dt + rb.deltaV;
                     if (rb.useGravity) v += gravity * dt;
-                    var k = rb.constraints;
-                    if ((k & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0;
-                    if ((k & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0;
-                    if ((k & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0;
                     rb.velocity = v;
                     rb.transform.position += v * dt;
                 }
@@ -413,7 +379,7 @@ namespace UnityEngine
                         e.Update();
                         foreach (var o in solidStatic)
                         {
-                            if (o.rb == rb || !e.Near(o, 0f) || GetIgnoreLayerCollision(e.col.gameObject.layer, o.col.gameObject.layer)) continue;
+                            if (o.rb == rb || !e.Near(o, 0f)) continue;
                             float depth = Shape.Penetration(e.shape, o.shape, out Vector3 n, out _);
                             if (depth <= 1e-5f) continue;
                             rb.transform.position += n * depth;
@@ -442,7 +408,6 @@ namespace UnityEngine
                     if (!trig && (A.rb == null || A.rb.isKinematic) && (B.rb == null || B.rb.isKinematic)) continue;
                     const float margin = 0.01f;   // contact offset: touching shapes count as overlapping
                     if (!A.Near(B, margin)) continue;
-                    if (GetIgnoreLayerCollision(A.col.gameObject.layer, B.col.gameObject.layer)) continue;
                     float depth = Shape.Penetration(A.shape, B.shape, out Vector3 n, out Vector3 p);
                     if (depth < -margin) continue;
                     now.Add((A.col, B.col, trig));
@@ -471,16 +436,16 @@ namespace UnityEngine
                 Send(b, phase, a, true);
                 return;
             }
-            Send(a, phase, MakeCollision(a, b, ci.n, ci.p, ci.depth), false);
-            Send(b, phase, MakeCollision(b, a, -ci.n, ci.p, ci.depth), false);
+            Send(a, phase, MakeCollision(a, b, ci.p, ci.depth), false);
+            Send(b, phase, MakeCollision(b, a, ci.p, ci.depth), false);
         }
 
-        static Collision MakeCollision(Collider self, Collider other, Vector3 n, Vector3 p, float depth)
+        static Collision MakeCollision(Collider self, Collider other, Vector3 p, float depth)
         {
             return new Collision
             {
                 collider = other,
-                contacts = new[] { new ContactPoint { point = p, normal = n, thisCollider = self, otherCollider = other } }
+                contacts = new[] { new ContactPoint { point = p, thisCollider = self } }
             };
         }
 
@@ -508,7 +473,7 @@ namespace UnityEngine
         // ---- queries ----
         static bool Accept(Collider c, int mask, QueryTriggerInteraction q) =>
             (mask & (1 << c.gameObject.layer)) != 0 &&
-            (!c.isTrigger || q == QueryTriggerInteraction.Collide || (q == QueryTriggerInteraction.UseGlobal && queriesHitTriggers));
+            (!c.isTrigger || q == QueryTriggerInteraction.Collide || q == QueryTriggerInteraction.UseGlobal);
 
         static List<RaycastHit> Cast(Vector3 origin, float radius, Vector3 direction, float maxDistance, int mask, QueryTriggerInteraction q)
         {
@@ -518,16 +483,13 @@ namespace UnityEngine
             foreach (var c in EngineHost.components)
             {
                 if (!(c is Collider col) || !col.Live || !Accept(col, mask, q)) continue;
-                if (col.GetShape().Ray(origin, dir, radius, out float t, out Vector3 n, out Vector3 p) && t <= maxDistance)
-                    hits.Add(new RaycastHit { collider = col, distance = t, normal = n, point = p });
+                if (col.GetShape().Ray(origin, dir, radius, out float t, out _, out Vector3 p) && t <= maxDistance)
+                    hits.Add(new RaycastHit { collider = col, distance = t, point = p });
             }
             hits.Sort((x, y) => x.distance.CompareTo(y.distance));
             return hits;
         }
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers,
-            QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) =>
-            Cast(origin, 0f, direction, maxDistance, layerMask, queryTriggerInteraction).Count > 0;
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity,
             int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) =>
             SphereCast(origin, 0f, direction, out hitInfo, maxDistance, layerMask, queryTriggerInteraction);
@@ -540,16 +502,6 @@ namespace UnityEngine
             var h = Cast(origin, radius, direction, maxDistance, layerMask, queryTriggerInteraction);
             hitInfo = h.Count > 0 ? h[0] : default;
             return h.Count > 0;
-        }
-        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers,
-            QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            var probe = Shape.Sphere(position, radius);
-            var list = new List<Collider>();
-            foreach (var c in EngineHost.components)
-                if (c is Collider col && col.Live && Accept(col, layerMask, queryTriggerInteraction)
-                    && Shape.Penetration(probe, col.GetShape(), out _, out _) >= 0f) list.Add(col);
-            return list.ToArray();
         }
     }
 }

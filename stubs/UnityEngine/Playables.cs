@@ -16,9 +16,7 @@ namespace UnityEngine
 
     public interface IExposedPropertyTable
     {
-        void SetReferenceValue(PropertyName id, Object value);
         Object GetReferenceValue(PropertyName id, out bool idValid);
-        void ClearReferenceValue(PropertyName id);
     }
 
     /// <summary>A scene object named by exposedName in the resolver's table, else defaultValue.</summary>
@@ -46,14 +44,12 @@ namespace UnityEngine.Playables
 
     public struct FrameData
     {
-        public float deltaTime;
     }
 
     public struct Playable
     {
         internal PlayableBehaviour behaviour;
         public static Playable Null => default;
-        public bool IsNull() => behaviour == null;
     }
 
     public struct PlayableGraph
@@ -68,10 +64,6 @@ namespace UnityEngine.Playables
 
         public static ScriptPlayable<T> Create(PlayableGraph graph, T template, int inputCount = 0) =>
             new ScriptPlayable<T> { behaviour = template ?? new T() };
-
-        public static ScriptPlayable<T> Create(PlayableGraph graph, int inputCount = 0) => Create(graph, null, inputCount);
-
-        public T GetBehaviour() => behaviour;
 
         public static implicit operator Playable(ScriptPlayable<T> playable) => new Playable { behaviour = playable.behaviour };
     }
@@ -108,7 +100,6 @@ namespace UnityEngine.Playables
 
         public void SetReferenceValue(PropertyName id, Object value) => references[id] = value;
         public Object GetReferenceValue(PropertyName id, out bool idValid) { idValid = references.TryGetValue(id, out var v); return v; }
-        public void ClearReferenceValue(PropertyName id) => references.Remove(id);
 
         void Start() { if (playOnAwake) Play(); }
 
@@ -124,13 +115,7 @@ namespace UnityEngine.Playables
             playing = new bool[clips.Count];
             state = PlayState.Playing;
             foreach (var p in playables) p.behaviour?.OnGraphStart(p);
-            Evaluate(0f);
-        }
-
-        public void Stop()
-        {
-            if (state == PlayState.Playing) End();
-            time = 0;
+            Evaluate();
         }
 
         void Update()
@@ -138,12 +123,12 @@ namespace UnityEngine.Playables
             if (state != PlayState.Playing) return;
             time += Time.deltaTime;
             if (time >= duration) { time = duration; End(); }
-            else Evaluate(Time.deltaTime);
+            else Evaluate();
         }
 
-        void Evaluate(float deltaTime)
+        void Evaluate()
         {
-            var info = new FrameData { deltaTime = deltaTime };
+            var info = new FrameData();
             for (int i = 0; i < clips.Count; i++)
             {
                 var b = playables[i].behaviour;

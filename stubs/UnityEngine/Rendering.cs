@@ -5,54 +5,25 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public Rect rect = new Rect(0f, 0f, 1f, 1f);
-        public float depth;
-
-        /// <summary>The first enabled camera tagged "MainCamera".</summary>
-        public static Camera main
-        {
-            get
-            {
-                foreach (var c in FindObjectsOfType<Camera>())
-                    if (c.enabled && c.CompareTag("MainCamera")) return c;
-                return null;
-            }
-        }
     }
 
     public class Canvas : Behaviour { }
 
-    public class Renderer : Component
-    {
-        public bool enabled { get; set; } = true;
-    }
+    public class Renderer : Component { }
 
     public class LineRenderer : Renderer
     {
         Vector3[] positions = new Vector3[2];
         public Color startColor { get; set; } = new Color(1f, 1f, 1f, 1f);
         public Color endColor { get; set; } = new Color(1f, 1f, 1f, 1f);
-        public float startWidth { get; set; } = 1f;
-        public float endWidth { get; set; } = 1f;
 
-        public int positionCount
-        {
-            get => positions.Length;
-            set { var p = new Vector3[value]; System.Array.Copy(positions, p, System.Math.Min(value, positions.Length)); positions = p; }
-        }
-
-        /// <summary>Sets the first positionCount points, as Unity does.</summary>
+        /// <summary>Sets the first points (as many as the line holds), as Unity does.</summary>
         public void SetPositions(Vector3[] points) => System.Array.Copy(points, positions, System.Math.Min(points.Length, positions.Length));
-
-        public void SetPosition(int index, Vector3 position) => positions[index] = position;
 
         public Vector3 GetPosition(int index) => positions[index];
     }
 
-    public class TrailRenderer : Renderer
-    {
-        public float time = 5f;
-        public bool emitting = true;
-    }
+    public class TrailRenderer : Renderer { }
 
     /// <summary>
     /// Emits for duration seconds after Play (until Stop when loop is set); once emission ends, the

@@ -15,11 +15,6 @@ namespace UnityEngine.SceneManagement
         internal Scene(int handle) { this.handle = handle; }
         public string name => SceneManager.Info(handle)?.name;
         public bool isLoaded => SceneManager.Info(handle)?.loaded ?? false;
-        public bool IsValid() => SceneManager.Info(handle) != null;
-        public static bool operator ==(Scene a, Scene b) => a.handle == b.handle;
-        public static bool operator !=(Scene a, Scene b) => a.handle != b.handle;
-        public override bool Equals(object o) => o is Scene s && s.handle == handle;
-        public override int GetHashCode() => handle;
     }
 
     public static class SceneManager
@@ -48,7 +43,6 @@ namespace UnityEngine.SceneManagement
             sceneLoaded = null;
         }
 
-        public static int sceneCount => loaded.Count;
         public static Scene GetActiveScene() => new Scene(activeSceneHandle);
         public static Scene GetSceneByName(string name) => new Scene(loaded.FirstOrDefault(s => s.name == name)?.handle ?? 0);
 

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Transform (Unity can't run here): parent/child hierarchy with local and world
-// position, rotation and scale (a TRS chain), directions, LookAt, Rotate, Find and child enumeration.
+// position, rotation and scale (a TRS chain), directions, LookAt, Find and child enumeration.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -16,7 +16,6 @@ namespace UnityEngine
         public Vector3 localPosition { get => localPositionField; set => localPositionField = value; }
         public Quaternion localRotation { get => localRotationField; set => localRotationField = Quaternion.Normalize(value); }
         public Vector3 localScale { get => localScaleField; set => localScaleField = value; }
-        public Vector3 localEulerAngles { get => localRotationField.eulerAngles; set => localRotationField = Quaternion.Euler(value); }
 
         public Vector3 position
         {
@@ -47,12 +46,9 @@ namespace UnityEngine
             return new Vector3(Div(v.x, localScaleField.x), Div(v.y, localScaleField.y), Div(v.z, localScaleField.z));
         }
         static float Div(float a, float b) => b == 0f ? 0f : a / b;
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
 
         public Transform parent { get => parentField; set => SetParent(value, true); }
         public Transform root { get { var t = this; while (t.parentField != null) t = t.parentField; return t; } }
-        public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
         public int GetSiblingIndex() => parentField != null ? parentField.children.IndexOf(this) : RootIndex();
         int RootIndex()
         {
@@ -105,9 +101,6 @@ namespace UnityEngine
             p?.children.Add(this);
         }
 
-        public void Translate(Vector3 t) => position += TransformDirection(t);
-        public void Rotate(Vector3 euler) => localRotation = localRotationField * Quaternion.Euler(euler);
-        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
         public void LookAt(Transform target) => LookAt(target.position);
         public void LookAt(Vector3 worldPosition)
         {
