@@ -18,7 +18,7 @@ using Utility.UI;
 public static class FlowBuild
 {
     /// <summary>Every sound effect name the game plays.</summary>
-    public static readonly string[] Sounds =
+    static readonly string[] Sounds =
         { "Damaged", "Assassinate", "BarrierBreak", "BarrierCreate", "Fire1", "FireExplosion" };
 
     /// <summary>Every effect name the game plays, with its particle duration (0: loops) and whether it
@@ -36,9 +36,9 @@ public static class FlowBuild
 
     public static void Managers()
     {
-        var gm = new GameObject("GameManager") { tag = "GameManager" };
-        gm.AddComponent<GameManager>();
-        gm.AddComponent<Utility.Scene.SceneManager>();
+        var gameManager = new GameObject("GameManager") { tag = "GameManager" };
+        gameManager.AddComponent<GameManager>();
+        gameManager.AddComponent<Utility.Scene.SceneManager>();
 
         var audio = new GameObject("AudioManager").AddComponent<AudioManager>();
         var clips = new List<AudioClip>();
@@ -130,11 +130,11 @@ public static class FlowBuild
 
         // A virtual camera that takes over while player 1 stands in its area.
         var cameraArea = Objects.Box("CameraTrigger", null, new Vector3(0f, 1.1f, -16f), new Vector3(8f, 2f, 4f), true);
-        var vcam = new GameObject("AreaCamera");
-        vcam.transform.SetParent(cameraArea.transform, false);
-        vcam.transform.localPosition = new Vector3(0f, 4f, -6f);
+        var areaCamera = new GameObject("AreaCamera");
+        areaCamera.transform.SetParent(cameraArea.transform, false);
+        areaCamera.transform.localPosition = new Vector3(0f, 4f, -6f);
         var trigger = cameraArea.AddComponent<TriggerCameraComposer>();
-        trigger.Set("targetCamera", vcam.AddComponent<CinemachineVirtualCamera>());
+        trigger.Set("targetCamera", areaCamera.AddComponent<CinemachineVirtualCamera>());
         trigger.Set("targetTag", "Player1");
         trigger.Set("priorityInTrigger", 20);
 

@@ -103,7 +103,7 @@ public static class TestSceneBuild
         view.Line = viewLine;
     }
 
-    // A player stand-in: a capsule on the Player layer, tagged "Player", under an untagged parent.
+    /// <summary>A player stand-in: a capsule on the Player layer, tagged "Player", under an untagged parent.</summary>
     static GameObject PlayerDummy(string name, GameObject parent, Vector3 position)
     {
         var player = Objects.Child(null, name, position);

@@ -80,7 +80,6 @@ public class Attack : PlayerBehavior
         switch (step)
         {
             case "Attack2":
-            case "JumpAttack":
                 return 1;
             case "Attack3":
             case "Attack4_1":

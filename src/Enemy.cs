@@ -182,7 +182,7 @@ public abstract class Enemy : MonoBehaviour, IDamageable, ICanListenHowl
     /// </summary>
     public void ListenHowlProcess(GameObject howlingObject, GameObject targetPlayer)
     {
-        if (currentState == EnemyStates.Discover || behavCon.CurrentBehav_int == (int)EnemyEnum.Die)
+        if (currentState == EnemyStates.Discover)
         {
             return;
         }

@@ -11,7 +11,7 @@ public class EnemyBehaviorController : MonoBehaviour
     Dictionary<int, EnemyBehavior> behaviors = new Dictionary<int, EnemyBehavior>();
     EnemyBehavior currentBehavior;
     int currentBehav_int = (int)EnemyEnum.Normal;
-    object[] args = new object[0];
+    object[] args;
 
     public int CurrentBehav_int
     {
@@ -40,7 +40,7 @@ public class EnemyBehaviorController : MonoBehaviour
     }
 
     /// <summary>
-    /// Cleans up the current behaviour, then runs behavNum with args from the next frame on.
+    /// Cleans up the current behaviour; behavNum, with args, is the one that works from then on.
     /// </summary>
     public void SetBehavior(int behavNum, params object[] args)
     {
@@ -89,6 +89,6 @@ public class EnemyBehaviorController : MonoBehaviour
         }
         currentBehav_int = behavNum;
         currentBehavior = behaviors[behavNum];
-        args = newArgs ?? new object[0];
+        args = newArgs;
     }
 }

@@ -36,11 +36,6 @@ public class PlayerStatusIn : IStatus
         get { return (int)hp; }
     }
 
-    public float Gauge
-    {
-        get { return gauge; }
-    }
-
     /// <summary>
     /// Level 3 from GaugeLevel3_Start, level 2 from GaugeLevel2_Start, level 1 below.
     /// </summary>
@@ -141,7 +136,7 @@ public class PlayerStatusIn : IStatus
 
     /// <summary>
     /// On landing: a drop of at least FallDamageMinLength from the highest point costs
-    /// FallDamageRate per unit of height.
+    /// FallDamageRate per unit of height; as with any damage, reaching 0 HP kills.
     /// </summary>
     public void checkFallDamage(float fallLocation, Transform transform)
     {
@@ -149,6 +144,10 @@ public class PlayerStatusIn : IStatus
         if (height >= otherParameters.FallDamageMinLength)
         {
             Damage(height * statusTable.FallDamageRate);
+            if (Hp <= 0)
+            {
+                transform.GetComponent<PlayerBehavController>().SetBehavior("Die");
+            }
         }
     }
 

@@ -16,17 +16,9 @@ public class PlayerStatusOut
     {
         get { return statusIn.Hp; }
     }
-    public float Gauge
-    {
-        get { return statusIn.Gauge; }
-    }
     public GaugeLevelEnum GaugeLevel
     {
         get { return statusIn.GaugeLevel; }
-    }
-    public int Attack
-    {
-        get { return statusIn.Attack; }
     }
     public float MoveSpeed
     {

@@ -33,7 +33,8 @@ public class TailAttack : EnemyMultipleBehavior {
         if (isFirstCall) {
             SetColliderEnabled(true);
         } else if (isFinish) {
-            // Damage is live only between the first call of Main and the animation finish.
+            // Damage is live only between the first call of Main and the animation finish (or a cut
+            // short swing's Main_Finally).
             SetColliderEnabled(false);
             return (int)Fox.NextBehavior.Default;
         }
@@ -42,7 +43,7 @@ public class TailAttack : EnemyMultipleBehavior {
 
     public void Pre_Finally() { }
 
-    public void Main_Finally() { }
+    public void Main_Finally() { SetColliderEnabled(false); }
 
     //敵の攻撃を検出する箇所を切り替える
     void SetColliderEnabled(bool enabled) {

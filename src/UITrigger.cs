@@ -45,15 +45,10 @@ public class UITrigger : MonoBehaviour
     }
 
     /// <summary>
-    /// Only a character's body (a solid collider carrying a controller below it) counts, not its
-    /// trigger areas or weapons.
+    /// The prompt controller below the character's body; other colliders have none.
     /// </summary>
     CharacterCanvasController GetController(Collider other)
     {
-        if (other.isTrigger)
-        {
-            return null;
-        }
         return other.GetComponentInChildren<CharacterCanvasController>();
     }
 }

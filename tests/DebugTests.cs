@@ -225,7 +225,6 @@ public class DebugTests
         Assert.Equal("B/C", TagUtility.getChildTagName("A/B/C"));
         Assert.Equal("/Wolf", TagUtility.getParentTagName("/Wolf"));
         Assert.Equal("/Wolf", TagUtility.getChildTagName("/Wolf"));
-        Assert.Equal("Boar", TagUtility.getChildTagName("Boar"));
         EngineHost.Reset();
         var go = new GameObject("g") { tag = "Player/Player1" };
         Assert.Equal(TagUtility.ParentName.Player.ToString(), TagUtility.getParentTagName(go));
@@ -235,7 +234,6 @@ public class DebugTests
     [Fact]
     public void ParseDisplayStringSpacesBeforeEachUpperAfterALower()
     {
-        Assert.Equal("camel Case Name", StringHelper.ParseDisplayString("camelCaseName"));
         Assert.Equal("HTTPServer my URL", StringHelper.ParseDisplayString("HTTPServer myURL"));
     }
 

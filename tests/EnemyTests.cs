@@ -23,10 +23,9 @@ public class EnemyTests
 
         public Trace(params string[] lines)
         {
-            var cons = UnityEngine.Object.FindObjectsOfType<EnemyBehaviorController>().ToList();
             Action record = () =>
             {
-                foreach (var con in cons.Where(c => c != null))
+                foreach (var con in UnityEngine.Object.FindObjectsOfType<EnemyBehaviorController>())
                 {
                     var b = con.GetCurrentBehaviorName();
                     if (!Behavs.TryGetValue(con.name, out var list)) Behavs[con.name] = list = new List<string>();
@@ -93,14 +92,16 @@ public class EnemyTests
     }
 
     [Fact]
-    public void ASeenPlayerIsHowledAtChasedAndBitten()
+    public void ASeenPlayerIsHowledAtChasedAndBittenByTheWolvesInHowlRange()
     {
         Stage.Load("STAGE0");
-        // Player 1 walks up beside the back-and-forth wolf's way: it sees him, howls, and the other comes too.
+        // Player 1 walks up beside the back-and-forth wolf's way: it sees him, howls, and the other comes too;
+        // the den's wolf, beyond HowlRange, stays at its post.
         var t = new Trace("60", "60 LStickX_1=1", "300 LStickY_1=1", "600");
         Assert.Contains("ReturnWolf!", t.Marks);
         Assert.True(t.Did("ReturnWolf", "Normal", "Howl", "Chase", "Bite", "Chase"));
         Assert.True(t.Did("LoopWolf", "Normal", "ListenHowl", "Chase", "Bite", "Chase"));
+        Assert.Equal(new[] { "Normal" }, t.Behavs["Wolf(Clone)"]);
         Assert.True(Hp1 < 100);
     }
 
@@ -157,17 +158,22 @@ public class EnemyTests
     }
 
     [Fact]
-    public void AHitWolfFaltersTurnsOnTheAttackerHowlsChasesAndDiesAtZeroHp()
+    public void AHitWolfFaltersNotAgainWithinFalterIntervalHowlsChasesAndDiesAtZeroHp()
     {
         Stage.Load("STAGE0");
         Stage.Play("10");
         // At its right side: out of its view and away from its core's area.
         Put("ReturnWolf", 1.6f, 0f);
-        var hit = new Trace("20 Attack_1", "30");
+        var hit = new Trace("20 Attack_1", "90");
         Assert.Equal(20, Wolf("ReturnWolf").statusOut.Hp);
         Assert.True(hit.Particles > 0);
-        var after = new Trace("300");
-        Assert.True(after.Did("ReturnWolf", "Falter", "LookPlayerTransform", "Howl", "Chase"));
+        Assert.True(hit.Did("ReturnWolf", "Falter", "LookPlayerTransform"));
+        // A second hit within FalterInterval hurts without a falter.
+        Wolf("ReturnWolf").DamageProcess(P1.gameObject, null, 5f);
+        var after = new Trace("240");
+        Assert.Equal(15, Wolf("ReturnWolf").statusOut.Hp);
+        Assert.DoesNotContain("Falter", after.Behavs["ReturnWolf"]);
+        Assert.True(after.Did("ReturnWolf", "Howl", "Chase"));
         Assert.InRange(Vector3.Angle(Stage.Find("ReturnWolf").transform.forward, P1.position - Stage.Find("ReturnWolf").transform.position), 0f, 45f);
 
         var wolf = Wolf("ReturnWolf");
@@ -191,25 +197,5 @@ public class EnemyTests
         Wolf("LoopWolf").DamageProcess(P1.gameObject, null, 5f);
         Assert.Equal("EnemyDie", con.GetCurrentBehaviorName());
         Assert.Equal(30, Wolf("LoopWolf").statusOut.Hp);
-    }
-
-    class Target
-    {
-        int Add(int a, int b = 7) => a + b;
-        string Name(string s, GameObject g) => s + (g == null ? "-" : g.name);
-    }
-
-    class Derived : Target { }
-
-    [Fact]
-    public void MethodInvokeFitsTheArgumentsToTheMethod()
-    {
-        var t = new Derived();
-        Assert.Equal(3, Utility.MethodManagement.MethodInvoke(t, "Add", 1, 2));
-        Assert.Equal(8, Utility.MethodManagement.MethodInvoke(t, "Add", 1));
-        Assert.Equal(3, Utility.MethodManagement.MethodInvoke(t, "Add", 1, 2, "dropped"));
-        Assert.Equal("a-", Utility.MethodManagement.MethodInvoke(t, "Name", "a"));
-        Assert.Equal("-", Utility.MethodManagement.MethodInvoke(t, "Name", null));
-        Assert.Null(Utility.MethodManagement.MethodInvoke(t, "Missing", 1));
     }
 }

@@ -47,7 +47,7 @@ public class FlowTests
     static int Count(string text) => Stage.Log.Count(l => l.Contains(text));
 
     [Fact]
-    public void GameManagerStoresTemplatesOpensStoryAndClears()
+    public void GameManagerStoresTemplatesGoesToGameOverOnceAndClears()
     {
         Stage.Load("STAGE0");
         Stage.Play("1");
@@ -57,34 +57,19 @@ public class FlowTests
         Assert.Equal(2, gm.GetTempleteObject<int>("k"));
         Assert.Throws<Exception>(() => gm.GetTempleteObject<int>("missing"));
 
-        gm.RunStoryTeller("A");
-        Stage.Play("1");
-        gm.RunStoryTeller("B");
-        Stage.Play("1");
-        Assert.True(SceneManager.Instance.IsLoadedScene("Scenes/StoryScene"));
-        Assert.Equal("A", gm.GetTempleteObject<string>("CurrentStoryIDKey"));
-        Assert.NotNull(Stage.Find("Field"));
+        GameManager.GameOver();
+        gm.AddTempleteObject("RetryKey", "mark");
+        GameManager.GameOver();
+        Assert.Equal("mark", gm.GetTempleteObject<string>("RetryKey"));
+        Stage.Play("2");
+        Assert.Equal("GameOver", Active);
+        GameManager.GameOver();
+        Assert.Equal("GameOver", gm.GetTempleteObject<string>("RetryKey"));
 
         GameManager.GameClear();
         Stage.Play("1");
         Assert.Equal("STAGE0_BOSS MOVIE END", Active);
-        Assert.Null(Stage.Find("Field"));
         Assert.Same(gm, GameManager.Instance);
-    }
-
-    [Fact]
-    public void GameOverLoadsOnceUntilTheSceneChanges()
-    {
-        Stage.Load("STAGE0");
-        Stage.Play("1");
-        GameManager.GameOver();
-        GameManager.Instance.AddTempleteObject("RetryKey", "mark");
-        GameManager.GameOver();
-        Assert.Equal("mark", GameManager.Instance.GetTempleteObject<string>("RetryKey"));
-        Stage.Play("2");
-        Assert.Equal("GameOver", Active);
-        GameManager.GameOver();
-        Assert.Equal("GameOver", GameManager.Instance.GetTempleteObject<string>("RetryKey"));
     }
 
     [Fact]
@@ -102,16 +87,24 @@ public class FlowTests
     }
 
     [Fact]
-    public void StoryTriggerCallsTheGameManagerForItsTagOnly()
+    public void StoryTriggerCallsItsTargetForItsTagOnly()
     {
         Stage.Load("STAGE0");
         Put(2, 0f, -22f);
         Assert.False(SceneManager.Instance.IsLoadedScene("Scenes/StoryScene"));
         Put(1, 0f, -22f);
         Assert.True(SceneManager.Instance.IsLoadedScene("Scenes/StoryScene"));
+        Assert.NotNull(Stage.Find("Field"));
+        GameManager.Instance.RunStoryTeller("B");
         Assert.Equal("STAGE0_Start", GameManager.Instance.GetTempleteObject<string>("CurrentStoryIDKey"));
 
-        Stage.Find("StoryTrigger").GetComponent<TriggerEventHandler>().TargetObject = 2;
+        // 0: the entering character gets the call (and has no such method); 2: no target, throws.
+        var handler = Stage.Find("StoryTrigger").GetComponent<TriggerEventHandler>();
+        handler.TargetObject = 0;
+        Put(1, 0f, 0f);
+        Put(1, 0f, -22f);
+        Assert.Equal(1, Count("SendMessage RunStoryTeller has no receiver!"));
+        handler.TargetObject = 2;
         Put(1, 0f, 0f);
         Put(1, 0f, -22f);
         Assert.Equal(1, Count("Target Gameobject is null"));
@@ -154,6 +147,9 @@ public class FlowTests
         var zone = container["FireZone"].Play(new Vector3(5f, 3f, 5f), Quaternion.identity);
         Stage.Play("200");
         Assert.Equal(0f, zone.transform.position.y, 3);
+        zone.Stop();
+        Stage.Play("120");
+        Assert.True(zone != null);
 
         container["BigFireExplosion"].lookAtTransform.transform = P(2).transform;
         var look = container["BigFireExplosion"].Play(P(1).transform);
@@ -168,10 +164,10 @@ public class FlowTests
     {
         Stage.Load("STAGE0");
         Stage.Play("1");
-        foreach (var name in FlowBuild.Sounds.Where(s => s != "Fire1"))
-            AudioManager.Instance.PlaySE(name, 0f);
+        P(1).GetComponent<PlayerController>().DamageProcess(P(2), null, 5f);
+        Assert.Contains("Sound: Damaged", Stage.Log);
+
         AudioManager.Instance.PlaySE("Fire1", 0.5f);
-        Assert.All(FlowBuild.Sounds.Where(s => s != "Fire1"), s => Assert.Contains("Sound: " + s, Stage.Log));
         Stage.Play("20");
         Assert.DoesNotContain("Sound: Fire1", Stage.Log);
         Stage.Play("20");
@@ -179,9 +175,6 @@ public class FlowTests
 
         AudioManager.Instance.PlaySE("Unknown");
         Assert.Equal(1, Count("SE not found: Unknown"));
-
-        P(1).GetComponent<PlayerController>().DamageProcess(P(2), null, 5f);
-        Assert.Equal(2, Count("Sound: Damaged"));
     }
 
     [Fact]

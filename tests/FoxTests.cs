@@ -200,43 +200,39 @@ public class FoxTests
     }
 
     [Fact]
-    public void TailAttack_HurtsOnlyDuringTheSwing_WithABigFalter()
+    public void TailAttack_HurtsOnlyDuringTheSwing_WithABigFalter_EverySwingAgain()
     {
         var fox = LoadFox();
         var tail = fox.GetComponent<FoxBehavior>().TailAttackCollider;
+        var tailCollider = tail.GetComponent<Collider>();
         Assert.Equal("BossTail", LayerMask.LayerToName(tail.layer));
         RunUntil(() => Behav(fox) == (int)FoxEnum.TailAttack);
         Put(1, 0f, -3.5f);
         Put(2, -15f, 15f);
         int hp = Hp(1);
         Stage.Play("30");
-        Assert.False(tail.GetComponent<Collider>().enabled);
+        Assert.False(tailCollider.enabled);
         Assert.Equal(hp, Hp(1));
 
         RunUntil(() => Hp(1) < hp, 1.5f);
-        Assert.True(tail.GetComponent<Collider>().enabled);
+        Assert.True(tailCollider.enabled);
         Assert.Equal(hp - 15, Hp(1));
         Stage.Play("1");
         Assert.True(Character(1).GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("BigFalter"));
 
         RunUntil(() => Behav(fox) != (int)FoxEnum.TailAttack, 2f);
-        Assert.False(tail.GetComponent<Collider>().enabled);
-    }
+        Assert.False(tailCollider.enabled);
 
-    [Fact]
-    public void TailAttack_EverySwingHurtsAgain()
-    {
-        var fox = LoadFox();
-        for (int swing = 0; swing < 2; swing++)
-        {
-            RunUntil(() => Behav(fox) == (int)FoxEnum.TailAttack, 120f);
-            Put(1, 0f, -3.5f);
-            Put(2, -15f, 15f);
-            int hp = Hp(1);
-            RunUntil(() => Behav(fox) != (int)FoxEnum.TailAttack, 2f);
-            Assert.Equal(hp - 15, Hp(1));
-            Put(1, -15f, -15f);
-        }
+        // The next swing hurts again; cut short (the hit that breaks the barrier makes the fox falter), it stops.
+        Put(1, -15f, -15f);
+        RunUntil(() => Behav(fox) == (int)FoxEnum.TailAttack, 120f);
+        Put(1, 0f, -3.5f);
+        hp = Hp(1);
+        RunUntil(() => Hp(1) < hp, 1.5f);
+        Assert.Equal(hp - 15, Hp(1));
+        fox.DamageProcess(Character(2), null, 30f);
+        Assert.Equal((int)EnemyEnum.Damaged, Behav(fox));
+        Assert.False(tailCollider.enabled);
     }
 
     [Fact]

@@ -73,6 +73,12 @@ public class PlayerTests
         Assert.Equal("Normal", Behav(1));
         Stage.Play("90");
         Assert.InRange(Status(1).Hp, 71, 75);
+
+        // A drop that takes the rest of the HP kills.
+        p.position = new Vector3(0f, 30f, 0f);
+        Stage.Play("160");
+        Assert.Equal(0, Status(1).Hp);
+        Assert.Equal("Die", Behav(1));
     }
 
     [Fact]
@@ -89,64 +95,58 @@ public class PlayerTests
     }
 
     [Fact]
-    public void ComboBreaksTheCrystalAndItsMagicRaisesTheGauge()
+    public void ComboBreaksTheCrystalAndItsMagicRaisesTheFinisher()
     {
-        // Against the crystal at (-20, 1, 0), facing it.
+        // Against the crystal at (-20, 1, 0), facing it; its 12 particles bring the gauge to level 3.
         Start(new Vector3(-18.9f, 1f, 0f), -90f);
         Stage.Play("1 Attack_1", "14", "1 Attack_1", "14");
         Assert.True(InState(1, "Attack2"));
-        Stage.Play("1 Attack_1", "14");
+        Stage.Play("1 Attack_1", "32");
         Assert.True(InState(1, "Attack3"));
         Assert.Null(Stage.Find("Crystal"));
         Assert.Contains("Sound: Assassinate", Stage.Log);
         Stage.Play("1 Attack_1", "5");
-        Assert.True(InState(1, "Attack4_1") || InState(1, "Attack4_2"));
-        Assert.True(Status(1).Gauge > 0f);
+        Assert.True(InState(1, "Attack4_3"));
         Stage.Play("60");
         Assert.Equal("Normal", Behav(1));
     }
 
     [Fact]
-    public void DashJumpAndRollAttacksAndTheGaugeLevelPicksTheFinisher()
+    public void DashJumpAndRollAttacksStartFromMoveJumpAndRoll()
     {
-        var p = Start(new Vector3(0f, 1f, 0f));
+        Start(new Vector3(0f, 1f, 0f));
         var wolf = Wolf(new Vector3(0f, 0.45f, 2f), 180f);
         Stage.Play("2 LStickY_1=1", "1 LStickY_1=1 Attack_1", "10");
         Assert.True(InState(1, "DashAttack"));
-        Assert.True(wolf.statusOut.Hp < 30);
+        Assert.Equal(20, wolf.statusOut.Hp);
         Object.Destroy(wolf.gameObject);
         Stage.Play("40", "1 Jump_1", "10", "1 Attack_1", "5");
         Assert.True(InState(1, "JumpAttack"));
         Stage.Play("60", "1 Roll_1", "10", "1 Attack_1", "5");
         Assert.True(InState(1, "RollAttack"));
-
-        Stage.Play("60");
-        Particles(12, p.position);
-        Stage.Play("5");
-        Assert.Equal(GaugeLevelEnum._3, Status(1).GaugeLevel);
-        Stage.Play("1 Attack_1", "14", "1 Attack_1", "14", "1 Attack_1", "14", "1 Attack_1", "5");
-        Assert.True(InState(1, "Attack4_3"));
     }
 
     [Fact]
-    public void GaugeRaisesLevelAndAttackStopsAtItsMaximumAndFallsAfterMagicDecreaseStartSecond()
+    public void GaugeGoesToTheNearestPlayerFallsAfterMagicDecreaseStartSecondAndStopsAtItsMaximum()
     {
-        // Particles nearest player 2 go to player 2; each one collected adds GaugeAddPerParticle 5.
+        // Each particle collected adds GaugeAddPerParticle 5: six make 30, level 2.
         var p = Start(new Vector3(0f, 1f, 0f));
         Particles(6, p.position + Vector3.left * 1.5f);
         Stage.Play("60");
-        Assert.Equal(30f, Status(1).Gauge);
-        Assert.Equal(0f, Status(2).Gauge);
         Assert.Equal(GaugeLevelEnum._2, Status(1).GaugeLevel);
-        Assert.Equal(16, Status(1).Attack);
+        Assert.Equal(GaugeLevelEnum._1, Status(2).GaugeLevel);
+        Stage.Play("230");
+        Assert.Equal(GaugeLevelEnum._2, Status(1).GaugeLevel);
+        Stage.Play("40");
+        Assert.Equal(GaugeLevelEnum._1, Status(1).GaugeLevel);
+
+        // 30 more stop at MagicGaugeMax 100: attack 10 x (1 + 0.02 x 100) = 30 takes a wolf's 30 HP exactly.
         Particles(30, p.position);
         Stage.Play("5");
-        Assert.Equal(100f, Status(1).Gauge);
         Assert.Equal(GaugeLevelEnum._3, Status(1).GaugeLevel);
-        Stage.Play("240");
-        Assert.Equal(100f, Status(1).Gauge);
-        Stage.Play("120");
-        Assert.InRange(Status(1).Gauge, 95f, 99f);
+        var wolf = Wolf(new Vector3(0f, 0.45f, 1.8f), 0f);
+        Stage.Play("1 Attack_1", "20");
+        Assert.Equal(0, wolf.statusOut.Hp);
     }
 
     [Fact]
@@ -204,6 +204,9 @@ public class PlayerTests
         Assert.Equal("Normal", Behav(1));
         Assert.True(wolf == null);
         Assert.False(P(1).GetComponent<PlayerInputEvent>().Contains(EventId.Attack));
+        // The button is back to its usual use.
+        Stage.Play("1 Attack_1", "2");
+        Assert.Equal("Attack", Behav(1));
     }
 
     [Fact]

@@ -11,11 +11,12 @@ namespace Utility.Scene
     {
         void Awake()
         {
-            DontDestroyOnLoad(gameObject);
             if (Instance != this)
             {
                 Destroy(this);
+                return;
             }
+            DontDestroyOnLoad(gameObject);
         }
 
         /// <summary>
