@@ -75,9 +75,7 @@ public static class FlowBuild
 
     public static void Stage0()
     {
-        var field = Objects.Box("Field", null, new Vector3(0f, -0.5f, 0f), new Vector3(120f, 1f, 120f), false);
-        field.tag = "Field";
-        field.layer = LayerMask.NameToLayer("Field");
+        Objects.Field("Field", new Vector3(0f, -0.5f, 0f), new Vector3(120f, 1f, 120f));
 
         // Lever: an attack on it toggles the gate.
         var leverGate = new GameObject("LeverGate");
@@ -130,9 +128,7 @@ public static class FlowBuild
 
         // A virtual camera that takes over while player 1 stands in its area.
         var cameraArea = Objects.Box("CameraTrigger", null, new Vector3(0f, 1.1f, -16f), new Vector3(8f, 2f, 4f), true);
-        var areaCamera = new GameObject("AreaCamera");
-        areaCamera.transform.SetParent(cameraArea.transform, false);
-        areaCamera.transform.localPosition = new Vector3(0f, 4f, -6f);
+        var areaCamera = Objects.Child(cameraArea, "AreaCamera", new Vector3(0f, 4f, -6f));
         var trigger = cameraArea.AddComponent<TriggerCameraComposer>();
         trigger.Set("targetCamera", areaCamera.AddComponent<CinemachineVirtualCamera>());
         trigger.Set("targetTag", "Player1");
@@ -150,14 +146,11 @@ public static class FlowBuild
         handler.Tag = "Player/Player1";
         handler.TargetObject = 1;
         handler.Set("methods", Messages(("RunStoryTeller", "STAGE0_Start")));
-        var document = new GameObject("StoryDocument");
-        document.transform.SetParent(story.transform, false);
-        document.AddComponent<DocumentSerializer>().Set("conversation", new Conversation { Name = "STAGE0_Start" });
+        Objects.Child(story, "StoryDocument", Vector3.zero).AddComponent<DocumentSerializer>().Set("conversation", new Conversation { Name = "STAGE0_Start" });
 
         // The cut-scene trigger: a subtitle timeline, then the boss scene.
         var gate = Objects.Box("TimelineTrigger", null, new Vector3(0f, 1.1f, -40f), new Vector3(20f, 2f, 4f), true);
-        var text = new GameObject("Subtitle").AddComponent<TextMeshProUGUI>();
-        text.transform.SetParent(gate.transform, false);
+        var text = Objects.Child(gate, "Subtitle", Vector3.zero).AddComponent<TextMeshProUGUI>();
         text.enabled = false;
         var director = gate.AddComponent<PlayableDirector>();
         director.playOnAwake = false;
@@ -205,12 +198,9 @@ public static class FlowBuild
     static void PromptCanvas(string characterTag)
     {
         var character = GameObject.FindGameObjectWithTag(characterTag);
-        var canvasObject = new GameObject("PromptCanvas");
-        canvasObject.transform.SetParent(character.transform, false);
-        canvasObject.transform.localPosition = new Vector3(0f, 2.2f, 0f);
+        var canvasObject = Objects.Child(character, "PromptCanvas", new Vector3(0f, 2.2f, 0f));
         canvasObject.AddComponent<Canvas>();
-        var prompt = new GameObject("PromptText");
-        prompt.transform.SetParent(canvasObject.transform, false);
+        var prompt = Objects.Child(canvasObject, "PromptText", Vector3.zero);
         prompt.AddComponent<Text>();
         prompt.SetActive(false);
         var canvas = canvasObject.AddComponent<CharacterCanvas>();

@@ -33,10 +33,7 @@ public static class FoxBuild
         parameters.BigFire_prefab = BigFirePrefab();
 
         // The boss floor: a Field box whose top is y = 0.
-        var floor = new GameObject("BossFloor") { tag = "Field", layer = LayerMask.NameToLayer("Field") };
-        floor.transform.position = new Vector3(0f, -0.5f, 0f);
-        floor.AddComponent<BoxCollider>().size = new Vector3(40f, 1f, 40f);
-        floor.AddComponent<BossFloor>().parameters = parameters;
+        Objects.Field("BossFloor", new Vector3(0f, -0.5f, 0f), new Vector3(40f, 1f, 40f)).AddComponent<BossFloor>().parameters = parameters;
 
         // The fox faces the players (-z). Built inactive so its fields are set before Awake, as a scene's are.
         var fox = new GameObject("Fox") { tag = "Enemy/Fox" };

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The editor's part shared by the scene builders: placing plain objects and collider boxes.
+/// The editor's part shared by the scene builders: placing plain objects, collider boxes and the field.
 /// </summary>
 public static class Objects
 {
@@ -21,5 +21,14 @@ public static class Objects
         collider.size = size;
         collider.isTrigger = trigger;
         return box;
+    }
+
+    /// <summary>Static ground or wall: a solid box tagged and layered "Field".</summary>
+    public static GameObject Field(string name, Vector3 position, Vector3 size)
+    {
+        var field = Box(name, null, position, size, false);
+        field.tag = "Field";
+        field.layer = LayerMask.NameToLayer("Field");
+        return field;
     }
 }

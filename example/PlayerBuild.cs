@@ -52,11 +52,7 @@ public static class PlayerBuild
     /// </summary>
     public static void Stage0Props()
     {
-        var wall = new GameObject("Wall");
-        wall.layer = LayerMask.NameToLayer("Field");
-        wall.tag = "Field";
-        wall.transform.position = new Vector3(21.5f, 3f, 0f);
-        wall.AddComponent<BoxCollider>().size = new Vector3(7f, 6f, 10f);
+        Objects.Field("Wall", new Vector3(21.5f, 3f, 0f), new Vector3(7f, 6f, 10f));
 
         var face = new GameObject("ClimbableWall");
         face.tag = "Climbable";

@@ -9,9 +9,7 @@ public static class TestSceneBuild
     public static void Build()
     {
         FlowBuild.Managers();
-        var floor = Objects.Box("Floor", null, new Vector3(0f, -0.5f, 0f), new Vector3(80f, 1f, 80f), false);
-        floor.tag = "Field";
-        floor.layer = LayerMask.NameToLayer("Field");
+        Objects.Field("Floor", new Vector3(0f, -0.5f, 0f), new Vector3(80f, 1f, 80f));
 
         // The debug line prefab ShowForward and ShowLine load.
         var line = EngineHost.CreatePrefab("Line");
@@ -106,8 +104,7 @@ public static class TestSceneBuild
     /// <summary>A player stand-in: a capsule on the Player layer, tagged "Player", under an untagged parent.</summary>
     static GameObject PlayerDummy(string name, GameObject parent, Vector3 position)
     {
-        var player = Objects.Child(null, name, position);
-        player.transform.SetParent(parent.transform, true);
+        var player = Objects.Child(parent, name, position);
         player.tag = "Player";
         player.layer = LayerMask.NameToLayer("Player");
         var capsule = player.AddComponent<CapsuleCollider>();

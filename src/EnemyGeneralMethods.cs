@@ -28,7 +28,7 @@ public class EnemyGeneralMethods
             return;
         }
         GameObject nearest = null;
-        foreach (var tag in new[] { "Player/Player1", "Player/Player2" })
+        foreach (var tag in EnemyViewChecker.PlayerTags)
         {
             foreach (var player in GameObject.FindGameObjectsWithTag(tag))
             {

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class EnemyViewChecker : ViewChecker
 {
-    static readonly string[] playerTags = { "Player/Player1", "Player/Player2" };
+    public static readonly string[] PlayerTags = { "Player/Player1", "Player/Player2" };
 
     EnemyGeneralParameters parameters;
 
@@ -27,7 +27,7 @@ public class EnemyViewChecker : ViewChecker
     public GameObject Check()
     {
         GameObject seen;
-        CheckView(playerTags, out seen, parameters.ViewAngle, parameters.ViewDist);
+        CheckView(PlayerTags, out seen, parameters.ViewAngle, parameters.ViewDist);
         SeenTarget = seen;
         return seen;
     }

@@ -68,18 +68,7 @@ public class PlayerStatusIn : IStatus
     /// </summary>
     public float MoveSpeed
     {
-        get
-        {
-            switch (moveState)
-            {
-                case MoveStates.Dash:
-                    return statusTable.DashSpeed;
-                case MoveStates.Crouch:
-                    return statusTable.CrouchSpeed;
-                default:
-                    return statusTable.BaseSpeed;
-            }
-        }
+        get { return ByMoveState(statusTable.BaseSpeed, statusTable.DashSpeed, statusTable.CrouchSpeed); }
     }
 
     /// <summary>
@@ -87,17 +76,19 @@ public class PlayerStatusIn : IStatus
     /// </summary>
     public float Sound
     {
-        get
+        get { return ByMoveState(stealthParameters.WalkVolume, stealthParameters.DashVolume, stealthParameters.CrouchVolume); }
+    }
+
+    float ByMoveState(float walk, float dash, float crouch)
+    {
+        switch (moveState)
         {
-            switch (moveState)
-            {
-                case MoveStates.Dash:
-                    return stealthParameters.DashVolume;
-                case MoveStates.Crouch:
-                    return stealthParameters.CrouchVolume;
-                default:
-                    return stealthParameters.WalkVolume;
-            }
+            case MoveStates.Dash:
+                return dash;
+            case MoveStates.Crouch:
+                return crouch;
+            default:
+                return walk;
         }
     }
 
