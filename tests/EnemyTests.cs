@@ -57,12 +57,6 @@ public class EnemyTests
         P1.rotation = Quaternion.LookRotation(Vector3.ProjectOnPlane(w.position - P1.position, Vector3.up));
     }
 
-    static void RunUntil(Func<bool> condition, float maxSeconds)
-    {
-        for (int i = 0; i < maxSeconds * 60 && !condition(); i++) EngineHost.Step();
-        Assert.True(condition(), "condition not reached");
-    }
-
     static bool Near(string wolf, float x, float z) =>
         Vector3.ProjectOnPlane(Stage.Find(wolf).transform.position - new Vector3(x, 0f, z), Vector3.up).magnitude < 0.5f;
 
@@ -73,20 +67,20 @@ public class EnemyTests
     {
         Stage.Load("STAGE0");
         // The loop: (-8,20) (-8,32) (0,32) (0,20) and round again.
-        RunUntil(() => Near("LoopWolf", -8f, 32f), 10f);
-        RunUntil(() => Near("LoopWolf", 0f, 32f), 10f);
+        Stage.RunUntil(() => Near("LoopWolf", -8f, 32f), 10f);
+        Stage.RunUntil(() => Near("LoopWolf", 0f, 32f), 10f);
         Assert.InRange(Yaw("LoopWolf"), 85f, 95f);
-        RunUntil(() => Near("LoopWolf", 0f, 20f), 12f);
-        RunUntil(() => Near("LoopWolf", -8f, 20f), 10f);
+        Stage.RunUntil(() => Near("LoopWolf", 0f, 20f), 12f);
+        Stage.RunUntil(() => Near("LoopWolf", -8f, 20f), 10f);
         Stage.Play("200");
         Assert.True(Yaw("LoopWolf") < 5f || Yaw("LoopWolf") > 355f);
         Assert.True(Stage.Find("LoopWolf").transform.position.z > 21f);
 
         // Back and forth: (9,36) to (9,22), then back toward (9,36) the way it came.
         Stage.Load("STAGE0");
-        RunUntil(() => Near("ReturnWolf", 9f, 22f), 12f);
+        Stage.RunUntil(() => Near("ReturnWolf", 9f, 22f), 12f);
         Assert.Equal(180f, Yaw("ReturnWolf"), 1f);
-        RunUntil(() => Stage.Find("ReturnWolf").transform.position.z > 24f, 6f);
+        Stage.RunUntil(() => Stage.Find("ReturnWolf").transform.position.z > 24f, 6f);
         Assert.True(Yaw("ReturnWolf") < 5f || Yaw("ReturnWolf") > 355f);
         Assert.Equal("Normal", Behav("ReturnWolf"));
     }

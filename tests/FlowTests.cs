@@ -14,12 +14,10 @@ using Object = UnityEngine.Object;
 /// <summary>Game flow, scenes, sound, effects, gimmicks, cameras and prompts.</summary>
 public class FlowTests
 {
-    static GameObject P(int n) => GameObject.FindGameObjectWithTag("Player/Player" + n);
-
     /// <summary>Puts a player's character at (x, z) for some frames.</summary>
     static void Put(int n, float x, float z, int frames = 10)
     {
-        P(n).transform.position = new Vector3(x, 1f, z);
+        Stage.Character(n).transform.position = new Vector3(x, 1f, z);
         Stage.Play(frames.ToString());
     }
 
@@ -135,10 +133,10 @@ public class FlowTests
         var container = EffectContainer.Instance;
         Assert.Throws<Exception>(() => container["Nothing"]);
 
-        var damaged = container["Damaged"].Play(P(1).transform);
-        P(1).transform.position = new Vector3(-2f, 1f, 4f);
+        var damaged = container["Damaged"].Play(Stage.Character(1).transform);
+        Stage.Character(1).transform.position = new Vector3(-2f, 1f, 4f);
         Stage.Play("60");
-        Assert.True(Vector3.Distance(P(1).transform.position, damaged.transform.position) < 0.01f);
+        Assert.True(Vector3.Distance(Stage.Character(1).transform.position, damaged.transform.position) < 0.01f);
         Stage.Play("30");
         Assert.True(damaged != null && !damaged.isPlayed);
         Stage.Play("60");
@@ -151,9 +149,9 @@ public class FlowTests
         Stage.Play("120");
         Assert.True(zone != null);
 
-        container["BigFireExplosion"].lookAtTransform.transform = P(2).transform;
-        var look = container["BigFireExplosion"].Play(P(1).transform);
-        Assert.True(Vector3.Angle(look.transform.forward, P(2).transform.position - P(1).transform.position) < 1f);
+        container["BigFireExplosion"].lookAtTransform.transform = Stage.Character(2).transform;
+        var look = container["BigFireExplosion"].Play(Stage.Character(1).transform);
+        Assert.True(Vector3.Angle(look.transform.forward, Stage.Character(2).transform.position - Stage.Character(1).transform.position) < 1f);
 
         container["DestroyCrystal"].prefab = null;
         Assert.Throws<Exception>(() => container["DestroyCrystal"]);
@@ -164,7 +162,7 @@ public class FlowTests
     {
         Stage.Load("STAGE0");
         Stage.Play("1");
-        P(1).GetComponent<PlayerController>().DamageProcess(P(2), null, 5f);
+        Stage.Character(1).GetComponent<PlayerController>().DamageProcess(Stage.Character(2), null, 5f);
         Assert.Contains("Sound: Damaged", Stage.Log);
 
         AudioManager.Instance.PlaySE("Fire1", 0.5f);
@@ -228,13 +226,13 @@ public class FlowTests
     {
         Stage.Load("STAGE0");
         var crystal = Stage.Find("Crystal");
-        Hit(new Vector3(-20f, 1f, -0.6f), P(1));
+        Hit(new Vector3(-20f, 1f, -0.6f), Stage.Character(1));
         Assert.Equal(4, Magic);
-        crystal.GetComponent<Crystal>().DamageProcess(P(1), P(1), 1f);
+        crystal.GetComponent<Crystal>().DamageProcess(Stage.Character(1), Stage.Character(1), 1f);
         Assert.Equal(4, Magic);
         Assert.True(crystal != null);
         Assert.DoesNotContain("Sound: Assassinate", Stage.Log);
-        Hit(new Vector3(-20f, 1f, -0.6f), P(1));
+        Hit(new Vector3(-20f, 1f, -0.6f), Stage.Character(1));
         Assert.True(crystal == null);
         Assert.Contains("Sound: Assassinate", Stage.Log);
         Assert.NotNull(Stage.Find("Effect_DestroyCrystal(Clone)"));
@@ -246,7 +244,7 @@ public class FlowTests
         Stage.Load("STAGE0");
         Stage.Play("1");
         var composer = Stage.Find("CameraComposer").GetComponent<CameraComposer>();
-        Camera cam1 = P(1).transform.root.GetComponentInChildren<Camera>(), cam2 = P(2).transform.root.GetComponentInChildren<Camera>();
+        Camera cam1 = Stage.Character(1).transform.root.GetComponentInChildren<Camera>(), cam2 = Stage.Character(2).transform.root.GetComponentInChildren<Camera>();
         Assert.Equal(new Rect(0f, 0f, 0.5f, 1f), cam1.rect);
         Assert.Equal(new Rect(0.5f, 0f, 0.5f, 1f), cam2.rect);
         composer.SetViewPort(false, true);
@@ -268,7 +266,7 @@ public class FlowTests
     public void PromptShowsInTheAreaUntilPushedOrLeft()
     {
         Stage.Load("STAGE0");
-        GameObject Prompt(int n) => P(n).transform.Find("PromptCanvas/PromptText").gameObject;
+        GameObject Prompt(int n) => Stage.Character(n).transform.Find("PromptCanvas/PromptText").gameObject;
         Put(1, 0f, -10f);
         Assert.True(Prompt(1).activeSelf);
         Assert.False(Prompt(2).activeSelf);
@@ -298,13 +296,13 @@ public class FlowTests
         }
         var two = Canvases();
         Assert.Equal(LayerMask.NameToLayer("Camera2"), two[1].layer);
-        var cam2 = P(2).transform.root.GetComponentInChildren<Camera>().gameObject;
+        var cam2 = Stage.Character(2).transform.root.GetComponentInChildren<Camera>().gameObject;
         Assert.True(Vector3.Angle(two[1].transform.forward, two[1].transform.position - cam2.transform.position) < 1f);
 
         Stage.Find("CameraComposer").GetComponent<CameraComposer>().enabled = false;
         cam2.SetActive(false);
         Assert.Equal(LayerMask.NameToLayer("Camera1"), Canvases()[1].layer);
-        P(1).transform.root.GetComponentInChildren<Camera>().gameObject.SetActive(false);
+        Stage.Character(1).transform.root.GetComponentInChildren<Camera>().gameObject.SetActive(false);
         Canvases();
         Assert.Equal(1, Count("InvalidOperationException"));
     }

@@ -19,18 +19,9 @@ public class FoxTests
 
     static int Behav(Fox fox) => fox.GetComponent<EnemyBehaviorController>().CurrentBehav_int;
 
-    static GameObject Character(int n) => GameObject.FindGameObjectWithTag("Player/Player" + n);
+    static int Hp(int n) => Stage.Character(n).GetComponentInParent<Player>().statusOut.Hp;
 
-    static int Hp(int n) => Character(n).GetComponentInParent<Player>().statusOut.Hp;
-
-    static void Put(int n, float x, float z) => Character(n).transform.position = new Vector3(x, 1f, z);
-
-    /// <summary>Runs frames until the condition holds (at most maxSeconds of game time).</summary>
-    static void RunUntil(Func<bool> condition, float maxSeconds = 90f)
-    {
-        for (int i = 0; i < maxSeconds * 60 && !condition(); i++) EngineHost.Step();
-        Assert.True(condition(), "condition not reached");
-    }
+    static void Put(int n, float x, float z) => Stage.Character(n).transform.position = new Vector3(x, 1f, z);
 
     /// <summary>The fox's behaviours over the frames, consecutive repeats dropped.</summary>
     static List<int> Record(Fox fox, int frames)
@@ -61,15 +52,15 @@ public class FoxTests
         Assert.Null(GameObject.Find("Effect_FireBarrier(Clone)"));
 
         // BarrierBrokenSecond later: the tail attack, during which no hit counts.
-        RunUntil(() => Behav(fox) == (int)FoxEnum.TailAttack, 5f);
+        Stage.RunUntil(() => Behav(fox) == (int)FoxEnum.TailAttack, 5f);
         int hp = fox.statusOut.Hp;
-        fox.DamageProcess(Character(1), null, 10f);
+        fox.DamageProcess(Stage.Character(1), null, 10f);
         Assert.Equal(hp, fox.statusOut.Hp);
 
-        RunUntil(() => fox.barrierCollider.enabled, 10f);
+        Stage.RunUntil(() => fox.barrierCollider.enabled, 10f);
         Assert.Equal(30, fox.BarrierHp);
         Assert.NotNull(GameObject.Find("Effect_FireBarrier(Clone)"));
-        fox.DamageProcess(Character(1), null, 10f);
+        fox.DamageProcess(Stage.Character(1), null, 10f);
         Assert.Equal(20, fox.BarrierHp);
         Assert.Equal(hp, fox.statusOut.Hp);
     }
@@ -80,7 +71,7 @@ public class FoxTests
         var fox = LoadFox();
         Put(1, -10f, 0f);
         Put(2, 10f, 0f);
-        RunUntil(() => Behav(fox) == (int)FoxEnum.ChangeForwardJump, 10f);
+        Stage.RunUntil(() => Behav(fox) == (int)FoxEnum.ChangeForwardJump, 10f);
         float top = 0f;
         while (Behav(fox) == (int)FoxEnum.ChangeForwardJump)
         {
@@ -97,7 +88,7 @@ public class FoxTests
     public void WeightedDraw_NeverRepeatsTheLastAttack_AndOnlyDrawsWeightedOnes()
     {
         var fox = LoadFox();
-        RunUntil(() => new[] { 401, 402, 404 }.Contains(Behav(fox)));
+        Stage.RunUntil(() => new[] { 401, 402, 404 }.Contains(Behav(fox)));
         int last = Behav(fox);
         var draws = Enumerable.Range(0, 300).Select(_ => fox.CalculateBehavior()).Distinct().OrderBy(d => d).ToArray();
         Assert.Equal(new[] { 401, 402, 404 }.Where(d => d != last).ToArray(), draws);
@@ -108,17 +99,17 @@ public class FoxTests
     {
         var fox = LoadFox();
         var disc = fox.GetComponent<FoxDisc>();
-        RunUntil(() => Behav(fox) == (int)FoxEnum.SmallFire);
+        Stage.RunUntil(() => Behav(fox) == (int)FoxEnum.SmallFire);
         // Away from any burning zone, side by side.
         Put(1, -8f, -10f);
         Put(2, -6f, -10f);
-        RunUntil(() => disc.Mode == FoxDisc.Modes.Wait, 5f);
+        Stage.RunUntil(() => disc.Mode == FoxDisc.Modes.Wait, 5f);
         var balls = UnityEngine.Object.FindObjectsOfType<FireBall>();
         Assert.Equal(3, balls.Length);
         Assert.All(balls, b => Assert.True(b.transform.IsChildOf(fox.transform)));
 
         int before = Hp(1) + Hp(2);
-        RunUntil(() => Behav(fox) != (int)FoxEnum.SmallFire, 5f);
+        Stage.RunUntil(() => Behav(fox) != (int)FoxEnum.SmallFire, 5f);
         Stage.Play("60");
         int lost = before - (Hp(1) + Hp(2));
         Assert.True(lost > 0 && lost % 5 == 0, "lost " + lost);
@@ -129,10 +120,10 @@ public class FoxTests
     {
         var fox = LoadFox();
         Stage.Play("180");
-        fox.DamageProcess(Character(1), null, 30f);
+        fox.DamageProcess(Stage.Character(1), null, 30f);
         Assert.True(fox.statusOut.Hp <= 12);
         var disc = fox.GetComponent<FoxDisc>();
-        RunUntil(() => Behav(fox) == (int)FoxEnum.SmallFire && disc.Mode == FoxDisc.Modes.Wait);
+        Stage.RunUntil(() => Behav(fox) == (int)FoxEnum.SmallFire && disc.Mode == FoxDisc.Modes.Wait);
         Assert.Equal(5, UnityEngine.Object.FindObjectsOfType<FireBall>().Length);
     }
 
@@ -140,17 +131,17 @@ public class FoxTests
     public void BigFire_ChargesThenLands_BurningZoneHurtsWhileInside_UntilItFades()
     {
         var fox = LoadFox();
-        RunUntil(() => Behav(fox) == (int)FoxEnum.BigFire);
+        Stage.RunUntil(() => Behav(fox) == (int)FoxEnum.BigFire);
         Stage.Play("30");
         var fire = GameObject.FindGameObjectWithTag("BigFire");
         Assert.Equal(fox.transform, fire.transform.parent);
         Assert.Equal(0f, fire.GetComponent<Rigidbody>().velocity.magnitude);
 
-        RunUntil(() => Behav(fox) != (int)FoxEnum.BigFire, 2f);
+        Stage.RunUntil(() => Behav(fox) != (int)FoxEnum.BigFire, 2f);
         Assert.Null(fire.transform.parent);
         Assert.True(fire.GetComponent<Rigidbody>().velocity.magnitude > 9f);
 
-        RunUntil(() => GameObject.Find("Effect_FireZone(Clone)") != null, 3f);
+        Stage.RunUntil(() => GameObject.Find("Effect_FireZone(Clone)") != null, 3f);
         Assert.Null(GameObject.FindGameObjectWithTag("BigFire"));
         Assert.Contains("Sound: FireExplosion", Stage.Log);
         var zone = GameObject.Find("Effect_FireZone(Clone)").transform.position;
@@ -159,7 +150,7 @@ public class FoxTests
         int hp = Hp(1);
         Stage.Play("130");
         Assert.Equal(hp - 6, Hp(1));
-        Assert.Equal("Normal", Character(1).GetComponent<PlayerBehavController>().CurrentBehav_str);
+        Assert.Equal("Normal", Stage.Character(1).GetComponent<PlayerBehavController>().CurrentBehav_str);
 
         Put(1, zone.x + 10f, zone.z);
         hp = Hp(1);
@@ -174,26 +165,26 @@ public class FoxTests
     public void BigFire_HitOnTheWay_HurtsBaseAtkTimesBigFireAtkMultiple()
     {
         var fox = LoadFox();
-        RunUntil(() => Behav(fox) == (int)FoxEnum.BigFire);
-        RunUntil(() => Behav(fox) != (int)FoxEnum.BigFire, 3f);
+        Stage.RunUntil(() => Behav(fox) == (int)FoxEnum.BigFire);
+        Stage.RunUntil(() => Behav(fox) != (int)FoxEnum.BigFire, 3f);
         var fire = GameObject.FindGameObjectWithTag("BigFire");
-        RunUntil(() => fire.transform.position.y < 2.2f, 2f);
+        Stage.RunUntil(() => fire.transform.position.y < 2.2f, 2f);
         Put(2, -15f, 15f);
         Put(1, fire.transform.position.x, fire.transform.position.z);
         int hp = Hp(1);
         Stage.Play("5");
         Assert.Equal(hp - 20, Hp(1));
-        Assert.Equal("Damaged", Character(1).GetComponent<PlayerBehavController>().CurrentBehav_str);
+        Assert.Equal("Damaged", Stage.Character(1).GetComponent<PlayerBehavController>().CurrentBehav_str);
     }
 
     [Fact]
     public void BigFire_CutShortWhileCharging_DropsTheFire()
     {
         var fox = LoadFox();
-        RunUntil(() => Behav(fox) == (int)FoxEnum.BigFire);
+        Stage.RunUntil(() => Behav(fox) == (int)FoxEnum.BigFire);
         Stage.Play("10");
         Assert.NotNull(GameObject.FindGameObjectWithTag("BigFire"));
-        fox.DamageProcess(Character(1), null, 30f);
+        fox.DamageProcess(Stage.Character(1), null, 30f);
         Assert.Equal((int)EnemyEnum.Damaged, Behav(fox));
         Stage.Play("1");
         Assert.Null(GameObject.FindGameObjectWithTag("BigFire"));
@@ -206,7 +197,7 @@ public class FoxTests
         var tail = fox.GetComponent<FoxBehavior>().TailAttackCollider;
         var tailCollider = tail.GetComponent<Collider>();
         Assert.Equal("BossTail", LayerMask.LayerToName(tail.layer));
-        RunUntil(() => Behav(fox) == (int)FoxEnum.TailAttack);
+        Stage.RunUntil(() => Behav(fox) == (int)FoxEnum.TailAttack);
         Put(1, 0f, -3.5f);
         Put(2, -15f, 15f);
         int hp = Hp(1);
@@ -214,23 +205,23 @@ public class FoxTests
         Assert.False(tailCollider.enabled);
         Assert.Equal(hp, Hp(1));
 
-        RunUntil(() => Hp(1) < hp, 1.5f);
+        Stage.RunUntil(() => Hp(1) < hp, 1.5f);
         Assert.True(tailCollider.enabled);
         Assert.Equal(hp - 15, Hp(1));
         Stage.Play("1");
-        Assert.True(Character(1).GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("BigFalter"));
+        Assert.True(Stage.Character(1).GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("BigFalter"));
 
-        RunUntil(() => Behav(fox) != (int)FoxEnum.TailAttack, 2f);
+        Stage.RunUntil(() => Behav(fox) != (int)FoxEnum.TailAttack, 2f);
         Assert.False(tailCollider.enabled);
 
         // The next swing hurts again; cut short (the hit that breaks the barrier makes the fox falter), it stops.
         Put(1, -15f, -15f);
-        RunUntil(() => Behav(fox) == (int)FoxEnum.TailAttack, 120f);
+        Stage.RunUntil(() => Behav(fox) == (int)FoxEnum.TailAttack, 120f);
         Put(1, 0f, -3.5f);
         hp = Hp(1);
-        RunUntil(() => Hp(1) < hp, 1.5f);
+        Stage.RunUntil(() => Hp(1) < hp, 1.5f);
         Assert.Equal(hp - 15, Hp(1));
-        fox.DamageProcess(Character(2), null, 30f);
+        fox.DamageProcess(Stage.Character(2), null, 30f);
         Assert.Equal((int)EnemyEnum.Damaged, Behav(fox));
         Assert.False(tailCollider.enabled);
     }

@@ -4,17 +4,15 @@ using Xunit;
 
 /// <summary>The players on the STAGE0 field: moving, jumping, rolling, attacking, climbing, damage and prompts.</summary>
 public class PlayerTests
-{
-    static GameObject P(int n) => GameObject.FindGameObjectWithTag("Player/Player" + n);
-    static PlayerStatusOut Status(int n) => P(n).transform.root.GetComponent<Player>().statusOut;
-    static string Behav(int n) => P(n).GetComponent<PlayerBehavController>().CurrentBehav_str;
-    static bool InState(int n, string state) => P(n).GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName(state);
+{    static PlayerStatusOut Status(int n) => Stage.Character(n).transform.root.GetComponent<Player>().statusOut;
+    static string Behav(int n) => Stage.Character(n).GetComponent<PlayerBehavController>().CurrentBehav_str;
+    static bool InState(int n, string state) => Stage.Character(n).GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName(state);
 
     /// <summary>Loads STAGE0 and puts player 1's character at a point, facing yaw degrees.</summary>
     static Transform Start(Vector3 at, float yaw = 0f)
     {
         Stage.Load("STAGE0");
-        var p = P(1).transform;
+        var p = Stage.Character(1).transform;
         p.position = at;
         p.rotation = Quaternion.Euler(0f, yaw, 0f);
         Stage.Play("10");
@@ -45,11 +43,11 @@ public class PlayerTests
         Assert.InRange(walk, 3.5f, 4.5f);
         Assert.InRange(dash, 6.5f, 7.5f);
         Assert.InRange(crouch, 1.5f, 2.5f);
-        Assert.Equal(1f, P(1).GetComponent<CapsuleCollider>().height);
+        Assert.Equal(1f, Stage.Character(1).GetComponent<CapsuleCollider>().height);
         Assert.Equal(0.3f, Status(1).Sound);
         Stage.Play("5");
         Assert.Equal("Normal", Behav(1));
-        Assert.Equal(2f, P(1).GetComponent<CapsuleCollider>().height);
+        Assert.Equal(2f, Stage.Character(1).GetComponent<CapsuleCollider>().height);
 
         // A quarter turn of the camera: the stick's forward is now +x.
         Stage.Play("45 RStickX_1=1", "30 LStickY_1=1");
@@ -175,14 +173,14 @@ public class PlayerTests
         Object.Destroy(wolf.gameObject);
         Stage.Play("30");
         Assert.Equal("Normal", Behav(1));
-        Assert.True(P(1).transform.position.z < -0.5f);
+        Assert.True(Stage.Character(1).transform.position.z < -0.5f);
 
-        var controller = P(1).GetComponent<PlayerController>();
+        var controller = Stage.Character(1).GetComponent<PlayerController>();
         Stage.Play("1 Roll_1", "5");
-        controller.DamageProcess(P(2), null, 30f);
+        controller.DamageProcess(Stage.Character(2), null, 30f);
         Assert.Equal(90, Status(1).Hp);
         Stage.Play("60");
-        controller.DamageProcess(P(2), null, 1000f);
+        controller.DamageProcess(Stage.Character(2), null, 1000f);
         Assert.Equal(0, Status(1).Hp);
         Assert.Equal("Die", Behav(1));
         Stage.Play("120");
@@ -196,14 +194,14 @@ public class PlayerTests
         Start(new Vector3(0f, 1f, 5f));
         var wolf = Wolf(new Vector3(0f, 0.45f, 10f), 0f);
         Stage.Play("40 LStickY_1=1 Crouch_1", "5 Crouch_1");
-        Assert.True(P(1).GetComponent<PlayerInputEvent>().Contains(EventId.Attack));
+        Assert.True(Stage.Character(1).GetComponent<PlayerInputEvent>().Contains(EventId.Attack));
         Stage.Play("1 Attack_1 Crouch_1", "3");
         Assert.Equal("Assassinate", Behav(1));
         Assert.Equal(0, wolf.statusOut.Hp);
         Stage.Play("150");
         Assert.Equal("Normal", Behav(1));
         Assert.True(wolf == null);
-        Assert.False(P(1).GetComponent<PlayerInputEvent>().Contains(EventId.Attack));
+        Assert.False(Stage.Character(1).GetComponent<PlayerInputEvent>().Contains(EventId.Attack));
         // The button is back to its usual use.
         Stage.Play("1 Attack_1", "2");
         Assert.Equal("Attack", Behav(1));
@@ -214,7 +212,7 @@ public class PlayerTests
     {
         var p = Start(new Vector3(1f, 1f, 0f));
         Stage.Play("5");
-        Assert.True(P(1).GetComponent<PlayerInputEvent>().Contains(EventId.Coop));
+        Assert.True(Stage.Character(1).GetComponent<PlayerInputEvent>().Contains(EventId.Coop));
         Stage.Play("1 Coop_1", "5");
         Assert.Equal("CoopJump", Behav(1));
         Assert.Equal("CoopStance", Behav(2));

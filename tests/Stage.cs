@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -27,4 +28,14 @@ public static class Stage
     public static void Play(params string[] inputLines) => Runner.Play(inputLines);
 
     public static GameObject Find(string name) => GameObject.Find(name);
+
+    /// <summary>Player n's character (tagged "Player/Player&lt;n&gt;").</summary>
+    public static GameObject Character(int n) => GameObject.FindGameObjectWithTag("Player/Player" + n);
+
+    /// <summary>Runs frames until the condition holds (at most maxSeconds of game time).</summary>
+    public static void RunUntil(Func<bool> condition, float maxSeconds = 90f)
+    {
+        for (int i = 0; i < maxSeconds * 60 && !condition(); i++) EngineHost.Step();
+        Assert.True(condition(), "condition not reached");
+    }
 }
