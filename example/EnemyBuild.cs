@@ -47,7 +47,8 @@ public static class EnemyBuild
 
     /// <summary>
     /// The wolf prefab (pivot at the body's centre, 0.45 above its feet). It stands guard at a post of its own,
-    /// facing the way it was placed; Stage0 gives its wolves a route instead.
+    /// facing the way it was placed; the post is its child, so it moves with the wolf. Stage0 gives its wolves a
+    /// route instead, and the den's guards the marker they spawn at.
     /// </summary>
     public static GameObject WolfPrefab()
     {

@@ -184,12 +184,14 @@ public static class FlowBuild
         return door;
     }
 
-    /// <summary>The wolf to spawn and the marker it spawns at.</summary>
-    static List<GameObjectWithTransformObj> Spawns(GameObject root, Vector3 at) =>
-        new List<GameObjectWithTransformObj>
-        {
-            new GameObjectWithTransformObj { obj = EnemyBuild.WolfPrefab(), transformObj = Objects.Child(root, "WolfSpawn", at) },
-        };
+    /// <summary>The wolf to spawn and the marker it spawns at, which stays behind as the guard's post.</summary>
+    static List<GameObjectWithTransformObj> Spawns(GameObject root, Vector3 at)
+    {
+        var wolf = EnemyBuild.WolfPrefab();
+        var marker = Objects.Child(root, "WolfSpawn", at);
+        wolf.GetComponent<Patrol>().targets = new[] { marker.transform };
+        return new List<GameObjectWithTransformObj> { new GameObjectWithTransformObj { obj = wolf, transformObj = marker } };
+    }
 
     static GameObject PlayerCamera(string characterTag) =>
         GameObject.FindGameObjectWithTag(characterTag).transform.root.GetComponentInChildren<Camera>().gameObject;

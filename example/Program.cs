@@ -18,6 +18,7 @@ public static class Program
         }
         EngineHost.Reset();
         Scenes.Register();
+        SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine("Scene: " + scene.name + " (" + mode + ")");
         SceneManager.LoadScene(args[0]);
         Runner.Play(File.ReadAllLines(args[1]), Console.WriteLine);
         return 0;

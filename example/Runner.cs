@@ -2,13 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using Cinemachine;
+using TMPro;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// Feeds an input file to the input device and runs the frames. One line per run of frames:
 /// "&lt;frames&gt; &lt;button or axis=value&gt; ...". Buttons named on a line are held for its frames, axes keep
 /// their value; anything not named is released or 0. "#" starts a comment.
-/// Prints one status line per second of game time.
+/// Prints what the screen shows (texts, cameras) each time it changes, and one status line per second of game time.
 /// </summary>
 public static class Runner
 {
@@ -16,6 +19,7 @@ public static class Runner
 
     public static void Play(IEnumerable<string> lines, Action<string> status = null)
     {
+        var shown = new Dictionary<string, string>();
         foreach (var raw in lines)
         {
             var line = raw.Split('#')[0].Trim();
@@ -32,34 +36,77 @@ public static class Runner
             for (int i = 0; i < frames; i++)
             {
                 EngineHost.Step();
-                if (status != null && Time.frameCount % FramesPerSecond == 0) status(Status());
+                if (status == null) continue;
+                foreach (var screen in new[] { Texts(), Cameras() })
+                {
+                    var kind = screen.Substring(0, screen.IndexOf(':'));
+                    if (shown.TryGetValue(kind, out var last) && last == screen) continue;
+                    shown[kind] = screen;
+                    status(screen);
+                }
+                if (Time.frameCount % FramesPerSecond == 0) status(Status());
             }
         }
         Input.ClearAll();
     }
 
-    /// <summary>Each root object with its position; characters with their behaviour and HP.</summary>
+    /// <summary>
+    /// Each root object with its position and facing; characters with their behaviour, animator state, magic
+    /// gauge and HP; lines with their two points.
+    /// </summary>
     public static string Status()
     {
         var parts = new List<string>();
         foreach (var t in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null))
         {
-            var text = t.name + " " + Format(t.position);
+            var text = t.name + " " + Place(t);
             var player = t.GetComponent<Player>();
             if (player != null)
             {
                 var character = player.Character.transform;
-                text += " " + player.Character.tag + " " + Format(character.position)
+                text += " " + player.Character.tag + " " + Place(character)
                     + " " + character.GetComponent<PlayerBehavController>().CurrentBehav_str
+                    + "/" + character.GetComponent<Animator>().currentStateName
+                    + string.Format(CultureInfo.InvariantCulture, " gauge {0:0.0}", Assets.Get(Assets.Get(player, "statusIn"), "gauge"))
                     + " hp " + player.statusOut.Hp;
             }
             var enemy = t.GetComponent<Enemy>();
             if (enemy != null)
                 text += " " + t.GetComponent<EnemyBehaviorController>().GetCurrentBehaviorName() + " hp " + enemy.statusOut.Hp;
+            foreach (var line in t.GetComponentsInChildren<LineRenderer>())
+                text += " line " + Format(line.GetPosition(0)) + "-" + Format(line.GetPosition(1));
             parts.Add(text);
         }
         return string.Format(CultureInfo.InvariantCulture, "[{0:0.0}s] ", Time.time) + string.Join(" | ", parts);
     }
+
+    /// <summary>
+    /// The texts on screen: each UI text that is active, enabled and not empty, named by its root object (the
+    /// two canvases of one mark, one per player's camera, count once).
+    /// </summary>
+    static string Texts()
+    {
+        var texts = UnityEngine.Object.FindObjectsOfType<Graphic>().Where(g => g.enabled)
+            .Select(g => (root: g.transform.root.name, text: (g as Text)?.text ?? (g as TMP_Text)?.text))
+            .Where(g => !string.IsNullOrEmpty(g.text))
+            .Select(g => g.root + " \"" + g.text + "\"").Distinct().ToList();
+        return "Screen: " + (texts.Count > 0 ? string.Join(" | ", texts) : "(nothing)");
+    }
+
+    /// <summary>Each enabled camera's viewport rect and each virtual camera's priority.</summary>
+    static string Cameras()
+    {
+        var cameras = UnityEngine.Object.FindObjectsOfType<Camera>().Where(c => c.enabled)
+            .Select(c => string.Format(CultureInfo.InvariantCulture, "{0} rect ({1:0.##},{2:0.##},{3:0.##},{4:0.##})",
+                Path(c.transform), c.rect.x, c.rect.y, c.rect.width, c.rect.height))
+            .Concat(UnityEngine.Object.FindObjectsOfType<CinemachineVirtualCamera>().Select(v => Path(v.transform) + " priority " + v.Priority));
+        return "Cameras: " + (cameras.Any() ? string.Join(" | ", cameras) : "(none)");
+    }
+
+    static string Path(Transform t) => t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
+
+    /// <summary>The position, then the facing (yaw in whole degrees).</summary>
+    static string Place(Transform t) => Format(t.position) + " " + Mathf.RoundToInt(t.eulerAngles.y) % 360 + "°";
 
     static string Format(Vector3 v) => string.Format(CultureInfo.InvariantCulture, "({0:0.0},{1:0.0},{2:0.0})", v.x, v.y, v.z);
 }

@@ -81,13 +81,15 @@ public static class TestSceneBuild
     }
 
     /// <summary>
-    /// ViewTest on a wolf facing +z, with its line, two player dummies in its view and a wall that hides the
-    /// nearer one (Player2), so the line goes to Player1.
+    /// ViewTest on a wolf placed facing +z, off the line to Player1, with its line, two player dummies in its view
+    /// and a wall that hides the nearer one (Player2), so the wolf turns and the line goes to Player1. Its patrol
+    /// keeps no fixed look, so only ViewTest turns it.
     /// </summary>
     static void ViewTestArea(GameObject linePrefab)
     {
-        var wolf = Object.Instantiate(EnemyBuild.WolfPrefab(), new Vector3(0f, 0.45f, 20f), Quaternion.identity);
+        var wolf = Object.Instantiate(EnemyBuild.WolfPrefab(), new Vector3(-2f, 0.45f, 20f), Quaternion.identity);
         wolf.name = "ViewTestWolf";
+        wolf.GetComponent<Patrol>().notFixedLook = true;
         var players = Objects.Child(null, "Players", Vector3.zero);
         var player1 = PlayerDummy("Player1", players, new Vector3(0f, 0f, 28f));
         PlayerDummy("Player2", players, new Vector3(3f, 0f, 24f));

@@ -37,7 +37,7 @@ public class CharacterCanvasController : MonoBehaviour
 	{
 		// The press is checked before drawing so the prompt hides in the same frame the button
 		// goes down.
-		if (Input.GetButtonDown ("batu_1")) {
+		if (Input.GetButtonDown ("batu_" + GetComponentInParent<PlayerInput> ().PlayerNum)) {
 			trigger.OnPushed ();
 			isPushed = true;
 		}

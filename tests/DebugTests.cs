@@ -41,7 +41,8 @@ public class DebugTests
         Stage.Play("1");
         var wolf = Stage.Find("ViewTestWolf").transform;
         var line = Stage.Find("ViewLine").GetComponent<LineRenderer>();
-        Near(Vector3.forward, wolf.forward);
+        // Placed facing +z, turned to Player1 8 m ahead and 2 m right.
+        Near(new Vector3(2f, 0f, 8f).normalized, wolf.forward);
         // Player2 is nearer, but the wall hides it.
         Near(Stage.Find("Player1").transform.position, line.GetPosition(1));
 

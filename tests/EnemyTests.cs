@@ -112,7 +112,7 @@ public class EnemyTests
     }
 
     [Fact]
-    public void AHeardPlayerIsSearchedForAndTheWolfGoesBackToItsRoute()
+    public void AHeardPlayerIsSearchedForAndTheWolfGoesBackToItsRouteOrPost()
     {
         Stage.Load("STAGE0");
         Stage.Play("1");
@@ -123,6 +123,13 @@ public class EnemyTests
         Assert.Contains("LoopWolf?", t.Marks);
         Assert.Equal(new[] { "GoToNoisyPosition", "LookAround", "Normal" }, t.Behavs["LoopWolf"]);
         Assert.Equal(100, Hp1);
+
+        // The den's guard, out beyond its gate: it walks to the noise too, then back to its post.
+        var post = Stage.Find("Wolf(Clone)").transform.position;
+        Put("Wolf(Clone)", 4f, -12f);
+        t = new Trace("90 LStickY_1=-1 Dash_1", "900");
+        Assert.Equal(new[] { "GoToNoisyPosition", "LookAround", "Normal" }, t.Behavs["Wolf(Clone)"]);
+        Assert.True(Near("Wolf(Clone)", post.x, post.z));
     }
 
     /// <summary>Whether the standing LoopWolf hears player 1 moving away from `back` m behind it.</summary>

@@ -274,6 +274,13 @@ public class FlowTests
         Stage.Play("2 batu_1", "10");
         Assert.Contains("SignTrigger: pushed", Stage.Log);
         Assert.False(Prompt(1).activeSelf);
+        // Player 2's prompt listens to player 2's button only.
+        Put(2, 2f, -10f);
+        Stage.Play("2 batu_1", "10");
+        Assert.True(Prompt(2).activeSelf);
+        Stage.Play("2 batu_2", "10");
+        Assert.False(Prompt(2).activeSelf);
+        Put(2, 3f, 0f);
         Put(1, 0f, 0f);
         Put(1, 0f, -10f);
         Assert.True(Prompt(1).activeSelf);

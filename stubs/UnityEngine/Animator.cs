@@ -84,6 +84,8 @@ namespace UnityEngine
         public void AddState(string stateName, AnimationClip clip, bool hasExitTime = true, string next = null) =>
             states[stateName] = new State { name = stateName, clip = clip, hasExitTime = hasExitTime, next = next };
         public void AddBehaviour(StateMachineBehaviour b) => behaviours.Add(b);
+        /// <summary>The state playing now, as the editor's Animator window shows it.</summary>
+        public string currentStateName => current?.name ?? "Idle";
         internal override void AfterClone()
         {
             states = new Dictionary<string, State>(states);
