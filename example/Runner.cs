@@ -19,7 +19,7 @@ public static class Runner
 
     public static void Play(IEnumerable<string> lines, Action<string> status = null)
     {
-        var shown = new Dictionary<string, string>();
+        var shown = new string[2];
         foreach (var raw in lines)
         {
             var line = raw.Split('#')[0].Trim();
@@ -37,13 +37,9 @@ public static class Runner
             {
                 EngineHost.Step();
                 if (status == null) continue;
-                foreach (var screen in new[] { Texts(), Cameras() })
-                {
-                    var kind = screen.Substring(0, screen.IndexOf(':'));
-                    if (shown.TryGetValue(kind, out var last) && last == screen) continue;
-                    shown[kind] = screen;
-                    status(screen);
-                }
+                var screens = new[] { Texts(), Cameras() };
+                for (int k = 0; k < screens.Length; k++)
+                    if (screens[k] != shown[k]) status(shown[k] = screens[k]);
                 if (Time.frameCount % FramesPerSecond == 0) status(Status());
             }
         }
