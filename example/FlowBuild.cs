@@ -11,9 +11,9 @@ using Utility.Effects;
 using Utility.UI;
 
 /// <summary>
-/// The game flow's part of the scenes: the managers (both scenes) and the field's gimmicks, cameras,
-/// prompts, story and timeline triggers (STAGE0). Stage0 wires the players' cameras and prompt
-/// canvases, so it runs after PlayerBuild.Stage0.
+/// The game flow's part of the scenes: the managers and split screen (both scenes) and the field's gimmicks,
+/// cameras, prompts, story and timeline triggers (STAGE0). Stage0 and SplitScreen wire the players' cameras
+/// and prompt canvases, so they run after the players are built.
 /// </summary>
 public static class FlowBuild
 {
@@ -119,12 +119,7 @@ public static class FlowBuild
         crystalScript.emitPower = 150f;
         crystal.GetComponent<EmitMagicParticle>().particle_prefab = EnemyBuild.MagicParticle();
 
-        // Split screen: player 1's camera on the left, player 2's on the right.
-        var composer = new GameObject("CameraComposer").AddComponent<CameraComposer>();
-        composer.Set("firstCameraObject", PlayerCamera("Player/Player1"));
-        composer.Set("isUseFirst", true);
-        composer.Set("secondCameraObject", PlayerCamera("Player/Player2"));
-        composer.Set("isUseSecond", true);
+        SplitScreen();
 
         // A virtual camera that takes over while player 1 stands in its area.
         var cameraArea = Objects.Box("CameraTrigger", null, new Vector3(0f, 1.1f, -16f), new Vector3(8f, 2f, 4f), true);
@@ -191,6 +186,16 @@ public static class FlowBuild
         var marker = Objects.Child(root, "WolfSpawn", at);
         wolf.GetComponent<Patrol>().targets = new[] { marker.transform };
         return new List<GameObjectWithTransformObj> { new GameObjectWithTransformObj { obj = wolf, transformObj = marker } };
+    }
+
+    /// <summary>Split screen: player 1's camera on the left, player 2's on the right.</summary>
+    public static void SplitScreen()
+    {
+        var composer = new GameObject("CameraComposer").AddComponent<CameraComposer>();
+        composer.Set("firstCameraObject", PlayerCamera("Player/Player1"));
+        composer.Set("isUseFirst", true);
+        composer.Set("secondCameraObject", PlayerCamera("Player/Player2"));
+        composer.Set("isUseSecond", true);
     }
 
     static GameObject PlayerCamera(string characterTag) =>

@@ -30,6 +30,7 @@ public static class Scenes
             FlowBuild.Managers();
             FoxBuild.Boss();
             PlayerBuild.Boss();
+            FlowBuild.SplitScreen();
         });
         EngineHost.RegisterScene("TestScene", TestSceneBuild.Build);
     }
