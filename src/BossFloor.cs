@@ -50,6 +50,13 @@ public class BossFloor : MonoBehaviour {
         }
     }
 
+    // Out of every zone when the floor goes, so no damage timer outlives it.
+    private void OnDestroy() {
+        foreach (var pData in playerDatas) {
+            pData.isInArea.Value = false;
+        }
+    }
+
     void ApplyDamage(PlayerController con) {
         con.DamageProcess(gameObject, null, parameters.BurningAreaDamage);
     }

@@ -53,19 +53,19 @@ public class EnemyStatusIn : IStatus
 	}
 
 	/// <summary>
-	/// The old attack is restored after time seconds; overlapping buffs each restore the value they
-	/// saw first.
+	/// The raise is taken back after time seconds; overlapping buffs each take back only their own
+	/// raise, so attack is back to its old value once all have ended.
 	/// </summary>
 	public void AttackBuff(float multiple, float time)
 	{
-		int beforeAttack = attack;
+		int raise = (int)(attack * multiple) - attack;
 		Observable.Timer(TimeSpan.FromSeconds (time))
 			.Take (1)
 			.Subscribe (_ => 
 			{
-				attack = beforeAttack;
+				attack -= raise;
 			});
-		attack = (int)(attack * multiple);
+		attack += raise;
 	} 
 
 	public void Damage(float _attack)

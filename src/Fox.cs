@@ -187,8 +187,8 @@ public class Fox : Enemy
 	}
 
 	/// <summary>
-	/// Weighted roulette draw over proScript.probabilities; weights must sum above the drawn value
-	/// or it throws.
+	/// Weighted roulette draw over proScript.probabilities; weights must sum to at least the drawn
+	/// value or it throws.
 	/// </summary>
 	public int CalculateBehavior()
 	{
@@ -214,7 +214,7 @@ public class Fox : Enemy
 				accumulatedProbability += prob.Value;
 
 				// Example: weights 0.2, 0.5, 0.3 and a draw of 0.6 stop at the second entry.
-				if(randVal < accumulatedProbability)
+				if(prob.Value > 0 && randVal <= accumulatedProbability)
 				{
 					nextBehav = (int)prob.Key;
 					break;
@@ -267,6 +267,14 @@ public class Fox : Enemy
 			}
 
 			c.GetComponent<AttackCollider>().OnTriggerEnter_notCallBack(gameObject, c, op);
+		}
+	}
+
+	// The remembered collider may hit again in a later attack once it has left.
+	void OnTriggerExit(Collider c)
+	{
+		if (damagingCollider == c.gameObject) {
+			damagingCollider = null;
 		}
 	}
 

@@ -81,6 +81,8 @@ public class FoxDisc : MonoBehaviour {
 
 	public void Initiate(int amount)
 	{
+		// Balls left from an earlier volley would be overwritten in their slots and stay on the fox.
+		DestroyAllFireBall();
 		Mode = Modes.Charge;
 		currentFireBallAmount = 0;
 		currentDegree = 0;

@@ -22,11 +22,14 @@ public class LogManager : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
         checkBoxs = new Dictionary<string, GameObjectAndBool>();
-        // Only root objects are listed; two roots with the same name make Add throw.
+        // Only root objects are listed; of two roots with the same name, the first is kept.
         var gameObjs = FindObjectsOfType<GameObject>().Where(p => p.transform.parent == null);
         foreach(var obj in gameObjs)
         {
-            checkBoxs.Add(obj.name, new GameObjectAndBool(obj, false));
+            if (!checkBoxs.ContainsKey(obj.name))
+            {
+                checkBoxs.Add(obj.name, new GameObjectAndBool(obj, false));
+            }
         }
 	}
 	

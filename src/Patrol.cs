@@ -124,7 +124,8 @@ public class Patrol : NavController
 	}
 
 	/// <summary>
-	/// Picks the waypoint with the shortest NavMesh path length, summed over path corners.
+	/// Picks the waypoint with the shortest NavMesh path length, summed over path corners; a waypoint
+	/// with no path is passed over.
 	/// </summary>
 	public void SetNearPoint()
 	{
@@ -133,7 +134,10 @@ public class Patrol : NavController
 		for(int i = 0; i < targets.Length; i++)
 		{
 			var target = targets [i];
-			nav.CalculatePath (target.position, path);
+			if(!nav.CalculatePath (target.position, path))
+			{
+				continue;
+			}
 			float dist = 0;
 			for(int j = 0; j < path.corners.Length - 1; j++)
 			{

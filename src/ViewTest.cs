@@ -47,8 +47,8 @@ public class ViewTest : MonoBehaviour
         seenTarget = null;
 
         // Drops Player-tagged objects whose parent is also tagged Player, which leaves the
-        // top-level player objects.
-        var ps = GameObject.FindGameObjectsWithTag("Player").Where(p => p.transform.parent.tag != "Player");
+        // top-level player objects, those at the scene root included.
+        var ps = GameObject.FindGameObjectsWithTag("Player").Where(p => p.transform.parent == null || p.transform.parent.tag != "Player");
 
 
         foreach (GameObject p in ps)

@@ -49,6 +49,11 @@ public class DebugTests
         Stage.Find("Wall").SetActive(false);
         Stage.Play("1");
         Near(Stage.Find("Player2").transform.position, line.GetPosition(1));
+        // A player at the scene root counts too.
+        Stage.Find("Player2").transform.parent = null;
+        Stage.Find("Player2").transform.position = new Vector3(2f, 0f, 24f);
+        Stage.Play("1");
+        Near(new Vector3(2f, 0f, 24f), line.GetPosition(1));
 
         // Out of view distance, and Player2 now behind: nothing seen, the line shrinks to the wolf.
         Stage.Find("Player1").transform.position = new Vector3(-20f, 3f, 20f);
@@ -185,8 +190,12 @@ public class DebugTests
     public void LogManagerListsRootObjectsAndLogs()
     {
         Stage.Load("TestScene");
+        // Two roots named alike: the first is kept, and the roots after them are still listed.
+        new GameObject("Floor");
+        new GameObject("Twin");
         Stage.Play("1");
         var manager = Stage.Find("LogManager").GetComponent<LogManager>();
+        Assert.Contains("Twin", manager.checkBoxs.Keys);
         Assert.Contains("Players", manager.checkBoxs.Keys);
         Assert.Contains("Floor", manager.checkBoxs.Keys);
         Assert.DoesNotContain("Player1", manager.checkBoxs.Keys);

@@ -199,4 +199,18 @@ public class EnemyTests
         Assert.Equal("EnemyDie", con.GetCurrentBehaviorName());
         Assert.Equal(30, Wolf("LoopWolf").statusOut.Hp);
     }
+
+    [Fact]
+    public void OverlappingAttackBuffsEachTakeBackOnlyTheirOwnRaise()
+    {
+        Stage.Load("STAGE0");
+        var status = new EnemyStatusIn(Wolf("LoopWolf").ParameterTable);
+        int attack = status.Attack;
+        status.AttackBuff(2f, 1f);
+        Stage.Play("30");
+        status.AttackBuff(2f, 2f);
+        Assert.Equal(attack * 4, status.Attack);
+        Stage.Play("150");
+        Assert.Equal(attack, status.Attack);
+    }
 }

@@ -143,8 +143,10 @@ public class FlowTests
         Assert.True(damaged == null);
 
         var zone = container["FireZone"].Play(new Vector3(5f, 3f, 5f), Quaternion.identity);
+        zone.playAtTransform.playAtPositionOffset = Vector3.right;
         Stage.Play("200");
         Assert.Equal(0f, zone.transform.position.y, 3);
+        Assert.Equal(6f, zone.transform.position.x, 3);
         zone.Stop();
         Stage.Play("120");
         Assert.True(zone != null);

@@ -128,6 +128,43 @@ public class FoxTests
     }
 
     [Fact]
+    public void SmallFire_ChargedAgainWhileBallsRemain_TheOldBallsGo()
+    {
+        var fox = LoadFox();
+        var disc = fox.GetComponent<FoxDisc>();
+        for (int volley = 0; volley < 2; volley++)
+        {
+            disc.Initiate(3);
+            Stage.RunUntil(() => disc.Mode == FoxDisc.Modes.Wait, 5f);
+        }
+        Assert.NotEqual((int)FoxEnum.SmallFire, Behav(fox));
+        Stage.Play("1");
+        Assert.Equal(3, UnityEngine.Object.FindObjectsOfType<FireBall>().Length);
+    }
+
+    [Fact]
+    public void Barrier_TheSameSwordHitsItAgainInALaterAttack()
+    {
+        var fox = LoadFox();
+        Stage.RunUntil(() => fox.BarrierHp > 0, 5f);
+        int barrier = fox.BarrierHp;
+        var sword = new GameObject("Sword") { tag = "Attack" };
+        sword.AddComponent<BoxCollider>().isTrigger = true;
+        var hit = sword.AddComponent<AttackCollider>();
+        hit.isObject = true;
+        for (int attack = 0; attack < 2; attack++)
+        {
+            hit.Initial(10, Stage.Character(1), null);
+            // Into the barrier above the fox's body, then away.
+            sword.transform.position = fox.transform.position + Vector3.up * 4.5f;
+            Stage.Play("5");
+            sword.transform.position = new Vector3(0f, 1f, -15f);
+            Stage.Play("5");
+        }
+        Assert.Equal(barrier - 20, fox.BarrierHp);
+    }
+
+    [Fact]
     public void BigFire_ChargesThenLands_BurningZoneHurtsWhileInside_UntilItFades()
     {
         var fox = LoadFox();
@@ -155,6 +192,14 @@ public class FoxTests
         Put(1, zone.x + 10f, zone.z);
         hp = Hp(1);
         Stage.Play("60");
+        Assert.Equal(hp, Hp(1));
+
+        // Back in, then the floor goes: its damage stops with it.
+        Put(1, zone.x, zone.z);
+        Stage.Play("5");
+        UnityEngine.Object.Destroy(Stage.Find("BossFloor").GetComponent<BossFloor>());
+        hp = Hp(1);
+        Stage.Play("70");
         Assert.Equal(hp, Hp(1));
 
         Stage.Play("120");

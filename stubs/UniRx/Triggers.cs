@@ -1,5 +1,6 @@
-// Stand-in for UniRx.Triggers (UpdateAsObservable, FixedUpdateAsObservable) and UniRx's AddTo(Component):
-// a hidden trigger behaviour on the component's GameObject fires on its Update/FixedUpdate and ends on destroy.
+// Stand-in for UniRx.Triggers (UpdateAsObservable, FixedUpdateAsObservable, OnDestroyAsObservable) and UniRx's
+// AddTo(Component): a hidden trigger behaviour on the component's GameObject fires on its Update/FixedUpdate and
+// on destroy, and ends on destroy.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -12,11 +13,14 @@ namespace UniRx.Triggers
 
         public static IObservable<Unit> FixedUpdateAsObservable(this Component component) =>
             component == null ? System.Reactive.Linq.Observable.Empty<Unit>().AsUniRx() : ObservableUpdateTrigger.Of(component).FixedUpdateAsObservable();
+
+        public static IObservable<Unit> OnDestroyAsObservable(this Component component) =>
+            component == null ? System.Reactive.Linq.Observable.Return(Unit.Default).AsUniRx() : ObservableUpdateTrigger.Of(component).OnDestroyAsObservable();
     }
 
     public class ObservableUpdateTrigger : MonoBehaviour
     {
-        Subject<Unit> update, fixedUpdate;
+        Subject<Unit> update, fixedUpdate, destroy;
         List<System.IDisposable> disposeOnDestroy;
 
         internal static ObservableUpdateTrigger Of(Component component)
@@ -33,11 +37,14 @@ namespace UniRx.Triggers
         {
             update?.OnCompleted();
             fixedUpdate?.OnCompleted();
+            destroy?.OnNext(Unit.Default);
+            destroy?.OnCompleted();
             if (disposeOnDestroy != null) foreach (var d in disposeOnDestroy) d.Dispose();
         }
 
         public IObservable<Unit> UpdateAsObservable() => update ??= new Subject<Unit>();
         public IObservable<Unit> FixedUpdateAsObservable() => fixedUpdate ??= new Subject<Unit>();
+        public IObservable<Unit> OnDestroyAsObservable() => destroy ??= new Subject<Unit>();
         internal void AddDisposable(System.IDisposable d) => (disposeOnDestroy ??= new List<System.IDisposable>()).Add(d);
     }
 }

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System;
+using UniRx;
+using UniRx.Triggers;
 
 namespace Utility.Effects
 {
@@ -55,8 +57,8 @@ namespace Utility.Effects
 
 		public EffectComponent Play (Vector3 position, Quaternion rotation)
 		{
-			// The temporary object holds the fixed pose as a follow target and is parented to the
-			// effect so it is destroyed with it.
+			// The temporary object holds the fixed pose as a follow target and is destroyed with the
+			// effect; it is not parented to it, or it would move with the effect it places.
 			var dummyTrans = new GameObject ();
 			dummyTrans.transform.position = position;
 			dummyTrans.transform.rotation = rotation;
@@ -65,7 +67,7 @@ namespace Utility.Effects
 
 			var comp = pfb.GetComponent<EffectComponent> ();
 			Initialize (comp);
-			dummyTrans.transform.parent = pfb.transform;
+			comp.OnDestroyAsObservable ().Subscribe (_ => GameObject.Destroy (dummyTrans));
 			// Set after Initialize, because Initialize replaces playAtTransform with a copy of the
 			// element's settings.
 			comp.playAtTransform.transform = dummyTrans.transform;
@@ -105,7 +107,7 @@ namespace Utility.Effects
 
 			var comp = pfb.GetComponent<EffectComponent> ();
 			Initialize (comp);
-			dummyTrans.transform.parent = pfb.transform;
+			comp.OnDestroyAsObservable ().Subscribe (_ => GameObject.Destroy (dummyTrans));
 			comp.playAtTransform.transform = dummyTrans.transform;
 			return pfb.GetComponent<EffectComponent> ();
 		}
