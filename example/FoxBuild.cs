@@ -21,7 +21,7 @@ public static class FoxBuild
         ("ToBigFire", 1.2f, null, null, 0f),
         ("ToTailAttack", 0.8f, "TailSwing", null, 0f),
         ("TailSwing", 0.8f, null, null, 0f),
-        ("ToFalter", 4f, null, null, 0f),  // outlasts BarrierBrokenSecond: stunned until the 404
+        ("ToFalter", 4f, null, null, 0f),  // outlasts BarrierBrokenSecond: stunned until the TailAttack
         ("ToDie", Const.EnemyC.ANIMATIONSECOND_DIE, null, null, 0f),
     };
 

@@ -71,8 +71,8 @@ public class Bite : EnemyMultipleBehavior
             rigidScript.SetVelocityZero (true);
             animator.applyRootMotion = false;
 			canChase = true;
-			// After biting, control moves on to behaviour 101, the chase.
-			return 101;
+			// After biting, control moves on to the chase.
+			return (int)EnemyEnum.Chase;
 		}
 
 		return behavNum;

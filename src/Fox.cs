@@ -78,31 +78,31 @@ public class Fox : Enemy
 	{
 		Debug.Log ("behav: " + behavCon.GetCurrentBehaviorName ());
 
-		// Behaviours 100 and 408 are not recorded, so beforeBehav keeps the last real attack for
+		// Normal and ChangeForwardJump are not recorded, so beforeBehav keeps the last real attack for
 		// the no-repeat rule in CalculateBehavior.
-		if(behavCon.CurrentBehav_int != 100 && behavCon.CurrentBehav_int != 408)
+		if(behavCon.CurrentBehav_int != (int)EnemyEnum.Normal && behavCon.CurrentBehav_int != (int)FoxEnum.ChangeForwardJump)
 		{
 			beforeBehav = behavCon.CurrentBehav_int;
 		}
 
-		// normalOnce makes sure only one timer is pending per stay in behaviour 100; the callback
+		// normalOnce makes sure only one timer is pending per stay in Normal; the callback
 		// sets it back to true.
-		if(behavCon.CurrentBehav_int == 100 && normalOnce)
+		if(behavCon.CurrentBehav_int == (int)EnemyEnum.Normal && normalOnce)
 		{
 			intervalDisposable = Observable.Timer(TimeSpan.FromSeconds (detailedParameters.BehaviorInterval_sec))
 				.Take (1)
 				.Subscribe(_ => 
 					{
 						int next;
-						// With the barrier up the next step is 408, otherwise 406, which rebuilds
-						// the barrier through SetUpBarrier.
+						// With the barrier up the next step is ChangeForwardJump, otherwise CreateBarrier,
+						// which rebuilds the barrier through SetUpBarrier.
 						if(BarrierHp > 0)
 						{
-							next = 408;
+							next = (int)FoxEnum.ChangeForwardJump;
 						}
 						else
 						{
-							next = 406;
+							next = (int)FoxEnum.CreateBarrier;
 						}
 						behavCon.SetBehavior(next);
 						normalOnce = true;
@@ -135,14 +135,14 @@ public class Fox : Enemy
 			barrierHp -= (int)attack;
 			if (barrierHp <= 0) {
 				isBrokenBarrier = true;
-				// The broken state lasts BarrierBrokenSecond, then the fox falters into 404 and
+				// The broken state lasts BarrierBrokenSecond, then the fox goes into TailAttack and
 				// turns invincible until SetUpBarrier clears the flag.
 				Observable.Timer (TimeSpan.FromSeconds (detailedParameters.BarrierBrokenSecond))
 					.Take (1)
 					.Subscribe (_ => 
 						{
 							data.canFalter = true;
-							behavCon.SetBehavior(404);
+							behavCon.SetBehavior((int)FoxEnum.TailAttack);
 							isInvincible = true;
 						});
 				barrierCollider.enabled = false;
@@ -183,7 +183,7 @@ public class Fox : Enemy
 
 	protected override void SetFirstBehav ()
 	{
-		behavCon.SetBehavior(406);
+		behavCon.SetBehavior((int)FoxEnum.CreateBarrier);
 	}
 
 	/// <summary>
@@ -235,15 +235,15 @@ public class Fox : Enemy
 	protected override void SetScripts ()
 	{
 		base.SetScripts();
-		int d = 401;
+		int d = (int)FoxEnum.SmallFire;
 		behavCon.Add(d, new SmallFire(d, data, GetComponent<FoxDisc>()));
-		d = 402;
+		d = (int)FoxEnum.BigFire;
 		behavCon.Add(d, new BigFire(d, data));
-		d = 404;
+		d = (int)FoxEnum.TailAttack;
 		behavCon.Add(d, new TailAttack(d, data));
-		d = 408;
+		d = (int)FoxEnum.ChangeForwardJump;
 		behavCon.Add(d, new ChangeForwardJump(d, data));
-		d = 406;
+		d = (int)FoxEnum.CreateBarrier;
 		behavCon.Add(d, new CreateBarrier(d, data, SetUpBarrier));
 	}
 

@@ -27,10 +27,10 @@ public class Wolf : PatrolEnemy
 
     protected override void SetFirstBehav()
     {
-		// No initial howl while behaviour 103 is running.
-		if(behavCon.CurrentBehav_int != 103)
+		// No initial howl while ListenHowl is running.
+		if(behavCon.CurrentBehav_int != (int)EnemyEnum.ListenHowl)
 		{
-			behavCon.CallBehavAsFirst(301, viewScript.SeenTarget);
+			behavCon.CallBehavAsFirst((int)WolfEnum.Howl, viewScript.SeenTarget);
 		}
     }
 
