@@ -239,8 +239,8 @@ public class PlayerInput : MonoBehaviour {
   public T TryGetInput<T>(object callerInstance, InputEnum iEnum) {
     // The generic type must match the table: bool for buttons, Vector3 for axes, or the cast
     // throws InvalidCastException.
-    if (enumToInputDatas.TryGetValue(iEnum, out KeyAndDataSuper InputKeyAndData)) {
-      return ((InputKeyAndData<T>)InputKeyAndData).data.TryGetValue(callerInstance);
+    if (enumToInputDatas.TryGetValue(iEnum, out KeyAndDataSuper keyAndData)) {
+      return ((InputKeyAndData<T>)keyAndData).data.TryGetValue(callerInstance);
     }
     // Unknown or unregistered enums throw rather than return a default.
     throw new System.NullReferenceException();

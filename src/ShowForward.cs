@@ -20,8 +20,7 @@ public class ShowForward : MonoBehaviour {
     // Update is called once per frame
     void Update () {
         // Endpoints are world positions, recomputed each frame to follow movement.
-        Vector3[] vec = new Vector3[]{ transform.position, transform.position + transform.forward * Length };
-        renderer.SetPositions(vec);
+        renderer.SetPositions(new Vector3[]{ transform.position, transform.position + transform.forward * Length });
 
 	}
 }

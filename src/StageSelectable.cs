@@ -15,7 +15,7 @@ public class StageSelectable : MonoBehaviour
 	
 	// Update is called once per frame
 	void Update () {
-        (GetComponent<Button>() as Selectable).interactable = selectable;
+        GetComponent<Button>().interactable = selectable;
 	}
 
     public void OnPressed()

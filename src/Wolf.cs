@@ -49,16 +49,16 @@ public class Wolf : PatrolEnemy
     protected override void SetScripts()
     {
         base.SetScripts();
-		int w = 101;
-		behavCon.Add(w, new Chase(5f, 300, w, data));
-		w = 105;
-		// After damage the wolf goes to howl (301), then chase (101).
-		afterDamageBehavs = new int[] { 301, 101 };
+		int w = (int)EnemyEnum.Chase;
+		behavCon.Add(w, new Chase(5f, (int)WolfEnum.Bite, w, data));
+		w = (int)EnemyEnum.LookPlayerTransform;
+		// After damage the wolf goes to howl, then chase.
+		afterDamageBehavs = new int[] { (int)WolfEnum.Howl, (int)EnemyEnum.Chase };
 		behavCon.Add(w, new LookPlayerTransform(w, data, afterDamageBehavs));
-		w = 300;
+		w = (int)WolfEnum.Bite;
 		behavCon.Add(w, new Bite(w, data, AttackCollider, Head));
 		WolfParameters detailedParameters = ParameterTable as WolfParameters;
-		w = 301;
+		w = (int)WolfEnum.Howl;
 		behavCon.Add(w, new Howl(w, data, new[] { gameObject.tag }, detailedParameters.HowlRange));
     }
 }

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The STAGE0 wolves (issue 4): patrol, sight and howl, hearing, being hit; the rules beneath them.</summary>
+/// <summary>The STAGE0 wolves: patrol, sight and howl, hearing, being hit; the rules beneath them.</summary>
 public class EnemyTests
 {
     static Transform P1 => GameObject.FindGameObjectWithTag("Player/Player1").transform;

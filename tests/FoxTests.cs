@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>The fox boss fight in "STAGE0_BOSS MOVIE" (issue 5).</summary>
+/// <summary>The fox boss fight in "STAGE0_BOSS MOVIE".</summary>
 public class FoxTests
 {
     const string Boss = "STAGE0_BOSS MOVIE";
@@ -17,23 +17,14 @@ public class FoxTests
         return UnityEngine.Object.FindObjectOfType<Fox>();
     }
 
+    /// <summary>The attacks that the shipped probability table weights.</summary>
+    static readonly int[] WeightedAttacks = { (int)FoxEnum.SmallFire, (int)FoxEnum.BigFire, (int)FoxEnum.TailAttack };
+
     static int Behav(Fox fox) => fox.GetComponent<EnemyBehaviorController>().CurrentBehav_int;
 
     static int Hp(int n) => Stage.Character(n).GetComponentInParent<Player>().statusOut.Hp;
 
     static void Put(int n, float x, float z) => Stage.Character(n).transform.position = new Vector3(x, 1f, z);
-
-    /// <summary>The fox's behaviours over the frames, consecutive repeats dropped.</summary>
-    static List<int> Record(Fox fox, int frames)
-    {
-        var seen = new List<int>();
-        for (int i = 0; i < frames && fox != null; i++)
-        {
-            if (seen.Count == 0 || seen[seen.Count - 1] != Behav(fox)) seen.Add(Behav(fox));
-            EngineHost.Step();
-        }
-        return seen;
-    }
 
     [Fact]
     public void Barrier_TakesHitsFirst_BreaksThenHpIsHit_ThenInvincibleTailAttackAndRebuilt()
@@ -79,7 +70,7 @@ public class FoxTests
             EngineHost.Step();
         }
         Assert.True(top > 1f);
-        Assert.Contains(Behav(fox), new[] { 401, 402, 404 });
+        Assert.Contains(Behav(fox), WeightedAttacks);
         float yaw = fox.transform.eulerAngles.y;
         Assert.True(Mathf.Abs(Mathf.DeltaAngle(yaw, 90f)) < 5f || Mathf.Abs(Mathf.DeltaAngle(yaw, 270f)) < 5f, "yaw " + yaw);
     }
@@ -88,10 +79,10 @@ public class FoxTests
     public void WeightedDraw_NeverRepeatsTheLastAttack_AndOnlyDrawsWeightedOnes()
     {
         var fox = LoadFox();
-        Stage.RunUntil(() => new[] { 401, 402, 404 }.Contains(Behav(fox)));
+        Stage.RunUntil(() => WeightedAttacks.Contains(Behav(fox)));
         int last = Behav(fox);
         var draws = Enumerable.Range(0, 300).Select(_ => fox.CalculateBehavior()).Distinct().OrderBy(d => d).ToArray();
-        Assert.Equal(new[] { 401, 402, 404 }.Where(d => d != last).ToArray(), draws);
+        Assert.Equal(WeightedAttacks.Where(d => d != last).ToArray(), draws);
     }
 
     [Fact]

@@ -19,13 +19,9 @@ namespace Utility
     /// </summary>
     public static T[] SumArray<T>(params T[][] arrays)
     {
-      T[] result = null;
-
       var list = new List<T>();
       foreach (var e in arrays) { foreach (var ee in e) list.Add(ee); }
-      if (list != null) result = list.ToArray();
-
-      return result;
+      return list.ToArray();
     }
 
     public static List<T> SumList<T>(params List<T>[] lists)
