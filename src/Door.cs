@@ -15,7 +15,7 @@ public class Door : MonoBehaviour
     /// <summary>
     /// The previous isOpen value; a tween starts only on a change, not every frame.
     /// </summary>
-    bool tmp = false;
+    bool wasOpen = false;
 
     // Use this for initialization
     public virtual void Start()
@@ -26,18 +26,18 @@ public class Door : MonoBehaviour
     // Update is called once per frame
     public virtual void Update()
     {
-        if (isOpen && !tmp)
+        if (isOpen && !wasOpen)
         {
             // Tweens to the marker's local position, so the markers and the door should share a
             // parent space.
             transform.DOLocalMove(openPosition.transform.localPosition, 1);
         }
-        else if (!isOpen && tmp)
+        else if (!isOpen && wasOpen)
         {
             transform.DOLocalMove(closePosition.transform.localPosition, 1);
         }
 
-        tmp = isOpen;
+        wasOpen = isOpen;
     }
 
     public void OperateDoor()

@@ -119,7 +119,7 @@ public class EnemyMultipleBehavior : EnemyBehavior
         // Recorded before the call so a state change inside the method can be seen.
         beforeState = state;
 
-        if (((Component)aiScript).tag == "Enemy/Fox")
+        if (aiScript.tag == "Enemy/Fox")
         {
             Debug.Log("state: "+state);
         }

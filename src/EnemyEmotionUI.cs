@@ -25,7 +25,6 @@ public class EnemyEmotionUI : MonoBehaviour
         gameObjects =
             gameObjects.OrderBy(p =>
                 {
-                    var cs = p.GetComponents<Component>();
                     return p.GetComponentInParent<PlayerInput>().PlayerNum;
                 })
             .ToArray();
@@ -64,12 +63,12 @@ public class EnemyEmotionUI : MonoBehaviour
     void LateUpdate()
     {
 
-        foreach (var key in canvasTocamera)
+        foreach (var pair in canvasTocamera)
         {
             // ２つにcanvasのrotationを、Playerに向けさせる
             // 操作しているプレイヤーに向く
 
-            key.Key.transform.rotation = Quaternion.LookRotation(-(key.Value.transform.position - key.Key.transform.position));
+            pair.Key.transform.rotation = Quaternion.LookRotation(-(pair.Value.transform.position - pair.Key.transform.position));
         }
     }
 }
