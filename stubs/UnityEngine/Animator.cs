@@ -89,7 +89,7 @@ namespace UnityEngine
         internal override void AfterClone()
         {
             states = new Dictionary<string, State>(states);
-            behaviours = behaviours.Select(b => (StateMachineBehaviour)Instantiate(b)).ToList();
+            behaviours = behaviours.Select(b => Instantiate(b)).ToList();
             parameters = new Dictionary<string, object>(parameters);
             triggers = new List<string>(); current = null; entered = false; exitFrame = -1;
         }

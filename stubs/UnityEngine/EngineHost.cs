@@ -1,6 +1,6 @@
 // Stand-in for the Unity player loop (Unity can't run here): EngineHost is the host's handle on the world (Reset, Step,
-// scenes, prefabs, clips), and runs each frame in Unity's order: fixed steps (FixedUpdate, physics, trigger and
-// collision messages), Start, Update, coroutines, Invoke, animators, timers, LateUpdate, scene loads, destruction.
+// scenes, prefabs, clips), and runs each frame in Unity's order: Start, fixed steps (FixedUpdate, physics, trigger
+// and collision messages), Start, Update, coroutines, Invoke, animators, timers, LateUpdate, scene loads, destruction.
 using System;
 using System.Collections.Generic;
 using System.Linq;

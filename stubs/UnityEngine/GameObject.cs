@@ -71,8 +71,8 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var req in new[] { rc.m_Type0 })
                 {
+                    var req = rc.m_Type0;
                     if (req == null || GetComponent(req) != null) continue;
                     Type add = req == typeof(Collider) ? typeof(BoxCollider) : req;
                     if (!add.IsAbstract) AddComponent(add);

@@ -167,13 +167,12 @@ namespace UnityEngine
                 }
                 else
                 {
-                    ex = (float)Math.Sign(sx) * Mathf.PI / 2f;
+                    ex = Math.Sign(sx) * Mathf.PI / 2f;
                     ey = (float)Math.Atan2(-2f * (q.x * q.z - q.w * q.y), 1f - 2f * (q.y * q.y + q.z * q.z));
                     ez = 0f;
                 }
                 return new Vector3(Wrap(ex * Mathf.Rad2Deg), Wrap(ey * Mathf.Rad2Deg), Wrap(ez * Mathf.Rad2Deg));
             }
-            set { this = Euler(value); }
         }
         static float Wrap(float a) { a %= 360f; if (a < 0f) a += 360f; if (a >= 360f) a -= 360f; return a; }
 

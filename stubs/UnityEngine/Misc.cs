@@ -30,14 +30,12 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public class SpaceAttribute : Attribute
     {
-        public SpaceAttribute() { }
         public SpaceAttribute(float height) { }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
     public class TextAreaAttribute : Attribute
     {
-        public TextAreaAttribute() { }
         public TextAreaAttribute(int minLines, int maxLines) { }
     }
 

@@ -192,7 +192,7 @@ namespace UnityEngine
             if (t.IsValueType)
             {
                 if (t.Assembly == standIn) return v;
-                object box = v; CopyFields(v, box, map, depth + 1); return box;
+                CopyFields(v, v, map, depth + 1); return v;
             }
             if (v is Array a)
             {

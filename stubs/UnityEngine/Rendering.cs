@@ -27,12 +27,12 @@ namespace UnityEngine
 
     /// <summary>
     /// Emits for duration seconds after Play (until Stop when loop is set); once emission ends, the
-    /// particles die out over lifetime seconds. Set duration, lifetime and loop as the host's effect needs.
+    /// particles die out over startLifetime seconds. Set duration, startLifetime and loop as the host's effect needs.
     /// </summary>
     public class ParticleSystem : Component
     {
         public float duration = 1f;
-        public float lifetime = 0.5f;
+        public float startLifetime = 0.5f;
         public bool loop;
         /// <summary>The particles alive while emitting.</summary>
         public int maxParticles = 10;
@@ -48,7 +48,7 @@ namespace UnityEngine
             {
                 if (!played) return 0;
                 if (isPlaying) return maxParticles;
-                float left = lifetime <= 0f ? 0f : 1f - (Time.time - emitUntil) / lifetime;
+                float left = startLifetime <= 0f ? 0f : 1f - (Time.time - emitUntil) / startLifetime;
                 return left <= 0f ? 0 : Mathf.CeilToInt(maxParticles * left);
             }
         }

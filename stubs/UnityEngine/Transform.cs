@@ -27,7 +27,7 @@ namespace UnityEngine
             get => parentField == null ? localRotationField : parentField.rotation * localRotationField;
             set => localRotationField = Quaternion.Normalize(parentField == null ? value : Quaternion.Inverse(parentField.rotation) * value);
         }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+        public Vector3 eulerAngles => rotation.eulerAngles;
         public Vector3 lossyScale => parentField == null ? localScaleField : Vector3.Scale(parentField.lossyScale, localScaleField);
 
         public Vector3 forward => rotation * Vector3.forward;
